@@ -1,0 +1,99 @@
+using UnityEngine;
+using System.Collections.Generic;
+using LitJson;
+public class RegPanelManager : MonoBehaviour {
+    public GameObject iptUsername;
+    public GameObject iptPassword;
+    public GameObject iptConfirmPassword;
+    public GameObject btnReg;
+    public UIInput input_ID;
+    public UIInput input_name;
+    private string IDCard;
+    private string Name;
+    /*内容：username*/
+    private string username;
+    /*内容：password*/
+    private string password;
+	void Start () {
+        if (btnReg != null)
+        {
+            UIEventListener.Get(btnReg).onClick=OnBtnRegClick;
+        }
+    }
+    void OnBtnRegClick(GameObject go)
+    {
+        username = iptUsername.GetComponent<UIInput>().value;
+        password = iptPassword.GetComponent<UIInput>().value;
+        string confirmPwd = iptConfirmPassword.GetComponent<UIInput>().value;
+        if (string.IsNullOrEmpty(username))
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "请输入账号", true, "确定", null);
+            return;
+        }
+        if (string.IsNullOrEmpty(password))
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "请输入密码", true, "确定", null);
+            return;
+        }
+        if (input_ID.value == string.Empty || input_ID == null)
+        {
+            UIManage.Instance.ShowAlert("错误","请输入身份证", true, "确定", null);
+            return;
+        }
+        IDCard = input_ID.value;
+        if (input_name.value == string.Empty || input_name == null)
+        {
+            UIManage.Instance.ShowAlert("错误", "请输入名字", true, "确定", null);
+            return;
+        }
+        Name = input_name.value;
+        if (string.IsNullOrEmpty(confirmPwd))
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "请输入确认密码", true, "确定", null);
+            return;
+        }
+        if (!password.Equals(confirmPwd))
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "密码与确认密码不一致", true, "确定", null);
+            return;
+        }
+
+        string pcPoint = Device.GetDeviceModel();
+        string pcMacSerial = Device.GetDeviceUniqueIdentifier();
+        string pcMacIp = DataManager.Instance.UserData.ip;
+
+        string uri = Define.Web_server + "/webservice/Regwebservice.aspx";
+        Dictionary<string, string> parms = new Dictionary<string, string>();
+        parms.Add("accounts", username);
+        parms.Add("pwd", MD5Tool.Encrypt(password));
+        parms.Add("point", pcPoint);
+        parms.Add("MachineSerial", pcMacSerial);
+        parms.Add("IP", pcMacIp);
+        parms.Add("Id", IDCard);
+        parms.Add("name", Utility.UrlEncode(Name));
+        UIManage.Instance.ShowLoading(10);
+        EventDispatcher.addHttpFinishEventHandler(HttpFinish);
+        HttpManage.Instance.Get(uri, parms);
+    }
+    void HttpFinish(string content)
+    {
+        UIManage.Instance.HideLoading();
+        JsonData jsonData = JsonMapper.ToObject(content);
+        Log.Debug(content);
+        if ((int)jsonData["code"] != 0)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, (string)jsonData["msg"],true,"确定",null);
+            return;
+        }
+        UIManage.Instance.ShowAlert(string.Empty, "注册成功，请稍等",true, "确定", null);
+        SendLogin();
+    }
+
+    void SendLogin()
+    {
+        LoginManager.Instance.username = username;
+        LoginManager.Instance.password = password;
+        SocketManage.Instance.ConnectLoginServer();
+        SendUtilsPlatform.SendLoginCmd(username, MD5Tool.Encrypt(password));
+    }
+}
