@@ -1,6 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System;
+using sysUtility;
 
 /// <summary>
 /// Drives the back key, focus and pause handling, and the forced return to the main scene when play

@@ -154,8 +154,8 @@ public class ChoosePayMethod : MonoBehaviour
         {
             Debug.Log(e.Message);
         }
-        User users = DataManager.Instance.UserData;
-        int userID = users.userID;
+        UserData users = DataManager.Instance.UserData;
+        int userID = (int)users.userID;
         // corid keeps its previous value if the cast fails, so an older order id could be reused.
         if (corid != null)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using sysUtility;
 
 /// <summary>
 /// 这些是与房间交互的游戏指令
@@ -15,6 +16,7 @@ class CmdGame
     public const int SUB_GR_LOGON_ERROR = 111;				//登录失败
     public const int SUB_GR_LOGON_FINISH = 112;		        //登录完成
     public const int SUB_GR_DETECT_SOCKET = 200;            //主动探测
+    public const int MDM_GR_LOGON_ROOM = 210;                //房间登录 (value unknown; unique among the dispatched main ids)
 
     //用户命令
     public const int MDM_GR_USER = 202;						//用户信息

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TPlaza;
 using System.Text;
 using System;
+using sysUtility;
 
 class CmdPlatform
 {

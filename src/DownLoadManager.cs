@@ -70,7 +70,7 @@ public class DownLoadManager : MonoBehaviour {
     /// <returns></returns>
     IEnumerator DownloadFace(uint userid,int faceid)
     {
-        WWW www = new WWW("http://res.avatars.example/" + userid + ".jpg");
+        WWW www = new WWW(Define.AVATAR_SERVER + userid + ".jpg");
         yield return www;
         byte[] texBytes = www.bytes;
         // The bytes are written and the face ID stored whatever the download result was, so an

@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using RalraNorGameClient;
-using CmdHuapai;
+using enOperateResult = CmdHuapai.enOperateResult;
+using sysUtility;
 
 public class GameMELRATORManager : MonoBehaviour
 {

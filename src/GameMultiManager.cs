@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using sysUtility;
 
 /// <summary>
 /// Table-screen controller for one multiplayer game. It turns server scene and game messages into

@@ -1,4 +1,5 @@
 using UnityEngine;
+using sysUtility;
 
 public class IOSBridge : MonoBehaviour   //互相调用
 {

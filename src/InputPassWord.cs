@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using sysUtility;
 
 /// <summary>
 /// Password prompt for joining a locked table; SetInfo must be called before OK so the sit request

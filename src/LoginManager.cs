@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LitJson;
+using sysUtility;
 
 
 public class LoginManager : MonoBehaviour {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using sysUtility;
 
 /// <summary>
 /// Boot state machine driven by Update: Start moves to STATE_ADD_SCRIPT, which adds SocketManage

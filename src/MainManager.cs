@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using System.IO;
+using sysUtility;
 
 /// <summary>
 /// 游戏主界面相关代码

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using sysUtility;
 
 /// <summary>
 /// Handles match protocol messages and owns the pending fee and the pending result for the ribbon.

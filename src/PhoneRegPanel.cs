@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
+using sysUtility;
 public class PhoneRegPanel : MonoBehaviour
 {
     public GameObject btn_GetIdentify;

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using LitJson;
+using sysUtility;
 
 /// <summary>
 /// Builds the room list from config/room.json in StreamingAssets; the last instance to wake

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Text;
+using sysUtility;
 
 /// <summary>
 /// One row in the custom-room table list; clicking it asks the server to seat the player at this

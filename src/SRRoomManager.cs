@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using sysUtility;
 
 //宣城精调房间
 public class SRRoomManager : MonoBehaviour

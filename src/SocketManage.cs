@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 
 using GameNetWork.Socket;
+using sysUtility;
 
 /// <summary>
 /// Singleton MonoBehaviour that owns the SocketClient. It moves errors from socket threads onto the
@@ -12,6 +13,13 @@ using GameNetWork.Socket;
 /// </summary>
 public class SocketManage : MonoBehaviour
 {
+    /// <summary>Ids of the game packets the operate panels send (same as CmdFrame/CmdSUB).</summary>
+    public static class Constants
+    {
+        public enum MainSocketEventType { EVENT_GAME = CmdFrame.MDM_GF_GAME }
+        public enum MainSocketMessageType { SUBMAIN_SOCKET_MESSAGE_CANG_CARD = CmdSUB.SUB_C_ANGLE_CAERD, SUBMAIN_SOCKET_MESSAGE_OUT_CARD = CmdSUB.SUB_C_OPERATE_CARD }
+    }
+
     #region VAR
 
     public const int NET_ERROR_TIME_OUT = 4097;
@@ -240,6 +248,7 @@ public class SocketManage : MonoBehaviour
             // packet key for the new session.
             this.CloseSoket();
         }
+        ReceiveHandler.Clear(); // a half packet of the old link must not prefix the new one
         // Counts as a fresh sign of life, so the heartbeat does not fire straight after
         // reconnecting.
         LifeLastTime = Utility.GetNowUnixTimeStamp();
@@ -248,6 +257,7 @@ public class SocketManage : MonoBehaviour
         // Received bytes go straight to ReceiveHandler.Handle on the socket thread. They are
         // parsed later, in Update, through ReceiveHandler.GetCmd.
         SocketClient.m_eSocketReceiveEventHandler = ReceiveHandler.Handle;
+        SocketClient.m_eSocketReceiveEventHandler += EventDispatcher.EventReceiveCallback;
         SocketClient.m_eSocketEventHandler = this.OnSocketError;
 
         if (Application.internetReachability != NetworkReachability.NotReachable)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using LitJson;
+using sysUtility;
 
 public class TailorGroupManager : MonoBehaviour
 {

@@ -148,7 +148,7 @@ public class UIManage : MonoBehaviour
         Resources.UnloadUnusedAssets();
     }
     //显示信息弹出框
-	public void ShowMessageBox(string title,string content, UIEventListener.VoidDelegate okFunc, UIEventListener.VoidDelegate cancelFunc)
+	public void ShowMessageBox(string title,string content, UIEventListener.VoidDelegate okFunc, UIEventListener.VoidDelegate cancelFunc = null)
 	{
 		if(UIRoot != null)
 		{

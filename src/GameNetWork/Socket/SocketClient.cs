@@ -19,8 +19,8 @@ namespace GameNetWork.Socket
         /// </summary>
         public delegate void SocketConnectEventHandler();
         /// <summary>
-        /// Never invoked by the code shown. Connect success is reported through
-        /// m_eSocketEventHandler with SocketEvent.ConnectSuccess.
+        /// Called on connect success, right after m_eSocketEventHandler gets
+        /// SocketEvent.ConnectSuccess.
         /// </summary>
         public static SocketConnectEventHandler m_eSocketConnectEventHandler = null;
         /// <summary>
@@ -147,6 +147,7 @@ namespace GameNetWork.Socket
                     // final before m_mreConnectDone.Set in finally releases ConnectServer.
                     m_bIsConnectsuccessful = true;
                     EventSocketEvent(SocketEvent.ConnectSuccess);
+                    EventSocketConnect();
                     // The stream must be stored before ReceiveData. OnReceive and SendData use
                     // m_nsNetworkStream.
                     client.m_nsNetworkStream = client.GetStream();

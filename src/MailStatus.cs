@@ -1,0 +1,7 @@
+/// <summary>
+/// Mail status, one byte on the wire; 0 is unread.
+/// </summary>
+public enum MailStatus : byte
+{
+    Mail_Read = 1,
+}

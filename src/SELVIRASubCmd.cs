@@ -1,0 +1,7 @@
+/// <summary>
+/// Room sub command ids (RoomManager, RoomItemManager).
+/// </summary>
+public enum SELVIRASubCmd
+{
+    SUB_GR_LOGON_USERID = CmdGame.SUB_GR_LOGON_USERID,  //102
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// State of a UIOnOffSwitchButton.
+/// </summary>
+public enum UIOnOffSwitchButtonState
+{
+    ON,
+    OFF,
+}
