@@ -1,0 +1,35 @@
+// Stand-in for the prefabs, which are not in the project: Resources.Provider builds a prefab that a job loads
+// from the script the code shows it carries (e.g. ShowAlert reads AlertController off "Prefabs/UI/AlertPrefab"),
+// with its references wired as in a scene. Any other path stays a blank placeholder.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Prefabs
+{
+    /// <summary>Resource path to the scripts on the prefab's root.</summary>
+    public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
+    {
+        { "Prefabs/UI/AlertPrefab", new[] { "AlertController" } },
+        { "Prefabs/UI/MessageBox", new[] { "UIMessagebox" } },
+        { "Prefabs/UI/CommonTip", new[] { "CommonTipManager" } },
+        { "Prefabs/UI/Login/LoadResOutTime", new[] { "LoadResOutTime" } },
+        { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
+        { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
+    };
+
+    public static UnityEngine.Object Build(string path, Type type)
+    {
+        string[] scripts;
+        if (!Scripts.TryGetValue(path, out scripts))
+        {
+            return null;
+        }
+        GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        foreach (string script in scripts)
+        {
+            Scenes.Add(go, script);
+        }
+        return go;
+    }
+}
