@@ -1,0 +1,116 @@
+// What the tests share: a fresh engine and persistent-data folder, the stand-in servers with Define pointed at
+// them, and frame stepping. Tests run one at a time, since the engine and the scripts' singletons are static.
+using System;
+using System.IO;
+using System.Threading;
+using Server;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Harness : IDisposable
+{
+    public readonly StandInServers Servers;
+    public readonly string DataPath;
+    static readonly StringWriter _log = new StringWriter();
+    static readonly TextWriter _out = Capture();
+
+    public Harness(bool servers = true)
+    {
+        EngineLoop.Reset();
+        DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataPath);
+        Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
+        EngineLoop.SceneHook = Scenes.Build;
+        Resources.Provider = Prefabs.Build;
+        if (servers)
+        {
+            Servers = StandInServers.Start();
+            Program.Connect(Servers);
+        }
+    }
+
+    /// <summary>What the scripts and stand-ins printed since this harness was made.</summary>
+    public string Log
+    {
+        get
+        {
+            lock (_out)
+            {
+                return _log.ToString().Substring(_logStart);
+            }
+        }
+    }
+    readonly int _logStart = LogLength();
+
+    static int LogLength()
+    {
+        lock (_out)
+        {
+            return _log.GetStringBuilder().Length;
+        }
+    }
+
+    static TextWriter Capture()
+    {
+        // Synchronized writers lock on themselves, so reading under lock (_out) sees whole lines.
+        TextWriter output = TextWriter.Synchronized(_log);
+        Console.SetOut(output);
+        return output;
+    }
+
+    /// <summary>Runs n frames of 1/30 s.</summary>
+    public void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            EngineLoop.RunFrame(1f / 30);
+        }
+    }
+
+    /// <summary>Runs frames, letting sockets and HTTP work in real time, until done() or the seconds run out.</summary>
+    public bool Until(Func<bool> done, float seconds = 10)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done())
+        {
+            if (DateTime.UtcNow > end)
+            {
+                return false;
+            }
+            EngineLoop.RunFrame(1f / 30);
+            Thread.Sleep(5);
+        }
+        return true;
+    }
+
+    /// <summary>Loads a scene as the Player does and runs frames until it is built.</summary>
+    public void Load(string level)
+    {
+        Application.LoadLevel(level);
+        Frames(1);
+    }
+
+    public void Dispose()
+    {
+        if (SocketManage.Instance != null)
+        {
+            SocketManage.Instance.CloseSoket();
+        }
+        EngineLoop.Reset();
+        // A fresh process starts with empty packet queues.
+        SendHandler.Clear();
+        ReceiveHandler.Clear();
+        if (Servers != null)
+        {
+            Servers.Dispose();
+        }
+        try
+        {
+            Directory.Delete(DataPath, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+}
