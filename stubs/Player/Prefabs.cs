@@ -16,6 +16,7 @@ public static class Prefabs
         { "Prefabs/UI/Login/LoadResOutTime", new[] { "LoadResOutTime" } },
         { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
+        { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)

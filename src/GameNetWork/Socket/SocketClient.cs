@@ -250,8 +250,12 @@ namespace GameNetWork.Socket
             try
             {
                 int numberOfBytesRead = ns.EndRead(ar);
-                // A 0-byte read means the peer closed the stream. The read chain stops here and no
+                // A 0-byte read means the peer closed the stream. The read chain stops here and the
                 // close event is raised.
+                if (numberOfBytesRead == 0)
+                {
+                    EventSocketEvent(SocketEvent.ErrorConnectClose);
+                }
                 if (numberOfBytesRead > 0)
                 {
                     Debug.Log("接收到数据：size=" + numberOfBytesRead);

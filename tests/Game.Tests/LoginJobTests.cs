@@ -1,0 +1,241 @@
+// From the start to the hall (issue 5): boot, version check, logins, Loading, heartbeat and disconnect,
+// switch account and the hall's first requests, each from where its user starts it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Server;
+using UnityEngine;
+using Xunit;
+
+public class LoginJobTests : IDisposable
+{
+    readonly Harness h = new Harness();
+    readonly List<string> scenes = new List<string>();
+
+    public LoginJobTests()
+    {
+        EngineLoop.SceneHook = level =>
+        {
+            scenes.Add(level);
+            Scenes.Build(level);
+        };
+    }
+
+    public void Dispose()
+    {
+        h.Dispose();
+    }
+
+    Account Alice()
+    {
+        return h.Servers.Accounts.Create("alice", "secret1");
+    }
+
+    /// <summary>Boots the Login scene until the version check has taken LoadRes away.</summary>
+    void Boot()
+    {
+        h.Load("Login");
+        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null), "the boot checks and the version check end");
+    }
+
+    void Type(string name, string password)
+    {
+        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = name;
+        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = password;
+        UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
+    }
+
+    bool InHall()
+    {
+        return h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0);
+    }
+
+    static string AlertText()
+    {
+        GameObject alert = GameObject.Find("AlertPrefab(Clone)");
+        return alert == null ? null : alert.GetComponent<AlertController>().alertContent.text;
+    }
+
+    [Fact]
+    public void BootRunsTheManagerChecksAndTheVersionCheck()
+    {
+        Boot();
+        Assert.Contains("[web] GET /webservice/version.aspx", h.Log);
+        Assert.Contains("最新版本:1 1", h.Log);
+        Assert.NotNull(GameObject.Find("Manager").GetComponent<SocketManage>());
+        Assert.DoesNotContain("[Exception]", h.Log);
+    }
+
+    [Theory]
+    [InlineData("1", "0", null)]
+    [InlineData("2", "1", "UpdateVer1(Clone)")]
+    [InlineData("2", "0", "UpdateVer2(Clone)")]
+    public void VersionCheckGoesOnOrOffersTheUpdate(string serverVersion, string force, string panel)
+    {
+        h.Servers.Web.Version = serverVersion;
+        h.Servers.Web.Force = force;
+        Boot();
+        h.Frames(2);
+        if (panel == null)
+        {
+            Assert.Contains("第一次进入，自动登录", h.Log);
+            Assert.Null(GameObject.Find("UpdateVer1(Clone)"));
+        }
+        else
+        {
+            Assert.NotNull(GameObject.Find(panel));
+            Assert.DoesNotContain("第一次进入，自动登录", h.Log);
+        }
+    }
+
+    [Fact]
+    public void AutoLoginWithTheCredentialsSavedByAnEarlierLogin()
+    {
+        Alice();
+        PlayerPrefs.SetString("username", "alice");
+        PlayerPrefs.SetString("password", "secret1");
+        Boot();
+        Assert.True(InHall());
+        Assert.Equal("alice", DataManager.Instance.UserData.username);
+    }
+
+    [Fact]
+    public void AutoLoginFromALoginCfFileWhichIsThenRemoved()
+    {
+        Alice();
+        using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(h.DataPath, "Login.cf"))))
+        {
+            w.Write(0);
+            foreach (string s in new[] { "alice", "secret1" })
+            {
+                byte[] b = System.Text.Encoding.UTF8.GetBytes(s);
+                w.Write(b.Length);
+                w.Write(b);
+            }
+        }
+        Boot();
+        Assert.True(InHall());
+        Assert.False(File.Exists(Path.Combine(h.DataPath, "Login.cf")));
+    }
+
+    [Fact]
+    public void LoginWithNameAndPasswordGoesThroughLoadingToTheHall()
+    {
+        Account alice = Alice();
+        alice.Phone = "13800000000";
+        alice.BankGold = 1234;
+        alice.VipDate = new DateTime(2030, 5, 6);
+        Boot();
+        Type("alice", "secret1");
+        Assert.True(InHall());
+        Assert.Equal(new[] { "Login", "Loading", "Main" }, scenes);
+        UserData user = DataManager.Instance.UserData;
+        Assert.Equal(alice.UserID, user.userID);
+        Assert.Equal("13800000000", user.dtp_user_tel);
+        Assert.Equal(1234, user.BankGold);
+        Assert.Equal(2030, (int)user.year);
+        Assert.Equal(5, (int)user.Mouth);
+        Assert.Equal("secret1", PlayerPrefs.GetString("password"));
+    }
+
+    [Theory]
+    [InlineData("alice", "wrong", LoginServer.LogonErrorText)]
+    [InlineData("nobody", "secret1", LoginServer.LogonErrorText)]
+    [InlineData("", "secret1", "请输入用户名")]
+    [InlineData("alice", "", "请输入密码")]
+    public void AFailedLoginShowsWhy(string name, string password, string text)
+    {
+        Alice();
+        Boot();
+        Type(name, password);
+        Assert.True(h.Until(() => AlertText() != null));
+        Assert.Equal(text, AlertText());
+        Assert.Equal("Login", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheIosBridgeHandsOverALogin()
+    {
+        Alice();
+        Boot();
+        GameObject.Find("UnityIOSBridge").SendMessage("Callback", "name=alice&pwd=secret1");
+        Assert.True(InHall());
+        Assert.Equal("alice", DataManager.Instance.UserData.username);
+    }
+
+    [Fact]
+    public void TheIosBridgeOffersToSwitchWhenAnotherUserIsInTheHall()
+    {
+        Alice();
+        Boot();
+        Type("alice", "secret1");
+        Assert.True(InHall());
+        GameObject.Find("UnityIOSBridge").SendMessage("Callback", "name=bob&pwd=secret2");
+        GameObject box = GameObject.Find("MessageBox(Clone)");
+        Assert.Equal("你的账号不同，是否切换？", box.GetComponent<UIMessagebox>().LabelContent.GetComponent<UILabel>().text);
+        h.Frames(1);
+        UICamera.Notify(box.GetComponent<UIMessagebox>().BtnOk, "OnClick", null);
+        // The new login screen logs in with the name the bridge handed over.
+        Assert.True(h.Until(() => Application.loadedLevelName == "Login" && !Global.isLogin));
+        Assert.Equal("bob", Global.ExchangeName);
+    }
+
+    [Fact]
+    public void TheServersHeartbeatKeepsTheLinkAliveAndItsCloseEndsInAnAlert()
+    {
+        Alice();
+        h.Servers.Login.HeartbeatInterval = TimeSpan.FromMilliseconds(200);
+        Boot();
+        SocketManage.Instance.ConnectLoginServer();
+        long before = SocketManage.Instance.LifeLastTime;
+        Assert.True(h.Until(() => SocketManage.Instance.LifeLastTime > before));
+        h.Servers.Login.DropAll();
+        Assert.True(h.Until(() => AlertText() != null));
+        Assert.Equal("连接失败，请稍后再试或联系客服", AlertText());
+    }
+
+    [Fact]
+    public void SwitchAccountGoesBackToALoginScreenReadyForAnotherUser()
+    {
+        Alice();
+        h.Servers.Accounts.Create("bob", "secret2");
+        Boot();
+        Type("alice", "secret1");
+        Assert.True(InHall());
+        UICamera.Notify(MainManager.Instance.btnSetting, "OnClick", null);
+        h.Frames(1);
+        UICamera.Notify(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn, "OnClick", null);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Login" && LoginManager.Instance != null));
+        // The saved credentials log alice in again by themselves, as in the game; forget them to type bob's.
+        PlayerPrefs.SetString("password", "");
+        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
+        Type("bob", "secret2");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.UserData.username == "bob"));
+    }
+
+    [Fact]
+    public void TheHallAsksForPropsScoreAndGameListAndLogsIntoVoice()
+    {
+        Account alice = Alice();
+        alice.Score = 5555;
+        alice.Props[1001] = 3;
+        Boot();
+        Type("alice", "secret1");
+        Assert.True(InHall());
+        Assert.True(h.Until(() => gotye.GotyeAPI.GetInstance().IsOnLine() == 1));
+        Assert.Equal(5555, DataManager.Instance.UserData.gameScore);
+        Assert.Equal(3, Global.RoseCount);
+        // The list is grouped by kind: every server sits under its own kind.
+        Assert.Equal(5, DataManager.Instance.listGameKind.Count);
+        foreach (KeyValuePair<int, List<tagGameServer>> kind in DataManager.Instance.listGameServer)
+        {
+            Assert.True(DataManager.Instance.listGameKind.ContainsKey(kind.Key));
+            Assert.All(kind.Value, s => Assert.Equal(kind.Key, (int)s.wKindID));
+        }
+        // A second list (as after two hours in the background) replaces the first without throwing.
+        SocketManage.Instance.ConnectLoginServer();
+        SendUtilsPlatform.SendRequestGamelist();
+        Assert.True(h.Until(() => h.Log.Split("[login] game list").Length == 3 && DataManager.Instance.listGameKind.Count == 5));
+        Assert.DoesNotContain("handler failed", h.Log);
+    }
+}
