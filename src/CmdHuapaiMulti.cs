@@ -38,107 +38,13 @@ public static class CmdHuapaiMulti
 
     // ---- structs ----
 
-    public class CMD_WeaveItem : StructBase
-    {
-        public byte cbWeaveKind;
-        public byte cbCenterCard;
-        public byte cbHuaCardCount;
-
-        public static int Size
-        {
-            get { return 3; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            cbWeaveKind = ReadByte();
-            cbCenterCard = ReadByte();
-            cbHuaCardCount = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteByte(cbWeaveKind);
-            WriteByte(cbCenterCard);
-            WriteByte(cbHuaCardCount);
-            return base.ToArray();
-        }
-    }
+    public class CMD_WeaveItem : CmdHuapai.CMD_WeaveItem { }
 
     //空闲状态（场景）
-    public class CMD_S_StatusFree : StructBase
-    {
-        public long lCellScore;
-        public ushort wBankerUser;
-
-        public static int Size
-        {
-            get { return 8 + 2; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            lCellScore = ReadLongLong();
-            wBankerUser = ReadWord();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteLongLong(lCellScore);
-            WriteWord(wBankerUser);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_StatusFree : CmdHuapai.CMD_S_StatusFree { }
 
     //藏牌状态（场景）
-    public class CMD_S_StatusCang : StructBase
-    {
-        public long lCellScore;
-        public ushort wBankerUser;
-        public byte cbLeftCardCount;
-        public ushort wFirstCurrentUser;
-        public byte cbFirstCurrentAction;
-        public byte[] cbCardData = new byte[MaxCount];
-        public int[] bSiCangIndex = new int[CmdHuapai.MAX_INDEX];
-        public int[] bWuCangIndex = new int[CmdHuapai.MAX_INDEX];
-        public CmdHuapai.CMD_HuCardItem HuCardItem = new CmdHuapai.CMD_HuCardItem();
-
-        public static int Size
-        {
-            get { return 8 + 2 + 1 + 2 + 1 + MaxCount + 2 * CmdHuapai.MAX_INDEX + CmdHuapai.CMD_HuCardItem.Size; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            lCellScore = ReadLongLong();
-            wBankerUser = ReadWord();
-            cbLeftCardCount = ReadByte();
-            wFirstCurrentUser = ReadWord();
-            cbFirstCurrentAction = ReadByte();
-            cbCardData = ReadBytes(MaxCount);
-            bSiCangIndex = CmdHuapai.ToInts(ReadBytes(CmdHuapai.MAX_INDEX));
-            bWuCangIndex = CmdHuapai.ToInts(ReadBytes(CmdHuapai.MAX_INDEX));
-            HuCardItem = new CmdHuapai.CMD_HuCardItem();
-            HuCardItem.Init(ReadBytes(CmdHuapai.CMD_HuCardItem.Size));
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteLongLong(lCellScore);
-            WriteWord(wBankerUser);
-            WriteByte(cbLeftCardCount);
-            WriteWord(wFirstCurrentUser);
-            WriteByte(cbFirstCurrentAction);
-            WriteBytes(cbCardData, MaxCount);
-            WriteBytes(CmdHuapai.ToBytes(bSiCangIndex), CmdHuapai.MAX_INDEX);
-            WriteBytes(CmdHuapai.ToBytes(bWuCangIndex), CmdHuapai.MAX_INDEX);
-            WriteBytes(HuCardItem.ToArray(), CmdHuapai.CMD_HuCardItem.Size);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_StatusCang : CmdHuapai.CMD_S_StatusCang { }
 
     //游戏状态（场景）：弃牌每座 34 张，组合每座 8 个，bHu 为各座是否已胡
     public class CMD_S_StatusPlay : StructBase
@@ -220,231 +126,25 @@ public static class CmdHuapaiMulti
     }
 
     //开始藏牌 (98)
-    public class CMD_S_GameStartCang : StructBase
-    {
-        public ushort wBankerUser;
-        public ushort wFirstCurrentUser;
-        public byte cbFirstCurrentAction;
-        public long lCellScore;
-        public byte[] cbCardData = new byte[MaxCount];
-        public CmdHuapai.CMD_HuCardItem HuCardItem = new CmdHuapai.CMD_HuCardItem();
-
-        public static int Size
-        {
-            get { return 2 + 2 + 1 + 8 + MaxCount + CmdHuapai.CMD_HuCardItem.Size; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wBankerUser = ReadWord();
-            wFirstCurrentUser = ReadWord();
-            cbFirstCurrentAction = ReadByte();
-            lCellScore = ReadLongLong();
-            cbCardData = ReadBytes(MaxCount);
-            HuCardItem = new CmdHuapai.CMD_HuCardItem();
-            HuCardItem.Init(ReadBytes(CmdHuapai.CMD_HuCardItem.Size));
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wBankerUser);
-            WriteWord(wFirstCurrentUser);
-            WriteByte(cbFirstCurrentAction);
-            WriteLongLong(lCellScore);
-            WriteBytes(cbCardData, MaxCount);
-            WriteBytes(HuCardItem.ToArray(), CmdHuapai.CMD_HuCardItem.Size);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_GameStartCang : CmdHuapai.CMD_S_GameStartCang { }
 
     //开始游戏 (99)
-    public class CMD_S_GameStartPlay : StructBase
-    {
-        public ushort wBankerUser;
-        public ushort wCurrentUser;
-        public long lCellScore;
-        public byte[] cbCardData = new byte[MaxCount];
-
-        public static int Size
-        {
-            get { return 2 + 2 + 8 + MaxCount; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wBankerUser = ReadWord();
-            wCurrentUser = ReadWord();
-            lCellScore = ReadLongLong();
-            cbCardData = ReadBytes(MaxCount);
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wBankerUser);
-            WriteWord(wCurrentUser);
-            WriteLongLong(lCellScore);
-            WriteBytes(cbCardData, MaxCount);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_GameStartPlay : CmdHuapai.CMD_S_GameStartPlay { }
 
     //首轮藏牌发牌 (112)
-    public class CMD_S_SendCangCard : StructBase
-    {
-        public ushort wCurrentUser;
-        public byte cbSendCount;
-        public byte[] cbCardData = new byte[CmdHuapai.SEND_COUNT];
-
-        public static int Size
-        {
-            get { return 2 + 1 + CmdHuapai.SEND_COUNT; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wCurrentUser = ReadWord();
-            cbSendCount = ReadByte();
-            cbCardData = ReadBytes(CmdHuapai.SEND_COUNT);
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wCurrentUser);
-            WriteByte(cbSendCount);
-            WriteBytes(cbCardData, CmdHuapai.SEND_COUNT);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_SendCangCard : CmdHuapai.CMD_S_SendCangCard { }
 
     //发牌 (102)
-    public class CMD_S_SendCard : StructBase
-    {
-        public ushort wCurrentUser;
-        public byte cbSendCount;
-        public byte[] cbCardData = new byte[CmdHuapai.SEND_COUNT];
-        public byte cbActionMask;
-        public CmdHuapai.CMD_HuCardItem HuCardItem = new CmdHuapai.CMD_HuCardItem();
-
-        public static int Size
-        {
-            get { return 2 + 1 + CmdHuapai.SEND_COUNT + 1 + CmdHuapai.CMD_HuCardItem.Size; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wCurrentUser = ReadWord();
-            cbSendCount = ReadByte();
-            cbCardData = ReadBytes(CmdHuapai.SEND_COUNT);
-            cbActionMask = ReadByte();
-            HuCardItem = new CmdHuapai.CMD_HuCardItem();
-            HuCardItem.Init(ReadBytes(CmdHuapai.CMD_HuCardItem.Size));
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wCurrentUser);
-            WriteByte(cbSendCount);
-            WriteBytes(cbCardData, CmdHuapai.SEND_COUNT);
-            WriteByte(cbActionMask);
-            WriteBytes(HuCardItem.ToArray(), CmdHuapai.CMD_HuCardItem.Size);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_SendCard : CmdHuapai.CMD_S_SendCard { }
 
     //出牌 (101)
-    public class CMD_S_OutCard : StructBase
-    {
-        public ushort wOutCardUser;
-        public byte cbOutCardData;
-
-        public static int Size
-        {
-            get { return 3; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wOutCardUser = ReadWord();
-            cbOutCardData = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wOutCardUser);
-            WriteByte(cbOutCardData);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_OutCard : CmdHuapai.CMD_S_OutCard { }
 
     //操作提示 (103)
-    public class CMD_S_OperateNotify : StructBase
-    {
-        public ushort wResumeUser;
-        public byte cbActionMask;
-        public byte cbActionCard;
-        public CmdHuapai.CMD_HuCardItem HuCardItem = new CmdHuapai.CMD_HuCardItem();
-
-        public static int Size
-        {
-            get { return 2 + 1 + 1 + CmdHuapai.CMD_HuCardItem.Size; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wResumeUser = ReadWord();
-            cbActionMask = ReadByte();
-            cbActionCard = ReadByte();
-            HuCardItem = new CmdHuapai.CMD_HuCardItem();
-            HuCardItem.Init(ReadBytes(CmdHuapai.CMD_HuCardItem.Size));
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wResumeUser);
-            WriteByte(cbActionMask);
-            WriteByte(cbActionCard);
-            WriteBytes(HuCardItem.ToArray(), CmdHuapai.CMD_HuCardItem.Size);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_OperateNotify : CmdHuapai.CMD_S_OperateNotify { }
 
     //操作结果 (104)
-    public class CMD_S_OperateResult : StructBase
-    {
-        public ushort wOperateUser;
-        public byte cbOperateCode;
-        public byte cbOperateCard;
-        public byte cbHuaCardCount;
-
-        public static int Size
-        {
-            get { return 5; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wOperateUser = ReadWord();
-            cbOperateCode = ReadByte();
-            cbOperateCard = ReadByte();
-            cbHuaCardCount = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wOperateUser);
-            WriteByte(cbOperateCode);
-            WriteByte(cbOperateCard);
-            WriteByte(cbHuaCardCount);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_OperateResult : CmdHuapai.CMD_S_OperateResult { }
 
     //藏牌结果 (124)：bFinishCang 结束藏牌阶段，bBankerHu 庄家可胡
     public class CMD_S_CangResult : StructBase
@@ -614,77 +314,11 @@ public static class CmdHuapaiMulti
     }
 
     //出牌 (C→S 400/1)
-    public class CMD_C_OutCard : StructBase
-    {
-        public byte cbCardData;
-
-        public static int Size
-        {
-            get { return 1; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            cbCardData = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteByte(cbCardData);
-            return base.ToArray();
-        }
-    }
+    public class CMD_C_OutCard : CmdHuapai.CMD_C_OutCard { }
 
     //藏牌 (C→S 400/2)
-    public class CMD_C_CangCard : StructBase
-    {
-        public int cbOperateCode;
-        public int cbOperateCard;
-
-        public static int Size
-        {
-            get { return 2; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            cbOperateCode = ReadByte();
-            cbOperateCard = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteByte((byte)cbOperateCode);
-            WriteByte((byte)cbOperateCard);
-            return base.ToArray();
-        }
-    }
+    public class CMD_C_CangCard : CmdHuapai.CMD_C_CangCard { }
 
     //操作 (C→S 400/3)
-    public class CMD_C_OperateCard : StructBase
-    {
-        public int cbOperateCode;
-        public int cbOperateCard;
-
-        public static int Size
-        {
-            get { return 2; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            cbOperateCode = ReadByte();
-            cbOperateCard = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteByte((byte)cbOperateCode);
-            WriteByte((byte)cbOperateCard);
-            return base.ToArray();
-        }
-    }
+    public class CMD_C_OperateCard : CmdHuapai.CMD_C_OperateCard { }
 }

@@ -67,59 +67,10 @@ public static class CmdHuapaiSBG
         }
     }
 
-    public class CMD_WeaveItem : StructBase
-    {
-        public byte cbWeaveKind;
-        public byte cbCenterCard;
-        public byte cbHuaCardCount;
-
-        public static int Size
-        {
-            get { return 3; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            cbWeaveKind = ReadByte();
-            cbCenterCard = ReadByte();
-            cbHuaCardCount = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteByte(cbWeaveKind);
-            WriteByte(cbCenterCard);
-            WriteByte(cbHuaCardCount);
-            return base.ToArray();
-        }
-    }
+    public class CMD_WeaveItem : CmdHuapai.CMD_WeaveItem { }
 
     //空闲状态（场景）
-    public class CMD_S_StatusFree : StructBase
-    {
-        public long lCellScore;
-        public ushort wBankerUser;
-
-        public static int Size
-        {
-            get { return 8 + 2; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            lCellScore = ReadLongLong();
-            wBankerUser = ReadWord();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteLongLong(lCellScore);
-            WriteWord(wBankerUser);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_StatusFree : CmdHuapai.CMD_S_StatusFree { }
 
     //藏牌状态（场景）：cbLReplace 癞子替换，bTuoGuan 各座托管
     public class CMD_S_StatusCang : StructBase
@@ -298,65 +249,10 @@ public static class CmdHuapaiSBG
     }
 
     //开始游戏 (99)
-    public class CMD_S_GameStartPlay : StructBase
-    {
-        public ushort wBankerUser;
-        public ushort wCurrentUser;
-        public long lCellScore;
-        public byte[] cbCardData = new byte[CmdHuapai.MaxCount];
-
-        public static int Size
-        {
-            get { return 2 + 2 + 8 + CmdHuapai.MaxCount; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wBankerUser = ReadWord();
-            wCurrentUser = ReadWord();
-            lCellScore = ReadLongLong();
-            cbCardData = ReadBytes(CmdHuapai.MaxCount);
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wBankerUser);
-            WriteWord(wCurrentUser);
-            WriteLongLong(lCellScore);
-            WriteBytes(cbCardData, CmdHuapai.MaxCount);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_GameStartPlay : CmdHuapai.CMD_S_GameStartPlay { }
 
     //首轮藏牌发牌 (112)
-    public class CMD_S_SendCangCard : StructBase
-    {
-        public ushort wCurrentUser;
-        public byte cbSendCount;
-        public byte[] cbCardData = new byte[CmdHuapai.SEND_COUNT];
-
-        public static int Size
-        {
-            get { return 2 + 1 + CmdHuapai.SEND_COUNT; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wCurrentUser = ReadWord();
-            cbSendCount = ReadByte();
-            cbCardData = ReadBytes(CmdHuapai.SEND_COUNT);
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wCurrentUser);
-            WriteByte(cbSendCount);
-            WriteBytes(cbCardData, CmdHuapai.SEND_COUNT);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_SendCangCard : CmdHuapai.CMD_S_SendCangCard { }
 
     //发牌 (102)
     public class CMD_S_SendCard : StructBase
@@ -395,30 +291,7 @@ public static class CmdHuapaiSBG
     }
 
     //出牌 (101)
-    public class CMD_S_OutCard : StructBase
-    {
-        public ushort wOutCardUser;
-        public byte cbOutCardData;
-
-        public static int Size
-        {
-            get { return 3; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wOutCardUser = ReadWord();
-            cbOutCardData = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wOutCardUser);
-            WriteByte(cbOutCardData);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_OutCard : CmdHuapai.CMD_S_OutCard { }
 
     //操作提示 (103)
     public class CMD_S_OperateNotify : StructBase
@@ -454,36 +327,7 @@ public static class CmdHuapaiSBG
     }
 
     //操作结果 (104)
-    public class CMD_S_OperateResult : StructBase
-    {
-        public ushort wOperateUser;
-        public byte cbOperateCode;
-        public byte cbOperateCard;
-        public byte cbHuaCardCount;
-
-        public static int Size
-        {
-            get { return 5; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            wOperateUser = ReadWord();
-            cbOperateCode = ReadByte();
-            cbOperateCard = ReadByte();
-            cbHuaCardCount = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteWord(wOperateUser);
-            WriteByte(cbOperateCode);
-            WriteByte(cbOperateCard);
-            WriteByte(cbHuaCardCount);
-            return base.ToArray();
-        }
-    }
+    public class CMD_S_OperateResult : CmdHuapai.CMD_S_OperateResult { }
 
     //藏牌结果 (124)：cbCurrentAction 为 0 时藏牌阶段结束
     public class CMD_S_CangResult : StructBase
@@ -622,27 +466,7 @@ public static class CmdHuapaiSBG
     }
 
     //出牌 (C→S 400/1)
-    public class CMD_C_OutCard : StructBase
-    {
-        public byte cbCardData;
-
-        public static int Size
-        {
-            get { return 1; }
-        }
-
-        public override void Init(byte[] data)
-        {
-            base.Init(data);
-            cbCardData = ReadByte();
-        }
-
-        public override byte[] ToArray()
-        {
-            WriteByte(cbCardData);
-            return base.ToArray();
-        }
-    }
+    public class CMD_C_OutCard : CmdHuapai.CMD_C_OutCard { }
 
     //藏牌 (C→S 400/2)：cbLZReplace 255 为不替换（GameConstants.DELETE_LaiZi）
     public class CMD_C_CangCard : StructBase
