@@ -174,6 +174,10 @@ public class LoginManager : MonoBehaviour {
         {
             UIEventListener.Get(btnWechat).onClick = OnWechatClick;
         }
+        if (btnTry != null)
+        {
+            UIEventListener.Get(btnTry).onClick = BtnTryClick;
+        }
     }
 
     void BtnTryClick(GameObject go)

@@ -17,6 +17,8 @@ public static class Prefabs
         { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
+        { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
+        { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)

@@ -31,6 +31,10 @@ namespace Server
         public int DrawCount;
         public int FleeCount;
         public string Phone = string.Empty;
+        public string IDCard;                   //身份证 (Regwebservice)
+        public string RealName;                 //真实姓名 (Regwebservice)
+        public string MachineSerial;            //the device registered from
+        public string GuestPwd;                 //plain password RegGuest gives back to the device
         public DateTime? VipDate;               //member until
         public int UserRight = 32;              //32 shows the safe box
         public string Token;                    //set at each logon

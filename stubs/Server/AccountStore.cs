@@ -19,9 +19,10 @@ namespace Server
         private uint m_nextUserID = 1;
 
         /// <summary>
-        /// Creates an account with a new user id; null when the name is empty or taken.
+        /// Creates an account with a new user id; null when the name is empty or taken. The web
+        /// registrations give the password as its MD5 already (isMD5).
         /// </summary>
-        public Account Create(string name, string password)
+        public Account Create(string name, string password, bool isMD5 = false)
         {
             if (string.IsNullOrEmpty(name))
             {
@@ -35,7 +36,7 @@ namespace Server
                 }
                 Account account = new Account();
                 account.Name = name;
-                account.PasswordMD5 = MD5Tool.Encrypt(password ?? string.Empty);
+                account.PasswordMD5 = isMD5 ? password : MD5Tool.Encrypt(password ?? string.Empty);
                 account.UserID = m_nextUserID++;
                 account.GameID = 100000 + account.UserID;
                 account.NickName = name;
@@ -53,6 +54,22 @@ namespace Server
             {
                 Account account;
                 return name != null && m_byName.TryGetValue(name, out account) ? account : null;
+            }
+        }
+
+        /// <summary>The first account that matches (by phone, by device...); null if none.</summary>
+        public Account Find(Predicate<Account> match)
+        {
+            lock (m_lock)
+            {
+                foreach (Account account in m_byName.Values)
+                {
+                    if (match(account))
+                    {
+                        return account;
+                    }
+                }
+                return null;
             }
         }
 

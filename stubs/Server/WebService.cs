@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using LitJson;
+using sysUtility;
 
 namespace Server
 {
@@ -21,6 +22,18 @@ namespace Server
         private readonly AccountStore m_accounts;
         private readonly Dictionary<string, Func<Dictionary<string, string>, JsonData>> m_routes;
         private HttpListener m_listener;
+
+        /// <summary>An SMS code sent to a phone: its id (smsid), the code, and whether type 2 checked it.</summary>
+        private sealed class Sms
+        {
+            public int Id;
+            public string Code;
+            public bool Checked;
+        }
+
+        private readonly Dictionary<string, Sms> m_sms = new Dictionary<string, Sms>();
+        private readonly Random m_random = new Random();
+        private int m_nextSmsId = 1000;
 
         /// <summary>version.aspx: the newest version (a whole number), and "1" when updating is forced.</summary>
         public string Version { get; set; } = Global.Version;
@@ -41,6 +54,22 @@ namespace Server
             m_accounts = accounts;
             m_routes = new Dictionary<string, Func<Dictionary<string, string>, JsonData>>(StringComparer.OrdinalIgnoreCase);
             m_routes.Add("version", OnVersion);
+            m_routes.Add("TelToeReg", OnTelToeReg);
+            m_routes.Add("PhoneRegwebservice", OnPhoneRegwebservice);
+            m_routes.Add("Regwebservice", OnRegwebservice);
+            m_routes.Add("RegGuest", OnRegGuest);
+            m_routes.Add("forgetPassword", OnForgetPassword);
+            m_routes.Add("userinfo", OnUserinfo);
+        }
+
+        /// <summary>The last SMS code sent to the phone (standing for the phone's screen); null if none.</summary>
+        public string LastSms(string tel)
+        {
+            lock (m_sms)
+            {
+                Sms sms;
+                return tel != null && m_sms.TryGetValue(tel, out sms) ? sms.Code : null;
+            }
         }
 
         public void Start()
@@ -206,6 +235,229 @@ namespace Server
         private JsonData OnVersion(Dictionary<string, string> fields)
         {
             return Reply(0, string.Empty, Row("control", Control, "Version", Version, "Force", Force, "UdateAdd", UpdateUrl));
+        }
+
+        // TelToeReg.aspx: type 1 (tel) sends a code; type 2 (tel, smsid, confirms) checks it; type 3 (tel, point,
+        // MachineSerial, IP, password = MD5) creates the account named by the phone number, once the code is checked
+        private JsonData OnTelToeReg(Dictionary<string, string> fields)
+        {
+            string tel = Get(fields, "tel");
+            switch (Get(fields, "type"))
+            {
+                case "1":
+                    if (tel.Length == 0 || PhoneTaken(tel))
+                    {
+                        return Reply(1, tel.Length == 0 ? "请输入手机号" : "该手机号已注册");
+                    }
+                    return ReplySms(0, "验证码已发送", SendSms(tel));
+                case "2":
+                    if (!CheckSms(tel, fields, false))
+                    {
+                        return Reply(1, "验证码错误");
+                    }
+                    return Reply(0, "验证成功");
+                case "3":
+                    lock (m_sms)
+                    {
+                        Sms sms;
+                        if (!m_sms.TryGetValue(tel, out sms) || !sms.Checked)
+                        {
+                            return Reply(1, "请先验证手机号");
+                        }
+                    }
+                    Account account = PhoneTaken(tel) ? null : m_accounts.Create(tel, Get(fields, "password"), true);
+                    if (account == null)
+                    {
+                        return Reply(1, "该手机号已注册");
+                    }
+                    lock (account)
+                    {
+                        account.Phone = tel;
+                        account.MachineSerial = Get(fields, "MachineSerial");
+                    }
+                    lock (m_sms)
+                    {
+                        m_sms.Remove(tel);
+                    }
+                    return Reply(0, "注册成功", Row("accounts", account.Name));
+                default:
+                    return Reply(1, "参数错误");
+            }
+        }
+
+        // PhoneRegwebservice.aspx (accounts, pwd = MD5, point, MachineSerial, IP)
+        private JsonData OnPhoneRegwebservice(Dictionary<string, string> fields)
+        {
+            return Register(fields, false);
+        }
+
+        // Regwebservice.aspx: as PhoneRegwebservice, plus Id (ID card) and name (real name, url-encoded by the client)
+        private JsonData OnRegwebservice(Dictionary<string, string> fields)
+        {
+            return Register(fields, true);
+        }
+
+        private JsonData Register(Dictionary<string, string> fields, bool realName)
+        {
+            Account account = m_accounts.Create(Get(fields, "accounts"), Get(fields, "pwd"), true);
+            if (account == null)
+            {
+                return Reply(1, "该账号已被注册");
+            }
+            lock (account)
+            {
+                account.MachineSerial = Get(fields, "MachineSerial");
+                if (realName)
+                {
+                    account.IDCard = Get(fields, "Id");
+                    // the query parsing has decoded it once, as the client encoded it once
+                    account.RealName = Get(fields, "name");
+                    account.CertiStatus = 1;
+                }
+            }
+            return Reply(0, "注册成功");
+        }
+
+        // RegGuest.aspx (IP, point, MachineSerial): the device's guest account, made on its first ask
+        private JsonData OnRegGuest(Dictionary<string, string> fields)
+        {
+            string serial = Get(fields, "MachineSerial");
+            if (serial.Length == 0)
+            {
+                return Reply(1, "无法识别设备");
+            }
+            Account account = m_accounts.Find(a => a.AccountType == 10 && a.MachineSerial == serial);
+            if (account == null)
+            {
+                string pwd = m_random.Next(100000, 1000000).ToString();
+                while (account == null)
+                {
+                    account = m_accounts.Create("guest" + m_random.Next(100000, 1000000), pwd);
+                }
+                lock (account)
+                {
+                    account.AccountType = 10;
+                    account.MachineSerial = serial;
+                    account.GuestPwd = pwd;
+                }
+            }
+            return Reply(0, string.Empty, Row("accounts", account.Name, "pwd", account.GuestPwd));
+        }
+
+        // forgetPassword.aspx: type 1 (accounts: a name or a bound phone) sends a code to the bound phone;
+        // type 2 (accounts, smsid, newpass in plain text, confirms) checks it and sets the password
+        private JsonData OnForgetPassword(Dictionary<string, string> fields)
+        {
+            string name = Get(fields, "accounts");
+            Account account = m_accounts.Find(name) ?? m_accounts.Find(a => a.Phone.Length > 0 && a.Phone == name);
+            if (account == null)
+            {
+                return Reply(1, "账号不存在");
+            }
+            string tel;
+            lock (account)
+            {
+                tel = account.Phone;
+            }
+            if (tel.Length == 0)
+            {
+                return Reply(1, "该账号未绑定手机");
+            }
+            switch (Get(fields, "type"))
+            {
+                case "1":
+                    return ReplySms(0, "验证码已发送到绑定的手机", SendSms(tel));
+                case "2":
+                    if (!CheckSms(tel, fields, true))
+                    {
+                        return Reply(1, "验证码错误");
+                    }
+                    lock (account)
+                    {
+                        account.PasswordMD5 = MD5Tool.Encrypt(Get(fields, "newpass"));
+                    }
+                    return ReplySms(0, "密码修改成功", int.Parse(Get(fields, "smsid")));
+                default:
+                    return Reply(1, "参数错误");
+            }
+        }
+
+        // userinfo.aspx (userid, token): the account's wealth, as strings
+        private JsonData OnUserinfo(Dictionary<string, string> fields)
+        {
+            uint userID;
+            Account account = uint.TryParse(Get(fields, "userid"), out userID) ? m_accounts.FindById(userID) : null;
+            // the client's token is 33 bytes, the last a NUL
+            string token = Get(fields, "token").TrimEnd('\0');
+            if (account == null)
+            {
+                return Reply(1, "用户不存在");
+            }
+            lock (account)
+            {
+                if (account.Token == null || account.Token != token)
+                {
+                    return Reply(1, "登录已失效，请重新登录");
+                }
+                return Reply(0, string.Empty, Row("Score", account.Score.ToString(), "GamePoint", account.GamePoint.ToString(),
+                    "TicketCount", account.Tickets.ToString(), "Experience", account.Experience.ToString()));
+            }
+        }
+
+        #endregion
+
+        #region 短信
+
+        private bool PhoneTaken(string tel)
+        {
+            return m_accounts.Find(tel) != null || m_accounts.Find(a => a.Phone == tel) != null;
+        }
+
+        // a new 6-digit code for the phone, which replaces the one before; returns its smsid
+        private int SendSms(string tel)
+        {
+            lock (m_sms)
+            {
+                Sms sms = new Sms();
+                sms.Id = m_nextSmsId++;
+                sms.Code = m_random.Next(0, 1000000).ToString("D6");
+                m_sms[tel] = sms;
+                Console.WriteLine("[web] SMS to " + tel + ": " + sms.Code);
+                return sms.Id;
+            }
+        }
+
+        // smsid and confirms match the code last sent to the phone; marks it checked, or uses it up (once)
+        private bool CheckSms(string tel, Dictionary<string, string> fields, bool useUp)
+        {
+            lock (m_sms)
+            {
+                Sms sms;
+                if (!m_sms.TryGetValue(tel, out sms) || sms.Id.ToString() != Get(fields, "smsid") || sms.Code != Get(fields, "confirms"))
+                {
+                    return false;
+                }
+                sms.Checked = true;
+                if (useUp)
+                {
+                    m_sms.Remove(tel);
+                }
+                return true;
+            }
+        }
+
+        /// <summary>The envelope whose arrays is the int smsid.</summary>
+        private static JsonData ReplySms(int code, string msg, int smsid)
+        {
+            JsonData reply = Reply(code, msg);
+            reply["arrays"] = smsid;
+            return reply;
+        }
+
+        private static string Get(Dictionary<string, string> fields, string name)
+        {
+            string value;
+            return fields.TryGetValue(name, out value) && value != null ? value : string.Empty;
         }
 
         #endregion

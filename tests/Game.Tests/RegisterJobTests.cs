@@ -1,0 +1,214 @@
+// Register, guest play and lost password (issue 6): J5, J8, J9, J10 from the login screen, through the panel
+// scripts' own handlers, with the web service and the login server running.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Server;
+using sysUtility;
+using UnityEngine;
+using Xunit;
+
+public class RegisterJobTests : IDisposable
+{
+    const string Tel = "13912345678";
+    readonly Harness h = new Harness();
+
+    public void Dispose()
+    {
+        h.Dispose();
+    }
+
+    /// <summary>Boots the Login scene until the version check has taken LoadRes away.</summary>
+    void Boot()
+    {
+        h.Load("Login");
+        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null), "the boot checks and the version check end");
+    }
+
+    static void Click(GameObject button)
+    {
+        UICamera.Notify(button, "OnClick", null);
+    }
+
+    bool InHall()
+    {
+        return h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0);
+    }
+
+    static List<string> Alerts()
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(AlertController)).Select(a => ((AlertController)a).alertContent.text).ToList();
+    }
+
+    bool Alerted(string text)
+    {
+        return h.Until(() => Alerts().Contains(text));
+    }
+
+    /// <summary>Opens a panel of the login screen with its button; the next frame its Start wires its buttons.</summary>
+    T OpenPanel<T>(GameObject button, string name) where T : Component
+    {
+        Click(button);
+        h.Frames(1);
+        return GameObject.Find(name + "(Clone)").GetComponent<T>();
+    }
+
+    static void Fill(GameObject go, string value)
+    {
+        go.GetComponent<UIInput>().value = value;
+    }
+
+    // J8: code to the phone, code checked, password set; the account is named by the phone and logs in
+    [Fact]
+    public void J8_RegisterByPhoneAndLogIn()
+    {
+        Boot();
+        PhoneRegPanel panel = OpenPanel<PhoneRegPanel>(LoginManager.Instance.btnSwitchRegLogin, "PhoneRegPanel");
+        panel.Ip_Account.value = Tel;
+        Click(panel.btn_GetIdentify);
+        Assert.True(Alerted("验证码已发送"));
+        Assert.Contains("[web] SMS to " + Tel + ": " + h.Servers.Web.LastSms(Tel), h.Log);
+        panel.Ip_Iden.value = h.Servers.Web.LastSms(Tel);
+        Click(panel.btn_Ok);
+        Assert.True(h.Until(() => !panel.IdentifyPanel.activeSelf && panel.ChangePassPanel.activeSelf));
+        panel.Ip_Pwd.value = "phonepw";
+        panel.Ip_NewPwd.value = "phonepw";
+        Click(panel.btn_Ok);
+        Assert.True(InHall());
+        Account account = h.Servers.Accounts.Find(Tel);
+        Assert.Equal(MD5Tool.Encrypt("phonepw"), account.PasswordMD5);
+        Assert.Equal(Tel, DataManager.Instance.UserData.dtp_user_tel);
+        Assert.Equal(Tel, PlayerPrefs.GetString("username"));
+        Assert.Equal("phonepw", PlayerPrefs.GetString("password"));
+    }
+
+    [Fact]
+    public void J8_AWrongSmsCodeIsRefused()
+    {
+        Boot();
+        PhoneRegPanel panel = OpenPanel<PhoneRegPanel>(LoginManager.Instance.btnSwitchRegLogin, "PhoneRegPanel");
+        panel.Ip_Account.value = Tel;
+        Click(panel.btn_GetIdentify);
+        Assert.True(Alerted("验证码已发送"));
+        panel.Ip_Iden.value = ((int.Parse(h.Servers.Web.LastSms(Tel)) + 1) % 1000000).ToString("D6");
+        Click(panel.btn_Ok);
+        Assert.True(Alerted("验证码错误"));
+        Assert.True(panel.IdentifyPanel.activeSelf);
+        Assert.Null(h.Servers.Accounts.Find(Tel));
+    }
+
+    // J9: PCRegPanelManager on the login screen's PCregPanel
+    [Fact]
+    public void J9_RegisterByNameAndLogIn()
+    {
+        Boot();
+        PCRegPanelManager panel = LoginManager.Instance.PCregPanel.GetComponent<PCRegPanelManager>();
+        Fill(panel.iptUsername, "carol");
+        Fill(panel.iptPassword, "carolpw");
+        Fill(panel.iptConfirmPassword, "carolpw");
+        Click(panel.btnReg);
+        Assert.True(InHall());
+        Assert.Equal(MD5Tool.Encrypt("carolpw"), h.Servers.Accounts.Find("carol").PasswordMD5);
+        Assert.Equal("carol", DataManager.Instance.UserData.username);
+    }
+
+    // J9: RegPanelManager on regPanel, with the ID card and the real name
+    [Fact]
+    public void J9_RegisterWithIdAndRealNameAndLogIn()
+    {
+        Boot();
+        RegPanelManager panel = LoginManager.Instance.regPanel.GetComponent<RegPanelManager>();
+        Fill(panel.iptUsername, "dave");
+        Fill(panel.iptPassword, "davepw");
+        Fill(panel.iptConfirmPassword, "davepw");
+        panel.input_ID.value = "110101199001011234";
+        panel.input_name.value = "张三";
+        Click(panel.btnReg);
+        Assert.True(InHall());
+        Account account = h.Servers.Accounts.Find("dave");
+        Assert.Equal("110101199001011234", account.IDCard);
+        Assert.Equal("张三", account.RealName);
+        Assert.Equal(1, DataManager.Instance.UserData.realname);
+    }
+
+    [Fact]
+    public void J9_ATakenNameIsRefused()
+    {
+        h.Servers.Accounts.Create("alice", "secret1");
+        Boot();
+        PCRegPanelManager panel = LoginManager.Instance.PCregPanel.GetComponent<PCRegPanelManager>();
+        Fill(panel.iptUsername, "alice");
+        Fill(panel.iptPassword, "other");
+        Fill(panel.iptConfirmPassword, "other");
+        Click(panel.btnReg);
+        Assert.True(Alerted("该账号已被注册"));
+        h.Frames(5);
+        Assert.Equal("Login", Application.loadedLevelName);
+        Assert.Equal(MD5Tool.Encrypt("secret1"), h.Servers.Accounts.Find("alice").PasswordMD5);
+    }
+
+    // J5: the try button registers the device's guest account and logs in with it
+    [Fact]
+    public void J5_GuestLogin()
+    {
+        Boot();
+        Click(LoginManager.Instance.btnTry);
+        Assert.True(InHall());
+        Assert.Equal(10, DataManager.Instance.UserData.tourist);
+        Account guest = h.Servers.Accounts.Find(DataManager.Instance.UserData.username);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, guest.MachineSerial);
+    }
+
+    // J5 twice on one device: after switching account, the try button gives back the same guest
+    [Fact]
+    public void J5_TheGuestAskedTwiceFromOneDeviceIsOneAccount()
+    {
+        Boot();
+        Click(LoginManager.Instance.btnTry);
+        Assert.True(InHall());
+        string first = DataManager.Instance.UserData.username;
+        Click(MainManager.Instance.btnSetting);
+        h.Frames(1);
+        Click(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Login" && LoginManager.Instance != null));
+        // forget the saved credentials, which would log the guest in by themselves
+        PlayerPrefs.SetString("password", "");
+        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
+        Click(LoginManager.Instance.btnTry);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && h.Log.Split("/webservice/RegGuest.aspx").Length == 3));
+        Assert.True(InHall());
+        Assert.Equal(first, DataManager.Instance.UserData.username);
+        Assert.Equal(1, h.Log.Split("[store] account guest").Length - 1);
+    }
+
+    // J10: code to alice's phone, new password; the old one no longer logs in, the new one does
+    [Fact]
+    public void J10_FindPasswordThenLogInWithTheNewOne()
+    {
+        h.Servers.Accounts.Create("alice", "secret1").Phone = "13800000000";
+        Boot();
+        FindPasswordManager panel = OpenPanel<FindPasswordManager>(LoginManager.Instance.btn_ForgetPass, "FindPassword");
+        panel.Ip_Account.value = "alice";
+        Click(panel.btn_GetIdentify);
+        Assert.True(Alerted("验证码已发送到绑定的手机"));
+        panel.Ip_Iden.value = h.Servers.Web.LastSms("13800000000");
+        Click(panel.btn_Ok);
+        Assert.False(panel.IdentifyPanel.activeSelf);
+        panel.Ip_Pwd.value = "newpass2";
+        panel.Ip_NewPwd.value = "newpass2";
+        Click(panel.btn_Ok);
+        Assert.True(Alerted("密码修改成功"));
+        h.Frames(1);
+        Assert.Null(GameObject.Find("FindPassword(Clone)"));
+
+        LoginManager screen = LoginManager.Instance;
+        Fill(screen.iptLoginUsername, "alice");
+        Fill(screen.iptLoginPassword, "secret1");
+        Click(screen.btnLogin);
+        Assert.True(Alerted(LoginServer.LogonErrorText));
+        Fill(screen.iptLoginPassword, "newpass2");
+        Click(screen.btnLogin);
+        Assert.True(InHall());
+        Assert.Equal("alice", DataManager.Instance.UserData.username);
+    }
+}
