@@ -81,7 +81,6 @@ namespace gotye
         public GotyeUser Sender;
         public GotyeChatTarget Receiver;
         public GotyeMessageType Type;
-        public string Text = "";
         // Audio: length of the recording in milliseconds.
         public int Duration;
     }

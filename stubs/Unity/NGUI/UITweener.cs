@@ -32,24 +32,6 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
 
-    // Goes back to the start value of the current direction; the delay is waited again.
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = mDirection > 0f ? 0f : 1f;
-        Sample(mFactor);
-    }
-
-    public void AddOnFinished(EventDelegate del)
-    {
-        onFinished.Add(del);
-    }
-
-    public void AddOnFinished(EventDelegate.Callback callback)
-    {
-        onFinished.Add(new EventDelegate(callback));
-    }
-
     protected virtual void Update()
     {
         float dt = Time.deltaTime;

@@ -94,14 +94,7 @@ namespace UnityEngine
             get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
-        }
-
         public static int targetFrameRate { get; set; } = 30;
-
-        public static bool runInBackground { get; set; }
 
         public static NetworkReachability internetReachability
         {

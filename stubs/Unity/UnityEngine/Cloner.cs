@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (original == null)
             {
@@ -43,12 +43,7 @@ namespace UnityEngine
             }
             root.name = source.name + "(Clone)";
             Transform st = source.transform;
-            if (position.HasValue)
-            {
-                root.transform.localPosition = position.Value;
-                root.transform.localRotation = rotation ?? Quaternion.identity;
-            }
-            else if (st.parent != null)
+            if (st.parent != null)
             {
                 root.transform.localPosition = st.position;
                 root.transform.localRotation = st.rotation;

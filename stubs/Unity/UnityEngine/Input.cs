@@ -34,7 +34,6 @@ namespace UnityEngine
         static readonly object _lock = new object();
         static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        static readonly bool[] _mouseHeld = new bool[3];
         static readonly bool[] _mouseDown = new bool[3];
         static readonly bool[] _mouseUp = new bool[3];
         static Touch[] _touches = new Touch[0];
@@ -47,14 +46,6 @@ namespace UnityEngine
             lock (_lock)
             {
                 return _down.Contains(key);
-            }
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            lock (_lock)
-            {
-                return _held.Contains(key) || _down.Contains(key);
             }
         }
 
@@ -71,14 +62,6 @@ namespace UnityEngine
             lock (_lock)
             {
                 return button >= 0 && button < 3 && _mouseUp[button];
-            }
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            lock (_lock)
-            {
-                return button >= 0 && button < 3 && (_mouseHeld[button] || _mouseDown[button]);
             }
         }
 
@@ -114,7 +97,7 @@ namespace UnityEngine
 
         // ---- stand-in setters (the device) ----
 
-        // The key goes down: GetKeyDown/GetKey are true during the next frame.
+        // The key goes down: GetKeyDown is true during the next frame.
         public static void SetKeyDown(KeyCode key)
         {
             lock (_lock)
@@ -142,13 +125,12 @@ namespace UnityEngine
             }
         }
 
-        // The mouse button goes down (held until SetMouseButtonUp); GetMouseButtonDown is true during the next frame.
+        // The mouse button goes down; GetMouseButtonDown is true during the next frame.
         public static void SetMouseButtonDown(int button)
         {
             lock (_lock)
             {
                 _mouseDown[button] = true;
-                _mouseHeld[button] = true;
             }
         }
 
@@ -158,7 +140,6 @@ namespace UnityEngine
             lock (_lock)
             {
                 _mouseUp[button] = true;
-                _mouseHeld[button] = false;
             }
         }
 
@@ -201,10 +182,6 @@ namespace UnityEngine
             {
                 EndFrame();
                 _held.Clear();
-                for (int i = 0; i < 3; i++)
-                {
-                    _mouseHeld[i] = false;
-                }
                 _mousePosition = Vector3.zero;
             }
         }

@@ -147,34 +147,15 @@ namespace UnityEngine
     // Plays nothing audible: keeps the state the scripts read.
     public class AudioSource : Behaviour
     {
-        bool _playing;
-        float _startTime;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-
-        public bool isPlaying
-        {
-            get
-            {
-                if (!_playing || clip == null)
-                {
-                    return false;
-                }
-                return loop || Time.time < _startTime + clip.length;
-            }
-        }
 
         public void Play()
         {
-            _playing = true;
-            _startTime = Time.time;
         }
 
         public void Stop()
         {
-            _playing = false;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs (Unity engine): key/value settings kept in the file
-// PlayerPrefs.txt in Application.persistentDataPath (written on each Set and on Save; read again
+// PlayerPrefs.txt in Application.persistentDataPath (written on each Set; read again
 // when that folder changes).
 using System;
 using System.Collections.Generic;
@@ -23,12 +23,6 @@ namespace UnityEngine
             return v is int ? (int)v : 0;
         }
 
-        public static float GetFloat(string key)
-        {
-            object v = Get(key);
-            return v is float ? (float)v : 0f;
-        }
-
         public static string GetString(string key)
         {
             object v = Get(key);
@@ -40,50 +34,9 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, value ?? "");
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Get(key) != null;
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (_lock)
-            {
-                Load();
-                if (_values.Remove(key))
-                {
-                    Write();
-                }
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (_lock)
-            {
-                Load();
-                _values.Clear();
-                Write();
-            }
-        }
-
-        public static void Save()
-        {
-            lock (_lock)
-            {
-                Load();
-                Write();
-            }
         }
 
         static object Get(string key)

@@ -51,11 +51,6 @@ namespace UnityEngine
             get { return _done; }
         }
 
-        public float progress
-        {
-            get { return _done ? 1f : 0f; }
-        }
-
         // Null on success; the transport error or "<status> <reason>" for an HTTP status >= 400.
         public string error
         {
@@ -188,11 +183,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value)
         {
             _fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
         }
 
         public Dictionary<string, string> headers
