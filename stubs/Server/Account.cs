@@ -41,6 +41,7 @@ namespace Server
         public Dictionary<ushort, int> Props = new Dictionary<ushort, int>(); //prop box: id -> count
         public int SignDays;                    //days signed in the current 7-day run
         public DateTime? LastSignDate;
+        public List<PlayedRound> RoundsPlayed = new List<PlayedRound>(); //game record, lock (account)
 
         public bool IsVip
         {
