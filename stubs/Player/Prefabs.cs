@@ -19,6 +19,25 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
+        { "Prefabs/UI/Match/MatchListGroup", new[] { "MatchListGroupManger" } },
+        { "Prefabs/UI/Match/MatchListItem", new[] { "MatchListItemManager" } },
+        { "Prefabs/UI/Match/MatchCertPanel_D", new[] { "MatchDescribe_ds" } },
+        { "Prefabs/UI/Match/MatchCertPanel", new[] { "MatchDescribe_js" } },
+        { "Prefabs/UI/Match/MatchWaitPanel", new[] { "MatchWaitManager" } },
+        { "Prefabs/UI/Main/MatchWaitPanel", new[] { "MatchWaitManager" } },
+        { "Prefabs/UI/Match/MatchResurtScene", new[] { "MatchResurtScene" } },
+        { "Prefabs/UI/Match/MatchResurtItem", new[] { "MatchResurtItem" } },
+        { "Prefabs/UI/Match/MatchResultPanel", new[] { "MatchResurtPanel" } },
+        { "Prefabs/UI/Match/MatchTop10Item", new[] { "MatchTop10Item" } },
+        { "Prefabs/UI/Match/Ribbon_0", new[] { "RibbonManger" } },
+        { "Prefabs/UI/Match/Ribbon_1", new[] { "RibbonManger" } },
+    };
+
+    /// <summary>Resource path to what the prefab has beyond the scripts on its root.</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Parts = new Dictionary<string, Action<GameObject>>
+    {
+        { "Prefabs/UI/Match/MatchGroup", MatchPrefabs.MatchGroup },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -32,6 +51,11 @@ public static class Prefabs
         foreach (string script in scripts)
         {
             Scenes.Add(go, script);
+        }
+        Action<GameObject> parts;
+        if (Parts.TryGetValue(path, out parts))
+        {
+            parts(go);
         }
         return go;
     }

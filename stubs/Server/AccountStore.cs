@@ -13,6 +13,9 @@ namespace Server
         /// <summary>Coins a new account starts with (above every room's entry limit).</summary>
         public long DefaultScore { get; set; } = 10000;
 
+        /// <summary>The match rooms' rules and the matches held.</summary>
+        public MatchStore Matches { get; private set; } = new MatchStore();
+
         private readonly object m_lock = new object();
         private readonly Dictionary<string, Account> m_byName = new Dictionary<string, Account>();
         private readonly Dictionary<uint, Account> m_byId = new Dictionary<uint, Account>();
