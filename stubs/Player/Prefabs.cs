@@ -19,6 +19,17 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/Game/ColliderCard", new[] { "ColliderCard" } },
+        { "Prefabs/UI/Game/Card", new[] { "Card" } },
+        { "Prefabs/UI/Game/SettlementPanel", new[] { "SettlementPanelManager" } },
+        { "Prefabs/UI/Game/MultiGameSettlementPanel", new[] { "MultiGameSettlementPanelManager" } },
+        { "Prefabs/UI/Game/CangPanel", new[] { "CangPanelManager" } },
+        { "Prefabs/UI/Game/OperatePanel", new[] { "OperatePanelManager" } },
+        { "Prefabs/UI/Game/OperateGroup", new[] { "OperateGroupManager" } },
+        { "Prefabs/UI/Game/HuOperatePanel", new[] { "HuOperatePanelManager" } },
+        { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
+        { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
+        { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -33,6 +44,7 @@ public static class Prefabs
         {
             Scenes.Add(go, script);
         }
+        TableScenes.Dress(path, go);
         return go;
     }
 }
