@@ -32,12 +32,17 @@ public static class Prefabs
         { "Prefabs/UI/Match/MatchTop10Item", new[] { "MatchTop10Item" } },
         { "Prefabs/UI/Match/Ribbon_0", new[] { "RibbonManger" } },
         { "Prefabs/UI/Match/Ribbon_1", new[] { "RibbonManger" } },
-    };
-
-    /// <summary>Resource path to what the prefab has beyond the scripts on its root.</summary>
-    public static readonly Dictionary<string, Action<GameObject>> Parts = new Dictionary<string, Action<GameObject>>
-    {
-        { "Prefabs/UI/Match/MatchGroup", MatchPrefabs.MatchGroup },
+        { "Prefabs/UI/Game/ColliderCard", new[] { "ColliderCard" } },
+        { "Prefabs/UI/Game/Card", new[] { "Card" } },
+        { "Prefabs/UI/Game/SettlementPanel", new[] { "SettlementPanelManager" } },
+        { "Prefabs/UI/Game/MultiGameSettlementPanel", new[] { "MultiGameSettlementPanelManager" } },
+        { "Prefabs/UI/Game/CangPanel", new[] { "CangPanelManager" } },
+        { "Prefabs/UI/Game/OperatePanel", new[] { "OperatePanelManager" } },
+        { "Prefabs/UI/Game/OperateGroup", new[] { "OperateGroupManager" } },
+        { "Prefabs/UI/Game/HuOperatePanel", new[] { "HuOperatePanelManager" } },
+        { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
+        { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
+        { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -52,11 +57,8 @@ public static class Prefabs
         {
             Scenes.Add(go, script);
         }
-        Action<GameObject> parts;
-        if (Parts.TryGetValue(path, out parts))
-        {
-            parts(go);
-        }
+        MatchPrefabs.Dress(path, go);
+        TableScenes.Dress(path, go);
         return go;
     }
 }
