@@ -178,6 +178,10 @@ public class LoginManager : MonoBehaviour {
         {
             UIEventListener.Get(btnTry).onClick = BtnTryClick;
         }
+        if (btnReg != null)
+        {
+            UIEventListener.Get(btnReg).onClick = BtnSwitchRegLoginClick;
+        }
     }
 
     void BtnTryClick(GameObject go)

@@ -1,7 +1,9 @@
 // Stand-in for the Unity player: starts the stand-in servers, points Define's settings at them, loads the first
 // scene, "Login", and runs frames at Application.targetFrameRate until Application.Quit or --seconds N.
-//   --account NAME:PW  creates the account in the stand-in store (the operator's part)
+//   --account NAME:PW[:SCORE[:INGOTS[:TICKETS]]]  creates the account in the stand-in store, with its coins,
+//                      元宝 and 奖券 (the operator's part)
 //   --login NAME:PW    types them on the login screen once it has started and presses Login (the user's part)
+//   --input FILE       plays the user's taps, keys and the device's callbacks from FILE (InputScript)
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -16,6 +18,7 @@ public static class Program
         double seconds = -1;
         List<string[]> accounts = new List<string[]>();
         string[] login = null;
+        string input = null;
         if (args.Length % 2 != 0)
         {
             return Usage();
@@ -33,6 +36,9 @@ public static class Program
                 case "--login":
                     login = NameAndPassword(args[i + 1]);
                     break;
+                case "--input":
+                    input = args[i + 1];
+                    break;
                 default:
                     return Usage();
             }
@@ -41,7 +47,16 @@ public static class Program
         StandInServers servers = StandInServers.Start();
         foreach (string[] account in accounts)
         {
-            Debug.Log("Player: account " + account[0] + (servers.Accounts.Create(account[0], account[1]) != null ? " created" : " not created (taken)"));
+            // PW[:SCORE[:INGOTS[:TICKETS]]]
+            string[] money = account[1].Split(':');
+            Account created = servers.Accounts.Create(account[0], money[0]);
+            Debug.Log("Player: account " + account[0] + (created != null ? " created" : " not created (taken)"));
+            if (created != null)
+            {
+                created.Score = money.Length > 1 ? long.Parse(money[1]) : created.Score;
+                created.GamePoint = money.Length > 2 ? long.Parse(money[2]) : created.GamePoint;
+                created.Tickets = money.Length > 3 ? int.Parse(money[3]) : created.Tickets;
+            }
         }
         Connect(servers);
 
@@ -49,6 +64,7 @@ public static class Program
         System.Reflection.Assembly.Load("Game");
         EngineLoop.SceneHook = Scenes.Build;
         Resources.Provider = Prefabs.Build;
+        InputScript script = input != null ? new InputScript(input, servers.Web) : null;
         Application.LoadLevel("Login");
         Stopwatch clock = Stopwatch.StartNew();
         while (!EngineLoop.QuitRequested && (seconds < 0 || clock.Elapsed.TotalSeconds < seconds))
@@ -59,6 +75,10 @@ public static class Program
             if (login != null && Scenes.TypeLogin(login[0], login[1]))
             {
                 login = null;
+            }
+            if (script != null)
+            {
+                script.Step();
             }
             TimeSpan left = TimeSpan.FromSeconds(step) - (clock.Elapsed - start);
             if (left > TimeSpan.Zero)
@@ -95,7 +115,7 @@ public static class Program
 
     static int Usage()
     {
-        Console.Error.WriteLine("usage: Player [--seconds N] [--account NAME:PW]... [--login NAME:PW]");
+        Console.Error.WriteLine("usage: Player [--seconds N] [--account NAME:PW[:SCORE[:INGOTS[:TICKETS]]]]... [--login NAME:PW] [--input FILE]");
         return 2;
     }
 }

@@ -72,6 +72,9 @@ namespace Server
             }
         }
 
+        /// <summary>The last SMS code sent to any phone (the Player's {sms}); null if none.</summary>
+        public string LastSmsCode { get; private set; }
+
         public void Start()
         {
             // HttpListener takes no port 0: take a free port from the system first
@@ -422,6 +425,7 @@ namespace Server
                 sms.Id = m_nextSmsId++;
                 sms.Code = m_random.Next(0, 1000000).ToString("D6");
                 m_sms[tel] = sms;
+                LastSmsCode = sms.Code;
                 Console.WriteLine("[web] SMS to " + tel + ": " + sms.Code);
                 return sms.Id;
             }

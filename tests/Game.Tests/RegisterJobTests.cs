@@ -97,11 +97,14 @@ public class RegisterJobTests : IDisposable
         Assert.Null(h.Servers.Accounts.Find(Tel));
     }
 
-    // J9: PCRegPanelManager on the login screen's PCregPanel
+    // J9: the login screen's btnReg shows PCregPanel, whose own button registers and logs in
     [Fact]
     public void J9_RegisterByNameAndLogIn()
     {
         Boot();
+        Click(LoginManager.Instance.btnReg);
+        Assert.True(LoginManager.Instance.PCregPanel.activeSelf && !LoginManager.Instance.loginPanel.activeSelf);
+        h.Frames(1);
         PCRegPanelManager panel = LoginManager.Instance.PCregPanel.GetComponent<PCRegPanelManager>();
         Fill(panel.iptUsername, "carol");
         Fill(panel.iptPassword, "carolpw");

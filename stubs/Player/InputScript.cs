@@ -1,0 +1,250 @@
+// Stand-in for the user and the device (the Unity player's input): plays an input file's lines between frames.
+//   wait S                  go on running frames for S seconds
+//   click NAME[#n]          OnClick to the (n-th) active object NAME, as a tap does; waits up to 10 s for it
+//   type NAME TEXT          sets NAME's UIInput value; {sms} is the last SMS code the web stand-in sent
+//   key escape              the back key down for one frame
+//   native OBJECT METHOD ARG  UnitySendMessage from native code
+//   screen                  prints the active objects, indented, with texts, sprite names and toggle values
+// Blank lines and lines starting with # are skipped.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Server;
+using UnityEngine;
+using Stopwatch = System.Diagnostics.Stopwatch;
+
+public sealed class InputScript
+{
+    const double FindTimeout = 10;
+
+    readonly string[] m_lines;
+    readonly WebService m_web;
+    readonly Stopwatch m_clock = Stopwatch.StartNew();
+    int m_next;
+    double m_waitUntil;
+    double m_findSince = -1;
+
+    public InputScript(string file, WebService web)
+    {
+        m_lines = File.ReadAllLines(file);
+        m_web = web;
+    }
+
+    public bool Done
+    {
+        get { return m_next >= m_lines.Length; }
+    }
+
+    /// <summary>Runs the lines that are due, between two frames.</summary>
+    public void Step()
+    {
+        while (!Done && m_clock.Elapsed.TotalSeconds >= m_waitUntil)
+        {
+            string line = m_lines[m_next].Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                m_next++;
+                continue;
+            }
+            string[] words = line.Split(new[] { ' ' }, 2);
+            string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+            if (!Run(words[0], rest))
+            {
+                return;
+            }
+            m_next++;
+            if (words[0] != "wait" && words[0] != "screen")
+            {
+                // one action a frame, as a hand: what it opens has started before the next line
+                return;
+            }
+        }
+    }
+
+    // false while the line waits for its object
+    bool Run(string verb, string rest)
+    {
+        switch (verb)
+        {
+            case "wait":
+                Debug.Log("Player: wait " + rest);
+                m_waitUntil = m_clock.Elapsed.TotalSeconds + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+                return true;
+            case "click":
+                {
+                    GameObject go = FindOrWait(rest);
+                    if (go == null)
+                    {
+                        return m_findSince < 0;
+                    }
+                    Debug.Log("Player: click " + rest);
+                    UICamera.Notify(go, "OnClick", null);
+                    return true;
+                }
+            case "type":
+                {
+                    string[] parts = rest.Split(new[] { ' ' }, 2);
+                    GameObject go = FindOrWait(parts[0]);
+                    if (go == null)
+                    {
+                        return m_findSince < 0;
+                    }
+                    string text = parts.Length > 1 ? parts[1].Replace("{sms}", m_web.LastSmsCode ?? string.Empty) : string.Empty;
+                    Debug.Log("Player: type " + parts[0] + " " + text);
+                    go.GetComponent<UIInput>().value = text;
+                    return true;
+                }
+            case "key":
+                Debug.Log("Player: key " + rest);
+                if (rest == "escape")
+                {
+                    Input.SetKeyDown(KeyCode.Escape);
+                }
+                return true;
+            case "native":
+                {
+                    string[] parts = rest.Split(new[] { ' ' }, 3);
+                    GameObject go = GameObject.Find(parts[0]);
+                    Debug.Log("Player: native " + rest + (go == null ? " (no such object)" : string.Empty));
+                    if (go != null && parts.Length > 1)
+                    {
+                        go.SendMessage(parts[1], parts.Length > 2 ? parts[2] : string.Empty, SendMessageOptions.DontRequireReceiver);
+                    }
+                    return true;
+                }
+            case "screen":
+                Console.Write(Screen());
+                return true;
+            default:
+                Debug.Log("Player: unknown input line: " + verb + " " + rest);
+                return true;
+        }
+    }
+
+    // The object NAME or NAME#n; null while waiting for it (m_findSince >= 0), or when the wait ran out.
+    GameObject FindOrWait(string name)
+    {
+        GameObject go = Find(name);
+        double now = m_clock.Elapsed.TotalSeconds;
+        if (go != null)
+        {
+            m_findSince = -1;
+            return go;
+        }
+        if (m_findSince < 0)
+        {
+            m_findSince = now;
+        }
+        else if (now - m_findSince > FindTimeout)
+        {
+            Debug.Log("Player: " + name + " did not appear in " + FindTimeout + " s");
+            m_findSince = -1;
+        }
+        return null;
+    }
+
+    static GameObject Find(string name)
+    {
+        int hash = name.LastIndexOf('#');
+        if (hash < 0)
+        {
+            return GameObject.Find(name);
+        }
+        int n = int.Parse(name.Substring(hash + 1));
+        string path = name.Substring(0, hash);
+        string last = path.Substring(path.LastIndexOf('/') + 1);
+        foreach (GameObject go in ActiveObjects())
+        {
+            if (go.name == last && (path == last || PathOf(go).EndsWith(path)) && --n == 0)
+            {
+                return go;
+            }
+        }
+        return null;
+    }
+
+    static string PathOf(GameObject go)
+    {
+        Transform t = go.transform;
+        string path = t.name;
+        for (t = t.parent; t != null; t = t.parent)
+        {
+            path = t.name + "/" + path;
+        }
+        return path;
+    }
+
+    // The active objects, each root's tree depth first.
+    static List<GameObject> ActiveObjects()
+    {
+        List<GameObject> list = new List<GameObject>();
+        foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+        {
+            GameObject go = (GameObject)o;
+            if (go.transform.parent == null)
+            {
+                AddTree(go.transform, list, null, 0);
+            }
+        }
+        return list;
+    }
+
+    static void AddTree(Transform t, List<GameObject> list, StringBuilder text, int depth)
+    {
+        if (!t.gameObject.activeSelf)
+        {
+            return;
+        }
+        list.Add(t.gameObject);
+        if (text != null)
+        {
+            text.Append(' ', depth * 2).Append(t.name).Append(Describe(t.gameObject)).Append('\n');
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            AddTree(t.GetChild(i), list, text, depth + 1);
+        }
+    }
+
+    static string Describe(GameObject go)
+    {
+        StringBuilder s = new StringBuilder();
+        UILabel label = go.GetComponent<UILabel>();
+        if (label != null && !string.IsNullOrEmpty(label.text))
+        {
+            s.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+        }
+        UIInput input = go.GetComponent<UIInput>();
+        if (input != null)
+        {
+            s.Append(" [").Append(input.value).Append(']');
+        }
+        UISprite sprite = go.GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+        {
+            s.Append(" <").Append(sprite.spriteName).Append('>');
+        }
+        UIToggle toggle = go.GetComponent<UIToggle>();
+        if (toggle != null)
+        {
+            s.Append(toggle.value ? " (on)" : " (off)");
+        }
+        return s.ToString();
+    }
+
+    /// <summary>What the display would show: each active root's tree of active objects.</summary>
+    public static string Screen()
+    {
+        StringBuilder text = new StringBuilder("---- screen (" + Application.loadedLevelName + ") ----\n");
+        foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+        {
+            GameObject go = (GameObject)o;
+            if (go.transform.parent == null)
+            {
+                AddTree(go.transform, new List<GameObject>(), text, 0);
+            }
+        }
+        return text.Append("---- end of screen ----\n").ToString();
+    }
+}
