@@ -14,6 +14,8 @@ namespace Server
         public long Fee { get; set; } = 100;
         /// <summary>Players signed up before a match starts (stand-in players fill up to it).</summary>
         public int MinPlayers { get; set; } = 3;
+        /// <summary>How long after the first sign-up the stand-in players have signed up and the match starts.</summary>
+        public TimeSpan StartDelay { get; set; } = TimeSpan.FromSeconds(3);
         /// <summary>Rounds each player plays in a match.</summary>
         public int GameCount { get; set; } = 1;
         /// <summary>Wins a player needs for a prize.</summary>
