@@ -19,6 +19,17 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
+        { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
+        { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
+        { "Prefabs/UI/Main/TailorGroup", new[] { "TailorGroupManager" } },
+        { "Prefabs/UI/Main/TailorRoomItem", new[] { "TailorRoomItemManager" } },
+        { "Prefabs/UI/Main/SRRoom", new[] { "SRRoomManager" } },
+        { "Prefabs/UI/Main/SRRoomItem", new[] { "SRRoomItem" } },
+        { "Prefabs/UI/Main/srRoomItem", new[] { "SRRoomItem" } },
+        { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
+        { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
+        { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)

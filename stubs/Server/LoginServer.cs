@@ -43,15 +43,12 @@ namespace Server
         private readonly List<PacketConnection> m_links = new List<PacketConnection>();
         private TcpListener m_listener;
 
-        /// <summary>Where the listed rooms point: the game-room stand-in's address.</summary>
+        /// <summary>Where the listed rooms point: the game-room stand-in's address and its rooms.</summary>
         public string GameRoomHost { get; set; } = "127.0.0.1";
-        public int GameRoomPort { get; set; }
+        public List<GameRoom> Rooms { get; set; } = new List<GameRoom>();
 
         /// <summary>Interval of the kernel heartbeat 0/1 sent on each link (taken when a link opens).</summary>
         public TimeSpan HeartbeatInterval { get; set; } = TimeSpan.FromSeconds(20);
-
-        /// <summary>Entry limit of the gold and private rooms (below AccountStore.DefaultScore).</summary>
-        public long GoldRoomLimit { get; set; } = 1000;
 
         public int Port { get; private set; }
 
@@ -353,7 +350,7 @@ namespace Server
         #region 游戏列表
 
         // the games served: kind id and name
-        private static readonly (int Kind, string Name)[] Kinds =
+        public static readonly (int Kind, string Name)[] Kinds =
         {
             ((int)GameType.MELRATOR3A, "三精"),
             ((int)GameType.MELRATOR5A, "五精"),
@@ -393,31 +390,12 @@ namespace Server
                 stations.WriteBytes(station.ToArray(), tagGameStation.Size);
             }
 
-            List<tagGameServer> servers = new List<tagGameServer>();
-            for (int i = 0; i < Kinds.Length; i++)
-            {
-                int kindID = Kinds[i].Kind;
-                string name = Kinds[i].Name;
-                if (kindID == (int)GameType.Chat)
-                {
-                    servers.Add(Room(i, name, (int)AureoleServerType.Normal, 3, 0));
-                    continue;
-                }
-                servers.Add(Room(i, name + "金币场", (int)AureoleServerType.Normal, 0, GoldRoomLimit));
-                servers.Add(Room(i, name + "私人场", (int)AureoleServerType.Normal, 1, GoldRoomLimit));
-                if (kindID == GameLogic3A.KIND_ID)
-                {
-                    servers.Add(Room(i, name + "免费场", (int)AureoleServerType.Normal, (int)ROOM_LEVEL.ROOM_LEV_FREE_GAME, 0));
-                    servers.Add(Room(i, name + "定时赛", (int)AureoleServerType.Match, 0, 0));
-                    servers.Add(Room(i, name + "淘汰赛", (int)AureoleServerType.RunMatch, 0, 0));
-                }
-            }
+            uint address = AddressOf(GameRoomHost);
+            List<tagGameServer> servers = Rooms.Select(r => r.ToServer(address)).ToList();
             StructBase serverList = new StructBase();
-            for (int i = 0; i < servers.Count; i++)
+            foreach (tagGameServer server in servers)
             {
-                servers[i].wServerID = (ushort)(i + 1);
-                servers[i].wSortID = (ushort)(i + 1);
-                serverList.WriteBytes(servers[i].ToArray(), tagGameServer.Size);
+                serverList.WriteBytes(server.ToArray(), tagGameServer.Size);
             }
 
             CMD_GP_ListConfig config = new CMD_GP_ListConfig();
@@ -429,22 +407,7 @@ namespace Server
             link.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_SERVER, serverList.ToArray());
             link.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_CONFIG, config.ToArray());
             link.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_FINISH, null);
-            Console.WriteLine("[login] game list: " + Kinds.Length + " kinds, " + servers.Count + " rooms at " + GameRoomHost + ":" + GameRoomPort);
-        }
-
-        // one room of kind Kinds[kindIndex] at the game-room address; roomLev 0 gold, 1 private, 2 free, 3 chat
-        private tagGameServer Room(int kindIndex, string name, int serverType, int roomLev, long limit)
-        {
-            tagGameServer server = new tagGameServer();
-            server.wKindID = (ushort)Kinds[kindIndex].Kind;
-            server.wStationID = (ushort)(kindIndex + 1);
-            server.wServerPort = (ushort)GameRoomPort;
-            server.dwServerAddr = AddressOf(GameRoomHost);
-            server.szServerName = GBK(name);
-            server.wServerType = (ushort)serverType;
-            server.cbRoomLev = (byte)roomLev;
-            server.IEnterLimitScore = limit;
-            return server;
+            Console.WriteLine("[login] game list: " + Kinds.Length + " kinds, " + servers.Count + " rooms at " + GameRoomHost);
         }
 
         /// <summary>
