@@ -43,6 +43,17 @@ public static class Prefabs
         { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
         { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
         { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
+        { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
+        { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
+        { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
+        { "Prefabs/UI/Main/TailorGroup", new[] { "TailorGroupManager" } },
+        { "Prefabs/UI/Main/TailorRoomItem", new[] { "TailorRoomItemManager" } },
+        { "Prefabs/UI/Main/SRRoom", new[] { "SRRoomManager" } },
+        { "Prefabs/UI/Main/SRRoomItem", new[] { "SRRoomItem" } },
+        { "Prefabs/UI/Main/srRoomItem", new[] { "SRRoomItem" } },
+        { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
+        { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
+        { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
