@@ -15,9 +15,11 @@ public class MatchJobTests : IDisposable
     }
 
     /// <summary>Boots, logs alice in and waits in the hall with the game list.</summary>
-    void Hall()
+    void Hall(long score = 10000, long bank = 0)
     {
         alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Score = score;
+        alice.BankGold = bank;
         h.Load("Login");
         Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
         LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = "alice";
@@ -39,6 +41,76 @@ public class MatchJobTests : IDisposable
         Global.serverType = 4;
         UIManage.Instance.ShowMainGroup(MainGroup.MatchGroup);
         h.Frames(1);
+    }
+
+    static string MessageBoxText()
+    {
+        GameObject box = GameObject.Find("MessageBox(Clone)");
+        return box == null ? null : box.GetComponent<UIMessagebox>().LabelContent.GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Confirms the fee in the message box it opens.</summary>
+    void ConfirmFee()
+    {
+        Assert.True(h.Until(() => MessageBoxText() != null && MessageBoxText().Contains("报名费")));
+        h.Frames(1);
+        Click("MessageBox(Clone)/BtnOk");
+    }
+
+    bool AtTheMatchTable()
+    {
+        return h.Until(() => Application.loadedLevelName == "GameMatch" && GameMatchManager.Instance != null);
+    }
+
+    [Fact]
+    public void TimedMatchTakesTheFeeWaitsAndSitsAtTheMatchTable()
+    {
+        Hall();
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(1);
+        MatchGroup();
+        Click("TimedMatch");
+        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
+        h.Frames(1);
+        Click("MatchListItem(Clone)");
+        ConfirmFee();
+        Assert.True(h.Until(() => GameObject.Find("MatchWaitPanel(Clone)") != null));
+        Assert.Equal(9900, alice.Score);
+        Assert.True(AtTheMatchTable());
+        Assert.Equal(3, DataManager.Instance.GameData.playersByChairID.Count);
+    }
+
+    [Fact]
+    public void KnockOutMatchShowsItsDescriptionSignsUpOnApplyAndSitsAtTheMatchTable()
+    {
+        Hall();
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(1);
+        MatchGroup();
+        Click("KnockoutMatch");
+        Assert.True(h.Until(() => MatchDescribe_js.Instance != null && MatchDescribe_js.Instance.lb_Fee.GetComponent<UILabel>().text == "100金币"));
+        Assert.Equal("满3人开赛", MatchDescribe_js.Instance.lbm_UserCount.GetComponent<UILabel>().text);
+        h.Frames(1);
+        UICamera.Notify(MatchDescribe_js.Instance.btn_Apply, "OnClick", null);
+        ConfirmFee();
+        Assert.True(h.Until(() => GameObject.Find("MatchWaitPanel(Clone)") != null && GameObject.Find("MatchCertPanel(Clone)") == null));
+        Assert.True(AtTheMatchTable());
+        Assert.Equal(9900, alice.Score);
+    }
+
+    [Fact]
+    public void TooFewCoinsForTheFeeAreRefusedByTheClient()
+    {
+        Hall(50, 500);
+        MatchGroup();
+        Click("TimedMatch");
+        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
+        h.Frames(1);
+        Click("MatchListItem(Clone)");
+        // the coins are checked against the fee the room asks: the safe box is offered, the fee not
+        Assert.True(h.Until(() => MessageBoxText() != null));
+        Assert.Contains("您的金币少于100", MessageBoxText());
+        h.Frames(10);
+        Assert.DoesNotContain("signed up", h.Log);
+        Assert.Equal(50, alice.Score);
     }
 
     [Fact]
