@@ -30,6 +30,7 @@ public static class Prefabs
         { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
         { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
         { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
+        { "Prefabs/Anims/SelectedCard", new[] { "UISprite" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)

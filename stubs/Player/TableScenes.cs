@@ -61,9 +61,22 @@ public static class TableScenes
         return head;
     }
 
-    /// <summary>The children a table prefab's script finds by name: the settlement panel's score rows.</summary>
+    /// <summary>
+    /// The children a table prefab's script finds by name: the settlement panel's score rows, an
+    /// operate group's icon, the operate panel's card faces.
+    /// </summary>
     public static void Dress(string path, GameObject go)
     {
+        if (path == "Prefabs/UI/Game/OperateGroup")
+        {
+            Scenes.Child(go, "Operate", typeof(UISprite));
+        }
+        if (path == "Prefabs/UI/Game/OperatePanel")
+        {
+            GameObject card = go.transform.Find("notifyCard").gameObject;
+            Scenes.Child(card, "Up", typeof(UISprite));
+            Scenes.Child(card, "Down", typeof(UISprite));
+        }
         if (path == "Prefabs/UI/Game/SettlementPanel")
         {
             for (int i = 0; i < 3; i++)
