@@ -130,6 +130,20 @@ namespace Server
         public override bool OnMessage(RoomUser user, int main, int sub, byte[] data)
         {
             GameRoom room = RoomOf(user);
+            if (main == CmdFrame.MDM_GF_FRAME && sub == CmdFrame.SUB_GF_INFO && user.Table != null && IsMatch(room) && IsKnockOut(room))
+            {
+                // a knock-out table starts without the client's ready: once the rounds have
+                // answered the table's 401/1, the user is readied as 401/2 would
+                RoomPart rounds = Server.Parts.First(p => p is RoundPart);
+                Later(room, TimeSpan.Zero, () =>
+                {
+                    if (user.Table != null && !user.Table.Playing)
+                    {
+                        rounds.OnMessage(user, CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_USER_READY, new byte[0]);
+                    }
+                });
+                return false;
+            }
             if (main != CmdGame.MDM_GR_MATCH_T || sub != CmdGame.SUB_GR_MATCH_FEE || !IsMatch(room))
             {
                 return false;
@@ -217,8 +231,22 @@ namespace Server
             Log(room, "started with " + run.Entrants.Count + " players");
         }
 
+        // a user leaving the match table before its end gives the match up
+        public override void OnStandUp(GameTable table, RoomUser user)
+        {
+            MatchRun run;
+            if (!user.IsStandIn && IsMatch(table.Room) && m_runs.TryGetValue(table.Room, out run) && run.Entrants.Remove(user))
+            {
+                Log(table.Room, user + " left the match");
+                if (!run.Entrants.Keys.Any(u => !u.IsStandIn))
+                {
+                    m_runs.Remove(table.Room);
+                }
+            }
+        }
+
         /// <summary>A round at a match table is over: the standings, 209/405, and at the last round the match's end.</summary>
-        public void OnRoundEnded(GameTable table, TableRound round)
+        public override void OnRoundEnded(GameTable table, TableRound round)
         {
             GameRoom room = table.Room;
             MatchRun run;
@@ -244,8 +272,7 @@ namespace Server
                 }
                 return;
             }
-            // after the round's own 202/111 and 202/112
-            Later(room, TimeSpan.FromSeconds(0.5), () => Finish(room, run));
+            Finish(room, run);
         }
 
         // the ranking, the prizes, 209/405 to each user, who stands up; the match is kept

@@ -32,6 +32,11 @@ namespace Server
         {
         }
 
+        /// <summary>After a round at the table is over and its statuses and scores went out.</summary>
+        public virtual void OnRoundEnded(GameTable table, TableRound round)
+        {
+        }
+
         /// <summary>Before the user leaves the chair (stand up, leave, link closed); user.Table is still set.</summary>
         public virtual void OnStandUp(GameTable table, RoomUser user)
         {

@@ -1,5 +1,7 @@
 // Matches (issue 13): the description, results and top ten, each from where its user starts it in the hall.
 using System;
+using System.Collections.Generic;
+using System.Threading;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -8,6 +10,11 @@ public class MatchJobTests : IDisposable
 {
     readonly Harness h = new Harness();
     Account alice;
+
+    public MatchJobTests()
+    {
+        RoundPart.StandInDelay = TimeSpan.FromMilliseconds(20);
+    }
 
     public void Dispose()
     {
@@ -60,6 +67,138 @@ public class MatchJobTests : IDisposable
     bool AtTheMatchTable()
     {
         return h.Until(() => Application.loadedLevelName == "GameMatch" && GameMatchManager.Instance != null);
+    }
+
+    /// <summary>Runs frames of 1/30 s, pausing now and then for the links, until done() or the seconds run out.</summary>
+    bool Play(Func<bool> done, float seconds = 60)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        for (int i = 0; !done(); i++)
+        {
+            if (DateTime.UtcNow > end)
+            {
+                return false;
+            }
+            EngineLoop.RunFrame(1f / 30);
+            if (i % 4 == 0)
+            {
+                Thread.Sleep(1);
+            }
+        }
+        return true;
+    }
+
+    /// <summary>From the match group through the timed match's sign-up to its table.</summary>
+    void ToTimedMatchTable()
+    {
+        MatchGroup();
+        Click("TimedMatch");
+        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
+        h.Frames(1);
+        Click("MatchListItem(Clone)");
+        ConfirmFee();
+        Assert.True(AtTheMatchTable());
+        h.Frames(2);
+    }
+
+    /// <summary>At the match table: ready, one card played by hand, the rest by the timers, to the settlement.</summary>
+    void PlayTheRound()
+    {
+        GameMatchManager game = GameMatchManager.Instance;
+        UICamera.Notify(game.mUIBtnReady, "OnClick", null);
+        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        List<GameObject> hand = new List<GameObject>();
+        for (int i = 1; i <= 8; i++)
+        {
+            foreach (Transform t in GameObject.Find("CardGroup" + i).transform)
+            {
+                hand.Add(t.gameObject);
+            }
+        }
+        UICamera.Notify(hand[0], "OnClick", null);
+        UICamera.Notify(game.mUIBtnOutCard, "OnClick", null);
+        Assert.True(Play(() => hand[0] == null), "the card played");
+        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null), "settled");
+    }
+
+    /// <summary>After the round: the match's result, back to the waiting scene, where the ribbon shows.</summary>
+    RibbonManger Ribbon()
+    {
+        Assert.True(Play(() => Application.loadedLevelName == "MatchWait" && RibbonManger.Instance != null));
+        h.Frames(1);
+        return RibbonManger.Instance;
+    }
+
+    [Fact]
+    public void TheMatchTablePlaysARoundToItsResultWithTheMatchInfo()
+    {
+        Hall();
+        alice.WinCount = 2;
+        alice.LostCount = 3;
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromMilliseconds(200);
+        ToTimedMatchTable();
+        Assert.Equal("局数 6/5\n胜局 1/2", GameMatchManager.Instance.mUIMatchInfo.GetComponent<MatchInfoPanelManager>().matchInfo.text);
+        PlayTheRound();
+        Assert.Single(alice.RoundsPlayed);
+    }
+
+    [Fact]
+    public void TheRibbonAfterTheMatchPlaysAgainWithANewFee()
+    {
+        Hall();
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromMilliseconds(200);
+        ToTimedMatchTable();
+        PlayTheRound();
+        RibbonManger ribbon = Ribbon();
+        HeldMatch held = h.Servers.Accounts.Matches.Held()[0];
+        Assert.Equal(3, held.Ranking.Count);
+        Assert.Contains(held.Ranking, r => r.Account == "alice");
+        long coins = alice.Score;
+        UICamera.Notify(ribbon.btn_StartMatch, "OnClick", null);
+        ConfirmFee();
+        Assert.True(h.Until(() => GameObject.Find("MatchWaitPanel(Clone)") != null && RibbonManger.Instance == null));
+        Assert.Equal(coins - 100, alice.Score);
+    }
+
+    [Fact]
+    public void TheRibbonsPlayAgainIsRefusedWhenTheFeeIsAboveTheCoinsAndLeavesToTheHall()
+    {
+        Hall();
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromMilliseconds(200);
+        ToTimedMatchTable();
+        PlayTheRound();
+        alice.Score = 60;
+        RibbonManger ribbon = Ribbon();
+        // the ribbon refreshes the coins from the web service before the check
+        Assert.True(h.Until(() => DataManager.Instance.UserData.gameScore == 60));
+        UICamera.Notify(ribbon.btn_StartMatch, "OnClick", null);
+        Assert.Contains("金币不够报名比赛", MessageBoxText());
+        h.Frames(1);
+        Click("MessageBox(Clone)/BtnOk");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
+        Assert.Equal(1, h.Log.Split("fee 100 asked").Length - 1);
+        Assert.Null(h.Servers.GameRoom.Rooms.Find(r => r.ServerType == 4).FindUser(alice.UserID).Table);
+    }
+
+    [Fact]
+    public void LeavingTheWaitingScreenGoesBackToTheHall()
+    {
+        Hall();
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(60);
+        MatchGroup();
+        Click("TimedMatch");
+        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
+        h.Frames(1);
+        Click("MatchListItem(Clone)");
+        ConfirmFee();
+        Assert.True(h.Until(() => MatchWaitManager.Instance != null));
+        h.Frames(1);
+        UICamera.Notify(MatchWaitManager.Instance.btn_Exit, "OnClick", null);
+        Assert.Equal("确定要退出吗", MessageBoxText());
+        h.Frames(1);
+        Click("MessageBox(Clone)/BtnOk");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && MainManager.Instance != null));
+        Assert.True(h.Until(() => h.Servers.GameRoom.Rooms.Find(r => r.ServerType == 4).FindUser(alice.UserID) == null));
     }
 
     [Fact]
