@@ -19,8 +19,6 @@ namespace Server
         public void SeatForMatch(GameTable table, RoomUser user, byte status)
         {
             GameRoom room = table.Room;
-            // the match sees a match table's frame messages before the rounds (a knock-out starts without ready)
-            m_parts.Sort((a, b) => (b is MatchPart).CompareTo(a is MatchPart));
             room.FillTo = table.Chairs.Length;
             Seat(table, table.FreeChair(), user, status);
             FillWithStandIns(table);

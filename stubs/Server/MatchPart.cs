@@ -130,20 +130,6 @@ namespace Server
         public override bool OnMessage(RoomUser user, int main, int sub, byte[] data)
         {
             GameRoom room = RoomOf(user);
-            if (main == CmdFrame.MDM_GF_FRAME && sub == CmdFrame.SUB_GF_INFO && user.Table != null && IsMatch(room) && IsKnockOut(room))
-            {
-                // a knock-out table starts without the client's ready: once the rounds have
-                // answered the table's 401/1, the user is readied as 401/2 would
-                RoomPart rounds = Server.Parts.First(p => p is RoundPart);
-                Later(room, TimeSpan.Zero, () =>
-                {
-                    if (user.Table != null && !user.Table.Playing)
-                    {
-                        rounds.OnMessage(user, CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_USER_READY, new byte[0]);
-                    }
-                });
-                return false;
-            }
             if (main != CmdGame.MDM_GR_MATCH_T || sub != CmdGame.SUB_GR_MATCH_FEE || !IsMatch(room))
             {
                 return false;
@@ -229,6 +215,16 @@ namespace Server
                 }
             }
             Log(room, "started with " + run.Entrants.Count + " players");
+        }
+
+        // a knock-out table starts without the client's ready: once the table's scene is up, the
+        // user is readied as 401/2 would
+        public override void OnTableScene(GameTable table, RoomUser user)
+        {
+            if (IsMatch(table.Room) && IsKnockOut(table.Room) && !table.Playing)
+            {
+                Server.Parts.First(p => p is RoundPart).OnMessage(user, CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_USER_READY, new byte[0]);
+            }
         }
 
         // a user leaving the match table before its end gives the match up

@@ -32,6 +32,11 @@ namespace Server
         {
         }
 
+        /// <summary>After the table's scene went to the user (its 401/1 answered).</summary>
+        public virtual void OnTableScene(GameTable table, RoomUser user)
+        {
+        }
+
         /// <summary>After a round at the table is over and its statuses and scores went out.</summary>
         public virtual void OnRoundEnded(GameTable table, TableRound round)
         {

@@ -87,6 +87,10 @@ namespace Server
             free.lCellScore = CellScore(table.Room);
             free.wBankerUser = TableRound.NoChair;
             user.Send(CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_SCENE, free.ToArray());
+            foreach (RoomPart part in Server.Parts)
+            {
+                part.OnTableScene(table, user);
+            }
         }
 
         void Ready(GameTable table, RoomUser user)

@@ -233,6 +233,9 @@ public class MatchJobTests : IDisposable
         Assert.True(h.Until(() => GameObject.Find("MatchWaitPanel(Clone)") != null && GameObject.Find("MatchCertPanel(Clone)") == null));
         Assert.True(AtTheMatchTable());
         Assert.Equal(9900, alice.Score);
+        // a knock-out table starts without the user's ready
+        GameTable table = h.Servers.GameRoom.Rooms.Find(r => r.ServerType == 16).Tables[0];
+        Assert.True(h.Until(() => table.Round != null));
     }
 
     [Fact]
