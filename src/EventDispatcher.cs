@@ -346,6 +346,10 @@ public static class EventDispatcher
         modifyPwdResultHandler -= func;
         modifyPwdResultHandler += func;
     }
+    public static void removeEventModifyPwdResult(EventModifyPwdResultHandler func)
+    {
+        modifyPwdResultHandler -= func;
+    }
     #endregion
 
     #region GamelistFinish

@@ -296,10 +296,11 @@ public class InfomationManager : MonoBehaviour {
         if (System.Convert.ToInt32(Global.VersionContral) < Global.ServerContral)
         {
         }
-        // User data is drawn before the socket closes. The gender buttons reconnect to the login
-        // server when they send a change.
+        // User data is drawn now, and again when the head click's queued 130/3 and 110/140 are
+        // answered on the link, which stays open for them (closed here, they went out with the next
+        // change and their answer reset the gender or face being changed). The gender buttons
+        // reconnect to the login server when they send a change.
         ResetUserInfo();
-        SocketManage.Instance.CloseSoket();
 	}
     void ExchangeNameCallBack(GameObject btn)
     {

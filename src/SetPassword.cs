@@ -22,6 +22,12 @@ public class SetPassword : MonoBehaviour
         EventDispatcher.addEventModifyPwdResult(OnChangeResult);
     }
 
+    // a closed panel stops answering the password result (it was never removed: a later change showed its alert twice)
+    void OnDestroy()
+    {
+        EventDispatcher.removeEventModifyPwdResult(OnChangeResult);
+    }
+
 
     //修改密码
     void BtnOk(GameObject go)

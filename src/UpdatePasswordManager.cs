@@ -28,6 +28,12 @@ public class UpdatePasswordManager : MonoBehaviour
         SocketManage.Instance.CloseSoket();
     }
 
+    // a closed panel stops answering the password result (it was never removed: a later change showed its alert twice)
+    void OnDestroy()
+    {
+        EventDispatcher.removeEventModifyPwdResult(OnChangeResult);
+    }
+
 
     //修改密码
     void BtnOk(GameObject go)

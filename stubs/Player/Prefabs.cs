@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// <summary>Resource path to the scripts on the prefab's root.</summary>
     public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
@@ -23,6 +23,11 @@ public static class Prefabs
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject profile = BuildProfile(path);
+        if (profile != null)
+        {
+            return profile;
+        }
         string[] scripts;
         if (!Scripts.TryGetValue(path, out scripts))
         {

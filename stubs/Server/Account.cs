@@ -24,7 +24,7 @@ namespace Server
         public uint Experience;
         public int Loveliness;
         public byte ClassLevel;
-        public byte AccountType;                //10 guest
+        public byte AccountType = 1;            //1 own password, 10 guest
         public byte CertiStatus;                //real name given
         public int WinCount;
         public int LostCount;
@@ -41,6 +41,7 @@ namespace Server
         public Dictionary<ushort, int> Props = new Dictionary<ushort, int>(); //prop box: id -> count
         public int SignDays;                    //days signed in the current 7-day run
         public DateTime? LastSignDate;
+        public byte[] Face;                     //custom face (FaceID above 6), served on the avatar host
         public List<PlayedRound> RoundsPlayed = new List<PlayedRound>(); //game record, lock (account)
 
         public bool IsVip

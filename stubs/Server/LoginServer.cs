@@ -15,7 +15,7 @@ namespace Server
     /// the prop box, on any link (the client opens a new link for almost every request, so each
     /// request names its user). Payloads are the game's own struct classes.
     /// </summary>
-    public sealed class LoginServer : IDisposable
+    public sealed partial class LoginServer : IDisposable
     {
         /// <summary>Text of the logon error (unknown account or wrong password).</summary>
         public const string LogonErrorText = "帐号不存在或密码错误，请重新输入！";
@@ -130,6 +130,10 @@ namespace Server
             int main = cmd.head.cmdCommand.wMainCmdID;
             int sub = cmd.head.cmdCommand.wSubCmdID;
             byte[] data = cmd.cbBuffer;
+            if (ProfilePacket(link, main, sub, data))
+            {
+                return;
+            }
             if (main == CmdPlatform.MDM_GP_LOGON && sub == CmdPlatform.SUB_GP_LOGON_ACCOUNTS)
             {
                 LogonByAccounts(link, data);
@@ -217,6 +221,7 @@ namespace Server
             WriteField(packet, CmdPlatform.DTP_USER_REGACCOUNTS, GBK(account.Name));
             WriteField(packet, CmdPlatform.DTP_USER_ACCOUNTS, GBK(account.NickName));
             WriteField(packet, CmdPlatform.DTP_USER_TEL, GBK(account.Phone));
+            WriteField(packet, CmdPlatform.DTP_USER_PASS, GBK(account.PasswordMD5));
             WriteField(packet, CmdPlatform.DTP_USER_RIGHT, BitConverter.GetBytes(account.UserRight));
             WriteField(packet, CmdPlatform.DTP_INSURE_SCORE, BitConverter.GetBytes(account.BankGold));
             if (account.VipDate.HasValue)
