@@ -163,7 +163,8 @@ public class InfomationManager : MonoBehaviour {
     }
     void EventSetPwd(GameObject bt)
     {
-        UIManage.Instance.HidePanel(bt);
+        // the box is closed as in EventBindPhoneOK (HidePanel(bt) took away only its OK button)
+        UIManage.Instance.HideMessageBox();
         UIManage.Instance.ShowPanel("Prefabs/UI/ChangePassword/SetPassword");
     }
     public void ResetUserInfo()

@@ -188,6 +188,7 @@ public class ProfileJobTests : IDisposable
         UIMessagebox box = Find("MessageBox(Clone)").GetComponent<UIMessagebox>();
         Assert.Equal("您已绑定完手机，是否马上修改密码", box.LabelContent.GetComponent<UILabel>().text);
         SetPassword set = Open<SetPassword>(box.BtnOk);
+        Assert.Null(Find("MessageBox(Clone)"));
         set.iptNewpassword.value = "newpw1";
         set.iptOkpassword.value = "newpw1";
         Click(set.btnok);
