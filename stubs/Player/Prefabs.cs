@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// <summary>Resource path to the scripts on the prefab's root.</summary>
     public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
@@ -19,6 +19,27 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/SafeBox/SafeBox", new[] { "SafeBoxManager" } },
+        { "Prefabs/UI/Pay/PayPanel", new[] { "PayManager", "CertainPayGoldToCoin" } },
+        { "Prefabs/UI/Pay/PanelItem", new[] { "PayItemManager" } },
+        { "Prefabs/UI/Pay/ChoosePayMethod", new[] { "ChoosePayMethod" } },
+        { "Prefabs/UI/Pay/CardPay", new[] { "CardsPay" } },
+        { "Prefabs/UI/Pay/PanelCoinItem", new[] { "CoinItem" } },
+        { "Prefabs/UI/Pay/ShopPropItem", new[] { "ShopPropItem" } },
+        { "Prefabs/UI/Pay/ShopBuyPropCount", new[] { "PropCount" } },
+        { "Prefabs/UI/Pay/ShopVIPItem", new[] { "vipitem" } },
+        { "Prefabs/UI/Exchange/ExchangePanel", new[] { "ExchangeManager", "Exchange" } },
+        { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
+        { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
+        { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
+    };
+
+    /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Fills = new Dictionary<string, Action<GameObject>>
+    {
+        { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
+        { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
+        { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -32,6 +53,11 @@ public static class Prefabs
         foreach (string script in scripts)
         {
             Scenes.Add(go, script);
+        }
+        Action<GameObject> fill;
+        if (Fills.TryGetValue(path, out fill))
+        {
+            fill(go);
         }
         return go;
     }

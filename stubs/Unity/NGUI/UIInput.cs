@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIInput (Unity UI plug-in): a text field. It holds the typed value, the input type
-// and whether it has the keyboard focus.
+// Stand-in for NGUI's UIInput (Unity UI plug-in): a text field. It holds the typed value, the input type,
+// whether it has the keyboard focus, and the label that shows the value.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
@@ -11,7 +11,23 @@ public class UIInput : MonoBehaviour
         Password,
     }
 
-    public string value = "";
+    // The label showing the value, as NGUI keeps it up to date.
+    public UILabel label;
+    string mValue = "";
+
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            mValue = value ?? "";
+            if (label != null)
+            {
+                label.text = mValue;
+            }
+        }
+    }
+
     public InputType inputType = InputType.Standard;
     public bool isSelected;
 }
