@@ -121,4 +121,74 @@ public class MoneyJobTests : IDisposable
         Assert.True(h.Until(() => DataManager.Instance.UserData.BankGold == 1000));
         Assert.Equal(1000, alice.Score);
     }
+    /// <summary>Opens the shop from the hall and waits for the named rows its tab fills.</summary>
+    GameObject[] Shop(string tab, string rows, int count)
+    {
+        Click(MainManager.Instance.iconBtnShop);
+        PayManager pay = null;
+        Assert.True(h.Until(() => (pay = Find<PayManager>()) != null));
+        h.Frames(1);
+        if (tab != null)
+        {
+            Click((GameObject)typeof(PayManager).GetField(tab).GetValue(pay));
+        }
+        return Rows(rows, count);
+    }
+
+    GameObject[] Rows(string name, int count)
+    {
+        GameObject[] rows = null;
+        Assert.True(h.Until(() => (rows = All<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy)
+            .Select(t => t.gameObject).ToArray()).Length == count), name);
+        h.Frames(1);
+        return rows;
+    }
+
+    [Fact]
+    public void J41ATopUpIsOrderedAndTheBillingAnswersUnpaid()
+    {
+        Hall(10000, 5);
+        GameObject[] rows = Shop(null, "PanelItem(Clone)", WebService.TopUps.Length);
+        Assert.Equal("60", rows[0].GetComponent<PayItemManager>().GoldNumber.text);
+        Click(rows[0].GetComponent<PayItemManager>().btnPay);
+        ChoosePayMethod choose = null;
+        Assert.True(h.Until(() => (choose = Find<ChoosePayMethod>()) != null));
+        h.Frames(1);
+        Click(choose.btn_AIPay);
+        Assert.True(Alert("充值失败"));
+        Click(choose.btn_IAPay);
+        Assert.True(h.Until(() => All<AlertController>().Count(a => a.alertContent.text == "充值失败") == 2));
+        Assert.Contains("onPayment(", h.Log);
+        Assert.Equal(2, h.Servers.Web.PayOrders("alice").Count(o => o.Item == "1" && !o.Paid));
+        Assert.Equal(5, alice.GamePoint);
+    }
+
+    [Fact]
+    public void J41ACardOrReceiptCountsOnceAndOnlyWhenCreated()
+    {
+        Hall(10000, 5);
+        h.Servers.Accounts.CreateCard("8800123", "4321", 60);
+        h.Servers.Accounts.CreateReceipt("receipt-1", 300);
+        Click(Shop(null, "PanelItem(Clone)", WebService.TopUps.Length)[0].GetComponent<PayItemManager>().btnPay);
+        ChoosePayMethod choose = null;
+        Assert.True(h.Until(() => (choose = Find<ChoosePayMethod>()) != null));
+        h.Frames(1);
+        Click(choose.btn_CardPay);
+        CardsPay card = null;
+        Assert.True(h.Until(() => (card = Find<CardsPay>()) != null));
+        h.Frames(1);
+        card.label_CardID.value = "8800123";
+        card.label_CardPwd.value = "4321";
+        Click(card.btn_Sure);
+        Assert.True(Alert("充值成功，获得60元宝"));
+        Assert.True(h.Until(() => DataManager.Instance.UserData.gameGold == 65));
+        Click(card.btn_Sure);
+        Assert.True(Alert("卡号或密码错误"));
+
+        GameObject.Find("PayObject").SendMessage("IOSIAPCallBack", "receipt-1");
+        Assert.True(Alert("充值成功"));
+        GameObject.Find("PayObject").SendMessage("IOSIAPCallBack", "receipt-1");
+        Assert.True(Alert("支付凭证无效"));
+        Assert.Equal(365, alice.GamePoint);
+    }
 }
