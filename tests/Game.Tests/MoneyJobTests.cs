@@ -191,4 +191,81 @@ public class MoneyJobTests : IDisposable
         Assert.True(Alert("支付凭证无效"));
         Assert.Equal(365, alice.GamePoint);
     }
+    [Fact]
+    public void J42IngotsBuyACoinPackAndTooFewLeadToTheTopUpTab()
+    {
+        Hall(10000, 20);
+        GameObject[] packs = Shop("btnCoin", "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
+        PayManager pay = Find<PayManager>();
+        Click(packs[2].GetComponent<CoinItem>().btnPay);
+        CommonTipManager tip = null;
+        Assert.True(h.Until(() => (tip = Find<CommonTipManager>()) != null));
+        Assert.Equal("您的元宝不足", tip.Title.text);
+        Click(tip.btn_Sure);
+        Assert.True(pay.panels[0].activeSelf);
+        Assert.False(pay.panels[1].activeSelf);
+
+        Click(pay.btnCoin);
+        Click(packs[1].GetComponent<CoinItem>().btnPay);
+        Click(MessageBox("你确定要用10元宝兑换25000金币吗？").BtnOk);
+        Assert.True(Alert("兑换成功"));
+        Assert.True(h.Until(() => HallCoins() == "35000" && DataManager.Instance.UserData.gameGold == 10));
+        Assert.Equal(35000, alice.Score);
+        Assert.Equal(10, alice.GamePoint);
+    }
+
+    [Fact]
+    public void J43ShopPropsAreBoughtWithCoins()
+    {
+        Hall(10000, 0);
+        GameObject[] props = Shop("btnProp", "ShopPropItem(Clone)", 5);
+        Assert.Equal("1000", props[0].GetComponent<ShopPropItem>().GoldCount.text);
+        Click(props[0].GetComponent<ShopPropItem>().btn);
+        PropCount count = null;
+        Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
+        h.Frames(1);
+        Click(count.btn_add);
+        Click(count.btn_buy);
+        Assert.True(Alert("恭喜你!道具购买成功"));
+        Assert.True(h.Until(() => Global.RoseCount == 2 && HallCoins() == "8000"));
+        Assert.Equal(2, alice.Props[1001]);
+    }
+
+    [Fact]
+    public void J43APurchaseWithTooFewCoinsIsRefused()
+    {
+        Hall(1500, 0);
+        GameObject[] props = Shop("btnProp", "ShopPropItem(Clone)", 5);
+        Click(props[0].GetComponent<ShopPropItem>().btn);
+        PropCount count = null;
+        Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
+        h.Frames(1);
+        // The coins were spent elsewhere since the login: the server refuses.
+        alice.Score = 500;
+        Click(count.btn_buy);
+        Assert.True(Alert("你的道具购买失败了！"));
+        Assert.False(alice.Props.ContainsKey(1001));
+        // Two cost more than the client knows of: it offers the top-up tab.
+        Click(count.btn_add);
+        Click(count.btn_buy);
+        Click(MessageBox("对不起！你的金币不足快去充值吧").BtnOk);
+        Assert.True(Find<PayManager>().panels[0].activeSelf);
+        Assert.Equal(500, alice.Score);
+    }
+
+    [Fact]
+    public void J45VipIsBoughtWithIngotsAndShownInTheHall()
+    {
+        Hall(10000, 40);
+        GameObject[] cards = Shop("btnVIP", "ShopVIPItem(Clone)", 3);
+        vipitem month = cards[1].GetComponent<vipitem>();
+        Assert.Equal("有效期一个月", month.VIPDes.text);
+        Click(month.btn);
+        Assert.True(Alert("恭喜你道具购买成功"));
+        Assert.True(MainManager.Instance.VIPSprite.gameObject.activeSelf);
+        Assert.True(h.Until(() => DataManager.Instance.UserData.gameGold == 10));
+        Assert.Equal(DateTime.Today.AddMonths(1), alice.VipDate);
+        UserData user = DataManager.Instance.UserData;
+        Assert.Equal(DateTime.Today.AddMonths(1).Month, (int)user.Mouth);
+    }
 }
