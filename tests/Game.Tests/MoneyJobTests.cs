@@ -268,4 +268,57 @@ public class MoneyJobTests : IDisposable
         UserData user = DataManager.Instance.UserData;
         Assert.Equal(DateTime.Today.AddMonths(1).Month, (int)user.Mouth);
     }
+    [Fact]
+    public void J46TicketsBuyAPrizeWhichTheRecordsList()
+    {
+        Hall(10000, 0, 300, a => a.Phone = "13800000000");
+        Click(MainManager.Instance.iconBtnConversion);
+        GameObject[] prizes = Rows("ExangeObjectManager(Clone)", WebService.Prizes.Length);
+        Click(prizes[0].GetComponent<ExchangeEntryItem>().ExchangeButton);
+        Click(MessageBox("你确定要用100奖券兑换10元话费吗？").BtnOk);
+        Assert.True(Alert("恭喜你兑换成功"));
+        ExchangeManager exchange = Find<ExchangeManager>();
+        Assert.True(h.Until(() => exchange.GoldNumber.text == "200"));
+        Assert.Equal(200, alice.Tickets);
+
+        Click(exchange.btnRecord);
+        GameObject record = Rows("ExchangeRecordItem(Clone)", 1)[0];
+        Assert.Equal("10元话费", record.GetComponent<ExchangeRecordItem>().TitleLabel.text);
+    }
+
+    [Fact]
+    public void J46APrizeNeedsTheTicketsAndABoundPhone()
+    {
+        Hall(10000, 0, 300);
+        Click(MainManager.Instance.iconBtnConversion);
+        GameObject[] prizes = Rows("ExangeObjectManager(Clone)", WebService.Prizes.Length);
+        Click(prizes[2].GetComponent<ExchangeEntryItem>().ExchangeButton);
+        CommonTipManager tip = null;
+        Assert.True(h.Until(() => (tip = Find<CommonTipManager>()) != null));
+        Assert.Equal("您的奖券不足", tip.Title.text);
+        Click(prizes[0].GetComponent<ExchangeEntryItem>().ExchangeButton);
+        MessageBox("你还没有绑定手机,赶紧去绑定吧");
+        Assert.Equal(300, alice.Tickets);
+    }
+
+    [Fact]
+    public void J47AnInviteCodeRewardsOnceAndOnlyWhenCreated()
+    {
+        Hall(10000, 0);
+        h.Servers.Accounts.CreateInviteCode("INV2024", 5000);
+        // The profile panel, whose button opens the invite reward.
+        InfomationManager profile = (InfomationManager)Scenes.Add(new GameObject("UserPanel"), "InfomationManager");
+        h.Frames(1);
+        Click(profile.btn_InviteReward);
+        Invatereward invite = null;
+        Assert.True(h.Until(() => (invite = Find<Invatereward>()) != null));
+        h.Frames(1);
+        invite.lb_CardNumber.GetComponent<UIInput>().value = "INV2024";
+        Click(invite.btn_Bind);
+        Assert.True(Alert("领取成功，获得5000金币"));
+        Assert.True(h.Until(() => HallCoins() == "15000"));
+        Click(invite.btn_Bind);
+        Assert.True(Alert("邀请码无效"));
+        Assert.Equal(15000, alice.Score);
+    }
 }
