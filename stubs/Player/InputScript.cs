@@ -3,6 +3,7 @@
 //   click NAME[#n]          OnClick to the (n-th) active object NAME, as a tap does; waits up to 10 s for it
 //   type NAME TEXT          sets NAME's UIInput value; {sms} is the last SMS code the web stand-in sent
 //   key escape              the back key down for one frame
+//   drag NAME X             a press on NAME moved to X (0 left .. 1 right of the screen), released a frame later
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
 //   screen                  prints the active objects, indented, with texts, sprite names and toggle values
 // Blank lines and lines starting with # are skipped.
@@ -24,6 +25,7 @@ public sealed class InputScript
     int m_next;
     double m_waitUntil;
     double m_findSince = -1;
+    bool m_dragging;
 
     public InputScript(string file, WebService web)
     {
@@ -39,6 +41,12 @@ public sealed class InputScript
     /// <summary>Runs the lines that are due, between two frames.</summary>
     public void Step()
     {
+        if (m_dragging)
+        {
+            m_dragging = false;
+            Input.SetMouseButtonUp(0);
+            Input.SetTouches();
+        }
         while (!Done && m_clock.Elapsed.TotalSeconds >= m_waitUntil)
         {
             string line = m_lines[m_next].Trim();
@@ -102,6 +110,22 @@ public sealed class InputScript
                     Input.SetKeyDown(KeyCode.Escape);
                 }
                 return true;
+            case "drag":
+                {
+                    string[] parts = rest.Split(' ');
+                    GameObject go = FindOrWait(parts[0]);
+                    if (go == null)
+                    {
+                        return m_findSince < 0;
+                    }
+                    Debug.Log("Player: drag " + rest);
+                    float x = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) * UnityEngine.Screen.width;
+                    UICamera.hoveredObject = go;
+                    Input.SetMouseButtonDown(0);
+                    Input.SetTouches(new Touch(0, new Vector2(x, UnityEngine.Screen.height / 2f), TouchPhase.Moved));
+                    m_dragging = true;
+                    return true;
+                }
             case "native":
                 {
                     string[] parts = rest.Split(new[] { ' ' }, 3);
