@@ -41,6 +41,8 @@ namespace Server
         public Dictionary<ushort, int> Props = new Dictionary<ushort, int>(); //prop box: id -> count
         public int SignDays;                    //days signed in the current 7-day run
         public DateTime? LastSignDate;
+        public DateTime? ReliefDate;            //day of the last relief (低保)
+        public int ReliefsTaken;                //reliefs taken that day
         public List<PlayedRound> RoundsPlayed = new List<PlayedRound>(); //game record, lock (account)
 
         public bool IsVip

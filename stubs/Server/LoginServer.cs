@@ -15,7 +15,7 @@ namespace Server
     /// the prop box, on any link (the client opens a new link for almost every request, so each
     /// request names its user). Payloads are the game's own struct classes.
     /// </summary>
-    public sealed class LoginServer : IDisposable
+    public sealed partial class LoginServer : IDisposable
     {
         /// <summary>Text of the logon error (unknown account or wrong password).</summary>
         public const string LogonErrorText = "帐号不存在或密码错误，请重新输入！";
@@ -142,6 +142,14 @@ namespace Server
             else if (main == CmdFrame.MDM_GP_PROP && sub == CmdFrame.SUB_GP_USER_PROP_BOX)
             {
                 PropBox(link, data);
+            }
+            else if (main == CmdPlatform.MDM_GP_LOWPRO && sub == CmdPlatform.SUB_GP_LOWPRO_INFO_REQ)
+            {
+                LowProInfo(link, data);
+            }
+            else if (main == CmdPlatform.MDM_GP_LOWPRO && sub == CmdPlatform.SUB_GP_LOWPRO_GET)
+            {
+                LowProGet(link, data);
             }
             else
             {

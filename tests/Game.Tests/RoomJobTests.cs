@@ -68,4 +68,69 @@ public class RoomJobTests : IDisposable
         Assert.Equal(3, room.Tables[game.meTableID].SeatedCount);
         Assert.Equal(new[] { "Loading", "Game" }, scenes.Skip(scenes.LastIndexOf("Main") + 1));
     }
+
+    /// <summary>The message box's text, then presses its OK.</summary>
+    string ConfirmMessageBox()
+    {
+        Assert.True(h.Until(() => GameObject.Find("MessageBox(Clone)") != null));
+        UIMessagebox box = GameObject.Find("MessageBox(Clone)").GetComponent<UIMessagebox>();
+        string text = box.LabelContent.GetComponent<UILabel>().text;
+        h.Frames(1);
+        UICamera.Notify(box.BtnOk, "OnClick", null);
+        return text;
+    }
+
+    [Fact]
+    public void TooFewCoinsWithEnoughInTheSafeBoxOffersTheSafeBox()
+    {
+        alice.Score = 100;
+        alice.BankGold = 5000;
+        ToHall();
+        UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
+        Assert.Equal("您的金币少于1000,无法进入房间,是否去保险箱取钱", ConfirmMessageBox());
+        Assert.True(h.Until(() => GameObject.Find("SafeBox(Clone)") != null));
+    }
+
+    [Fact]
+    public void TooFewCoinsTakesTheReliefAndTheHallShowsTheCoins()
+    {
+        alice.Score = 100;
+        ToHall();
+        UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
+        Assert.Equal("您的金币少于1000无法进入房间,是否领取低保？", ConfirmMessageBox());
+        Assert.True(h.Until(() => AlertText() != null && MainManager.Instance.uiPlayerCoin.GetComponent<UILabel>().text == "2100"));
+        Assert.Equal("领取成功", AlertText());
+        Assert.Equal(2100, alice.Score);
+        Assert.Equal(1, alice.ReliefsTaken);
+    }
+
+    [Fact]
+    public void TooFewCoinsWithTheReliefsUsedUpGoesToTheFreeRoom()
+    {
+        alice.Score = 100;
+        alice.ReliefDate = DateTime.Today;
+        alice.ReliefsTaken = 3;
+        ToHall();
+        UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
+        Assert.Equal("您的金币少于1000,无法进入房间,是否进入免费房间？", ConfirmMessageBox());
+        Assert.True(h.Until(() => Application.loadedLevelName == "Game"));
+        GameRoom free = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, (int)ROOM_LEVEL.ROOM_LEV_FREE_GAME);
+        Assert.Equal(alice.UserID, free.Tables[0].Chairs[DataManager.Instance.GameData.meChairID].UserID);
+    }
+
+    [Fact]
+    public void ReliefRefusedShowsWhy()
+    {
+        alice.Score = 100;
+        alice.ReliefDate = DateTime.Today;
+        alice.ReliefsTaken = 3;
+        // no free room open today
+        h.Servers.Login.Rooms = h.Servers.GameRoom.Rooms.Where(r => r.RoomLev != (int)ROOM_LEVEL.ROOM_LEV_FREE_GAME).ToList();
+        ToHall();
+        UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
+        ConfirmMessageBox();
+        Assert.True(h.Until(() => AlertText() != null));
+        Assert.Equal(LoginServer.ReliefUsedUpText, AlertText());
+        Assert.Equal(100, alice.Score);
+    }
 }
