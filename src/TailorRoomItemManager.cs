@@ -42,6 +42,8 @@ public class TailorRoomItemManager : MonoBehaviour
         if (serverType == 2)
         {
             Global.serverType = 2;
+            // RoomManager reads its own copy of the server type at the sit (the room row left it at 4)
+            RoomManager.Instance.serverType = 2;
             Global.currentGameType = (GameType)vo.kindID;
 			List<tagGameServer> servers = RoomManager.Instance.GetServers(GameServerType.Tailor, vo.kindID);
             if (servers.Count == 0) 

@@ -133,4 +133,104 @@ public class RoomJobTests : IDisposable
         Assert.Equal(LoginServer.ReliefUsedUpText, AlertText());
         Assert.Equal(100, alice.Score);
     }
+
+    /// <summary>Another user at another device: logs on to the room and sits at a table with a password.</summary>
+    static System.Net.Sockets.TcpClient SitElsewhere(GameRoom room, Account user, string password, ushort table, string tablePass)
+    {
+        System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", room.Port);
+        CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID();
+        logon.dwUserID = user.UserID;
+        logon.szPassWord = sysUtility.MD5Tool.Encrypt(password);
+        CMD_GR_UserSitReq sit = new CMD_GR_UserSitReq();
+        sit.wTableID = table;
+        sit.szTablePass = RoomPackets.GBK(tablePass);
+        sit.cbPassLen = (byte)sit.szTablePass.Length;
+        foreach (byte[] packet in new[] { Packet.Build(201, 102, logon.ToArray()), Packet.Build(202, 101, sit.ToArray()) })
+        {
+            client.GetStream().Write(packet, 0, packet.Length);
+        }
+        return client;
+    }
+
+    /// <summary>Hall, the game icon, the private-table row, the kind's row: the private room's table list.</summary>
+    void ToPrivateRoom()
+    {
+        ToHall();
+        UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
+        h.Frames(2);
+        RoomItemManager tailor = UnityEngine.Object.FindObjectsOfType(typeof(RoomItemManager)).Cast<RoomItemManager>().First(r => r.tailor);
+        UICamera.Notify(tailor.gameObject, "OnClick", null);
+        h.Frames(2);
+        TailorRoomItemManager row = UnityEngine.Object.FindObjectsOfType(typeof(TailorRoomItemManager)).Cast<TailorRoomItemManager>()
+            .First(r => r.vo.kindID == GameLogic3A.KIND_ID);
+        UICamera.Notify(row.gameObject, "OnClick", null);
+        Assert.True(h.Until(() => SRRoomManager.Instance != null && h.Log.Contains("SUB_GR_LOGON_FINISH")));
+        h.Frames(2);
+    }
+
+    static SRRoomItem[] TableRows()
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(SRRoomItem)).Cast<SRRoomItem>().ToArray();
+    }
+
+    [Fact]
+    public void PrivateTablesAreListedSearchedAndCreatedWithAPassword()
+    {
+        GameRoom room = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 1);
+        Account bob = h.Servers.Accounts.Create("bob", "secret2");
+        using (SitElsewhere(room, bob, "secret2", 3, "pw1"))
+        {
+            Assert.True(h.Until(() => room.Tables[3].Locked));
+            ToPrivateRoom();
+            SRRoomItem row = Assert.Single(TableRows());
+            Assert.Equal("4", row.TableID.GetComponent<UILabel>().text);
+            Assert.Equal("room_lock_logo", row.LockLogo.GetComponent<UISprite>().spriteName);
+
+            SRRoomManager.Instance.input_tableID.value = "4";
+            UICamera.Notify(SRRoomManager.Instance.btn_Search, "OnClick", null);
+            h.Frames(1);
+            Assert.Equal(3, Assert.Single(TableRows()).tableData.Number);
+
+            UICamera.Notify(SRRoomManager.Instance.btn_Create, "OnClick", null);
+            h.Frames(1);
+            CreateTable create = GameObject.Find("CreateTable(Clone)").GetComponent<CreateTable>();
+            create.input_Password.value = "mine";
+            UICamera.Notify(create.btn_Create, "OnClick", null);
+            Assert.True(h.Until(() => Application.loadedLevelName == "Game"));
+            Assert.Equal(0, DataManager.Instance.GameData.meTableID);
+            Assert.Equal("mine", room.Tables[0].Password);
+            Assert.Equal(alice.UserID, room.Tables[0].Chairs[0].UserID);
+        }
+    }
+
+    [Theory]
+    [InlineData("pw1", null)]
+    [InlineData("bad", GameRoomServer.WrongPasswordText)]
+    public void JoiningALockedTableTakesItsPassword(string password, string refusal)
+    {
+        GameRoom room = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 1);
+        Account bob = h.Servers.Accounts.Create("bob", "secret2");
+        using (SitElsewhere(room, bob, "secret2", 3, "pw1"))
+        {
+            Assert.True(h.Until(() => room.Tables[3].Locked));
+            ToPrivateRoom();
+            UICamera.Notify(Assert.Single(TableRows()).gameObject, "OnClick", null);
+            h.Frames(1);
+            InputPassWord input = GameObject.Find("InputPassword(Clone)").GetComponent<InputPassWord>();
+            input.input_Password.value = password;
+            UICamera.Notify(input.btn_OK, "OnClick", null);
+            if (refusal == null)
+            {
+                Assert.True(h.Until(() => Application.loadedLevelName == "Game"));
+                Assert.Equal(2, room.Tables[3].SeatedCount);
+                Assert.Equal(2, DataManager.Instance.GameData.playersByUserID.Count);
+            }
+            else
+            {
+                Assert.True(h.Until(() => AlertText() != null));
+                Assert.Equal(refusal, AlertText());
+                Assert.Equal(1, room.Tables[3].SeatedCount);
+            }
+        }
+    }
 }
