@@ -134,21 +134,32 @@ public class RoomJobTests : IDisposable
         Assert.Equal(100, alice.Score);
     }
 
-    /// <summary>Another user at another device: logs on to the room and sits at a table with a password.</summary>
-    static System.Net.Sockets.TcpClient SitElsewhere(GameRoom room, Account user, string password, ushort table, string tablePass)
+    /// <summary>Another user at another device, logged on to the room.</summary>
+    static System.Net.Sockets.TcpClient Elsewhere(GameRoom room, Account user, string password)
     {
         System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", room.Port);
         CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID();
         logon.dwUserID = user.UserID;
         logon.szPassWord = sysUtility.MD5Tool.Encrypt(password);
+        Send(client, 201, 102, logon.ToArray());
+        return client;
+    }
+
+    static void Send(System.Net.Sockets.TcpClient client, int main, int sub, byte[] payload)
+    {
+        byte[] packet = Packet.Build(main, sub, payload);
+        client.GetStream().Write(packet, 0, packet.Length);
+    }
+
+    /// <summary>Another user at another device, sitting at a table of the room with a password.</summary>
+    static System.Net.Sockets.TcpClient SitElsewhere(GameRoom room, Account user, string password, ushort table, string tablePass)
+    {
+        System.Net.Sockets.TcpClient client = Elsewhere(room, user, password);
         CMD_GR_UserSitReq sit = new CMD_GR_UserSitReq();
         sit.wTableID = table;
         sit.szTablePass = RoomPackets.GBK(tablePass);
         sit.cbPassLen = (byte)sit.szTablePass.Length;
-        foreach (byte[] packet in new[] { Packet.Build(201, 102, logon.ToArray()), Packet.Build(202, 101, sit.ToArray()) })
-        {
-            client.GetStream().Write(packet, 0, packet.Length);
-        }
+        Send(client, 202, 101, sit.ToArray());
         return client;
     }
 
@@ -231,6 +242,34 @@ public class RoomJobTests : IDisposable
                 Assert.Equal(refusal, AlertText());
                 Assert.Equal(1, room.Tables[3].SeatedCount);
             }
+        }
+    }
+
+    [Fact]
+    public void TheChatRoomShowsItsUsersAndTheLinesSentWithTheSendersNames()
+    {
+        GameRoom room = h.Servers.GameRoom.FindRoom((int)GameType.Chat, 3);
+        Account bob = h.Servers.Accounts.Create("bob", "secret2");
+        using (System.Net.Sockets.TcpClient other = Elsewhere(room, bob, "secret2"))
+        {
+            Assert.True(h.Until(() => room.Users.Count == 1));
+            ToHall();
+            UICamera.Notify(MainManager.Instance.btnChatRoom, "OnClick", null);
+            Assert.True(h.Until(() => room.Users.Count == 2 && h.Log.Contains("SUB_GR_LOGON_FINISH")));
+            ChatRoomManager chat = GameObject.Find("ChatRoom(Clone)").GetComponent<ChatRoomManager>();
+            Assert.Equal(new[] { "alice", "bob" }, chat.userlist.lines.OrderBy(n => n));
+
+            chat.input.value = "hello";
+            UICamera.Notify(chat.btn_Send, "OnClick", null);
+            Assert.True(h.Until(() => h.Log.Contains("chat from alice(" + alice.UserID + "): hello")));
+            Assert.Equal("[a6a6a6]alice:[-][a8d8fa]hello[-]", chat.list.lines.Last());
+
+            CMD_GR_UserChat line = new CMD_GR_UserChat();
+            line.szChatMessage = RoomPackets.GBK("hi alice");
+            line.wChatLength = (ushort)line.szChatMessage.Length;
+            Send(other, 202, 120, line.ToArray());
+            Assert.True(h.Until(() => chat.list.lines.Count == 2));
+            Assert.Equal("[a6a6a6]bob:[-][faeba8]hi alice[-]", chat.list.lines.Last());
         }
     }
 }
