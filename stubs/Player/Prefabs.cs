@@ -32,6 +32,17 @@ public static partial class Prefabs
         { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
         { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
         { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
+        { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
+        { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
+        { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
+        { "Prefabs/UI/Main/TailorGroup", new[] { "TailorGroupManager" } },
+        { "Prefabs/UI/Main/TailorRoomItem", new[] { "TailorRoomItemManager" } },
+        { "Prefabs/UI/Main/SRRoom", new[] { "SRRoomManager" } },
+        { "Prefabs/UI/Main/SRRoomItem", new[] { "SRRoomItem" } },
+        { "Prefabs/UI/Main/srRoomItem", new[] { "SRRoomItem" } },
+        { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
+        { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
+        { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
     };
 
     /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
