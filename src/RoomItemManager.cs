@@ -91,10 +91,10 @@ public class RoomItemManager : MonoBehaviour
 			Global.GameRoomPort=gameServer.wServerPort;
 			SocketManage.Instance.SendData((ushort)SELVIRAMainCmd.MDM_GR_LOGON,(ushort)SELVIRASubCmd.SUB_GR_LOGON_USERID,RoomManager.Instance.LoginGameServerData(vo.kindID),true);
 			
-		}else if(vo.tailor){
+		}else if(tailor){ // the row's own flags: RoomGroup sets them apart from the vo for the extra match row
 			UIManage.Instance.ShowMainGroup(MainGroup.TailorGroup);
 			Global.MainUIGroupState=Global.EnumMainUIGroupState.TailorGroup;
-		}else if(vo.match){
+		}else if(match){
 			Global.serverType=4;
 			Global.currentGameType = (GameType)vo.kindID;
 			UIManage.Instance.ShowMainGroup(MainGroup.MatchGroup);

@@ -30,6 +30,7 @@ public static class Prefabs
         { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
         { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
         { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
+        { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)

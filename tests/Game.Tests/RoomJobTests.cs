@@ -21,6 +21,8 @@ public class RoomJobTests : IDisposable
             Scenes.Build(level);
         };
         alice = h.Servers.Accounts.Create("alice", "secret1");
+        // a fresh process: the private-room tests leave it set, and only the room rows clear it
+        Global.isTailor = false;
     }
 
     public void Dispose()
@@ -53,6 +55,56 @@ public class RoomJobTests : IDisposable
         h.Frames(2);
         return UnityEngine.Object.FindObjectsOfType(typeof(RoomItemManager)).Cast<RoomItemManager>()
             .First(r => r.vo.kindID == kindID && r.serverType == 2 && !r.tailor && !r.match).gameObject;
+    }
+
+    static T[] Shown<T>()
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+    }
+
+    void Back()
+    {
+        UICamera.Notify(MainManager.Instance.mainUIBtnExit, "OnClick", null);
+        h.Frames(2);
+    }
+
+    [Fact]
+    public void TheHallPagesLeadFromTheGamesToTheRoomsTheirGroupsAndBack()
+    {
+        ToHall();
+        Assert.Single(Shown<GameGroupManager>());
+        UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
+        h.Frames(2);
+        // the rows of room.json by the game icon's kinds (the private-table row is of kind 3001), then its match row
+        Assert.Equal(new[] { "room_sanjing", "room_dingzhi", "room_wujing", "room_shuadiaozi", "room_shuangbiegan", "room_dingzhi" },
+            Shown<RoomItemManager>().Select(r => r.label.spriteName));
+        Assert.Empty(Shown<GameGroupManager>());
+
+        UICamera.Notify(Shown<RoomItemManager>().First(r => r.tailor).gameObject, "OnClick", null);
+        h.Frames(2);
+        Assert.Equal(new[] { 3001, 333, 10, 301 }, Shown<TailorRoomItemManager>().Select(r => r.vo.kindID));
+        Back();
+        Assert.Equal(6, Shown<RoomItemManager>().Length);
+
+        UICamera.Notify(Shown<RoomItemManager>().First(r => r.match && !r.tailor).gameObject, "OnClick", null);
+        h.Frames(2);
+        Assert.Single(Shown<MatchGroupManager>());
+        Assert.Empty(Shown<RoomItemManager>());
+        Back();
+        Back();
+        Assert.Single(Shown<GameGroupManager>());
+        Assert.Empty(Shown<RoomItemManager>());
+    }
+
+    [Theory]
+    [InlineData("iconBtnLandLord", "http://www.cyneren.com/download/landlord.html")]
+    [InlineData("iconBtnXueLiu", "http://www.cyneren.com/download/xl.html")]
+    public void APartnerAppNotInstalledOpensItsDownloadPage(string button, string url)
+    {
+        ToHall();
+        GameGroupManager games = GameGroupManager.Instance;
+        UICamera.Notify(button == "iconBtnLandLord" ? games.iconBtnLandLord : games.iconBtnXueLiu, "OnClick", null);
+        Assert.Contains("Application.OpenURL(" + url + ")", h.Log);
     }
 
     [Fact]
