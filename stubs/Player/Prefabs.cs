@@ -43,6 +43,7 @@ public static partial class Prefabs
         { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
         { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
         { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
+        { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
     };
 
     /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
