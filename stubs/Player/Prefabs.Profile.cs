@@ -22,7 +22,7 @@ public static partial class Prefabs
     {
         string script;
         bool known = ProfileScripts.TryGetValue(path, out script);
-        if (!known && path != "Prefabs/UI/Userinfo/UserPanel" && path != "Prefabs/UI/Userinfo/ChangeHeadImage" && path != "Prefabs/UI/Pay/PayPanel")
+        if (!known && path != "Prefabs/UI/Userinfo/UserPanel" && path != "Prefabs/UI/Userinfo/ChangeHeadImage")
         {
             return null;
         }
@@ -35,13 +35,9 @@ public static partial class Prefabs
         {
             BuildUserPanel(go);
         }
-        else if (go.name == "ChangeHeadImage")
-        {
-            BuildChangeHeadImage(go);
-        }
         else
         {
-            BuildPayPanel(go);
+            BuildChangeHeadImage(go);
         }
         return go;
     }
@@ -133,28 +129,5 @@ public static partial class Prefabs
         back.SetActive(false);
         refs.Add("btn_Back", back);
         Scenes.Add(root, "ChangeHeadImage", refs);
-    }
-
-    // PayManager tells its tabs by their labels' text; the panels in Pay, Coin, Prop, VIP order
-    static void BuildPayPanel(GameObject root)
-    {
-        string[] names = { "btnPay", "btnCoin", "btnProp", "btnVIP" };
-        string[] captions = { "元 宝", "金 币", "道 具", "VIP" };
-        Dictionary<string, object> refs = new Dictionary<string, object>();
-        GameObject[] marks = new GameObject[names.Length];
-        GameObject[] panels = new GameObject[names.Length];
-        for (int i = 0; i < names.Length; i++)
-        {
-            GameObject button = Scenes.Child(root, names[i], typeof(UILabel));
-            button.GetComponent<UILabel>().text = captions[i];
-            refs.Add(names[i], button);
-            marks[i] = Scenes.Child(root, names[i] + "On", typeof(UISprite));
-            panels[i] = Scenes.Child(root, names[i].Substring(3) + "Panel", null);
-            marks[i].SetActive(i == 0);
-            panels[i].SetActive(i == 0);
-        }
-        refs.Add("btnGroup", marks);
-        refs.Add("panels", panels);
-        Scenes.Add(root, "PayManager", refs);
     }
 }

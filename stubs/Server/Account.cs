@@ -42,6 +42,8 @@ namespace Server
         public int SignDays;                    //days signed in the current 7-day run
         public DateTime? LastSignDate;
         public byte[] Face;                     //custom face (FaceID above 6), served on the avatar host
+        public DateTime? ReliefDate;            //day of the last relief (低保)
+        public int ReliefsTaken;                //reliefs taken that day
         public List<PlayedRound> RoundsPlayed = new List<PlayedRound>(); //game record, lock (account)
 
         public bool IsVip

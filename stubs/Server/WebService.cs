@@ -61,6 +61,12 @@ namespace Server
             m_routes.Add("forgetPassword", OnForgetPassword);
             m_routes.Add("userinfo", OnUserinfo);
             AddProfileRoutes();
+            m_routes.Add("UserBox", OnUserBox);
+            m_routes.Add("GamepointToGold", OnGamepointToGold);
+            m_routes.Add("PayToGold", OnPayToGold);
+            m_routes.Add("cardpay", OnCardpay);
+            m_routes.Add("applepay", OnApplepay);
+            m_routes.Add("GoldTophysical", OnGoldTophysical);
         }
 
         /// <summary>The last SMS code sent to the phone (standing for the phone's screen); null if none.</summary>
