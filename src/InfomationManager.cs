@@ -214,6 +214,8 @@ public class InfomationManager : MonoBehaviour {
         // to a whole percent, for example 0.6667 becomes 66.
         float rate = (winValue == 0 && lossValue == 0) ? 0.00f : (float)winValue / (float)sumValue;
         rate = (int)(rate * 100);
+        // the rate was worked out and shown nowhere
+        lb_WinRate.text = rate + "%";
 
         //魅力
         if (DataManager.Instance.UserData.loveliness < 0)

@@ -78,6 +78,8 @@ public class ProfileJobTests : IDisposable
         alice.ClassLevel = 1;
         alice.Loveliness = 2500;
         alice.VipDate = new DateTime(2030, 5, 6);
+        alice.WinCount = 2;
+        alice.LostCount = 1;
         LogIn("alice", "secret1");
         // coins won since the logon show once the head click's 110/140 is answered
         alice.Score = 6000;
@@ -91,6 +93,7 @@ public class ProfileJobTests : IDisposable
         Assert.Equal(Tel, info.lb_Tel.text);
         Assert.Equal("1", info.lb_Level.text);
         Assert.Equal("120/150", info.lb_Exp.text);
+        Assert.Equal("66%", info.lb_WinRate.text);
         Assert.Equal("ml3", info.CharmTag.GetComponent<UISprite>().spriteName);
         Assert.True(info.VIPTag.activeSelf);
         Assert.Equal("2030/5/6", info.VIPOverData.transform.FindChild("Lable").GetComponent<UILabel>().text);
