@@ -4,7 +4,7 @@
 //   type NAME TEXT          sets NAME's UIInput value; {sms} is the last SMS code the web stand-in sent
 //   key escape              the back key down for one frame
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
-//   screen                  prints the active objects, indented, with texts, sprite names and toggle values
+//   screen                  prints the active objects, indented, with texts, sprite names, text-list lines and toggle values
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections.Generic;
@@ -229,6 +229,11 @@ public sealed class InputScript
         if (toggle != null)
         {
             s.Append(toggle.value ? " (on)" : " (off)");
+        }
+        UITextList lines = go.GetComponent<UITextList>();
+        if (lines != null)
+        {
+            s.Append(" {").Append(string.Join(" | ", lines.lines)).Append('}');
         }
         return s.ToString();
     }

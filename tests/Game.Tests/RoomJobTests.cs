@@ -133,6 +133,18 @@ public class RoomJobTests : IDisposable
     }
 
     [Fact]
+    public void ARefusedRoomLogonShowsWhy()
+    {
+        ToHall();
+        // the password changed at another device since this one logged in
+        alice.PasswordMD5 = sysUtility.MD5Tool.Encrypt("changed");
+        UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
+        Assert.True(h.Until(() => AlertText() != null));
+        Assert.Equal(GameRoomServer.LogonErrorText, AlertText());
+        Assert.Empty(h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).Users);
+    }
+
+    [Fact]
     public void TooFewCoinsWithEnoughInTheSafeBoxOffersTheSafeBox()
     {
         alice.Score = 100;
