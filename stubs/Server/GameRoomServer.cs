@@ -4,8 +4,9 @@
 // - GameRoom: one listed room (kind, level, type, entry limit) on a port of its own, so a logon's room is
 //   the port it came in on; its Users and its Tables. Everything in a room changes under lock (room).
 // - GameTable (partial): Chairs[] of RoomUser (null = free), Password, Playing.
-// - RoomUser (partial): Account, Link (null for a stand-in player), Table, Chair, Status (US_*), Ready.
-// - Sending: SendTo(user, ...), SendTable(table, ...), SendRoom(room, ...), SystemMessage(user, type, text).
+// - RoomUser (partial): Room, Account, Link (null for a stand-in player), Table, Chair, Status (US_*), Ready.
+// - Sending: SendTo(user, ...), SendTable(table, ...), SendRoom(room, ...), SystemMessage(user, type, text);
+//   SetStatus(user, US_*) and SendUserScore(user) send 202/111 and 202/112 to the room; StandUp(user).
 // - RoomPart: every non-abstract subclass in this assembly is made once at start; its OnMessage gets every
 //   message the core does not handle (400 game, 401 frame, 402 presents, 209 match, ...), and OnSitRequest,
 //   OnLogon, OnSat, OnStandUp hook the core's own steps. New parts go in new files; the core needs no edit.
@@ -189,10 +190,24 @@ namespace Server
         /// <summary>To every user in the room.</summary>
         public void SendRoom(GameRoom room, int main, int sub, byte[] payload)
         {
-            foreach (RoomUser user in room.Users)
+            // a copy: a failed send closes the link, which takes its user out of the room
+            foreach (RoomUser user in room.Users.ToArray())
             {
                 user.Send(main, sub, payload);
             }
+        }
+
+        /// <summary>Sets the user's status (CmdGlobal.US_*) and sends 202/111 to the room.</summary>
+        public void SetStatus(RoomUser user, byte status)
+        {
+            user.Status = status;
+            SendRoom(user.Room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_STATUS, RoomPackets.UserStatus(user));
+        }
+
+        /// <summary>202/112: the user's score as the account holds it, to the room.</summary>
+        public void SendUserScore(RoomUser user)
+        {
+            SendRoom(user.Room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_SCORE, RoomPackets.UserScore(user));
         }
 
         /// <summary>206/160: type is a set of CmdGame.SMT_* flags.</summary>
@@ -295,7 +310,7 @@ namespace Server
                 {
                     Leave(user);
                 }
-                user = new RoomUser(account, link);
+                user = new RoomUser(room, account, link);
                 room.Users.Add(user);
             }
             link.UserID = account.UserID;
@@ -305,7 +320,7 @@ namespace Server
             user.Send(CmdGame.MDM_GR_LOGON, CmdGame.SUB_GR_LOGON_SUCCESS, success.ToArray());
             byte[] come = RoomPackets.UserCome(user);
             user.Send(CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_COME, come);
-            foreach (RoomUser other in room.Users)
+            foreach (RoomUser other in room.Users.ToArray())
             {
                 if (other != user)
                 {
@@ -329,15 +344,10 @@ namespace Server
         // takes the user out of the room: 202/111 status 0 to the others
         private void Leave(RoomUser user)
         {
-            GameRoom room = RoomOf(user);
+            GameRoom room = user.Room;
             room.Users.Remove(user);
             user.Status = CmdGlobal.US_NULL;
             SendRoom(room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_STATUS, RoomPackets.UserStatus(user));
-        }
-
-        private GameRoom RoomOf(RoomUser user)
-        {
-            return Rooms.Find(r => r.Users.Contains(user));
         }
 
         #endregion
@@ -353,7 +363,7 @@ namespace Server
             {
                 return;
             }
-            GameRoom room = RoomOf(user);
+            GameRoom room = user.Room;
             int passLen = Math.Min((int)request.cbPassLen, 33);
             string password = RoomPackets.GBKString(request.szTablePass, passLen);
             if (user.Table != null)
@@ -449,7 +459,7 @@ namespace Server
                 account.FaceID = (ushort)m_random.Next(1, 7);
                 account.Gender = (byte)m_random.Next(2);
                 account.Score = 5000 + m_random.Next(20000);
-                RoomUser standIn = new RoomUser(account, null);
+                RoomUser standIn = new RoomUser(room, account, null);
                 Seat(table, table.FreeChair(), standIn, CmdGlobal.US_READY);
                 room.Users.Add(standIn);
                 SendRoom(room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_COME, RoomPackets.UserCome(standIn));
@@ -504,7 +514,7 @@ namespace Server
             CMD_GR_UserChat chat = new CMD_GR_UserChat();
             chat.Init(Pad(data, CMD_GR_UserChat.Size));
             chat.dwSendUserID = user.UserID;
-            GameRoom room = RoomOf(user);
+            GameRoom room = user.Room;
             SendRoom(room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_CHAT, chat.ToArray());
             Console.WriteLine("[room " + room.ServerID + "] chat from " + user + ": " + RoomPackets.GBKString(chat.szChatMessage, chat.wChatLength));
         }

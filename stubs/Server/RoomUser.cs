@@ -4,20 +4,22 @@ using System;
 namespace Server
 {
     /// <summary>
-    /// A user in a room: the account, the link (null for a stand-in player, whose account is not in
-    /// the store), the table and chair (null / 0xFFFF when not seated) and the status
+    /// A user in a room: the room, the account, the link (null for a stand-in player, whose account is
+    /// not in the store), the table and chair (null / 0xFFFF when not seated) and the status
     /// (CmdGlobal.US_*). Partial, so that the rounds can keep a player's own state beside it.
     /// </summary>
     public sealed partial class RoomUser
     {
+        public readonly GameRoom Room;
         public readonly Account Account;
         public PacketConnection Link;
         public GameTable Table;
         public ushort Chair = CMD.INVALID_CHAIR;
         public byte Status = CmdGlobal.US_FREE;
 
-        public RoomUser(Account account, PacketConnection link)
+        public RoomUser(GameRoom room, Account account, PacketConnection link)
         {
+            Room = room;
             Account = account;
             Link = link;
         }
