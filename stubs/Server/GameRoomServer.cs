@@ -9,7 +9,10 @@
 //   SetStatus(user, US_*) and SendUserScore(user) send 202/111 and 202/112 to the room; StandUp(user).
 // - RoomPart: every non-abstract subclass in this assembly is made once at start; its OnMessage gets every
 //   message the core does not handle (400 game, 401 frame, 402 presents, 209 match, ...), and OnSitRequest,
-//   OnLogon, OnSat, OnStandUp hook the core's own steps. New parts go in new files; the core needs no edit.
+//   OnLogon, OnSat, OnStandUp, OnLeave hook the core's own steps. New parts go in new files; the core needs no edit.
+//   Hooks run on a link's thread under lock (room); a part's own timers take the same lock.
+// - Stand-in players: a sit at a gold or free table seats ready (US_READY) stand-ins until room.FillTo sit; they
+//   leave when the table has no user left.
 // The core: logon 201/101-102 (201/110, 202/110 both ways, 204/140 in a private room, 206/160 welcome,
 // 201/112), 201/200 answered, sit 202/101 (202/111 SIT or 202/113 with the reason; stand-in players fill a
 // gold table), stand up 202/103 and leave 202/104 (202/111 FREE), chat 202/120 to the room, and 0/1 every 20 s.
@@ -271,6 +274,10 @@ namespace Server
                 StandUp(user);
                 Leave(user);
                 Console.WriteLine("[room " + room.ServerID + "] " + user + " left");
+                foreach (RoomPart part in m_parts)
+                {
+                    part.OnLeave(user);
+                }
             }
         }
 

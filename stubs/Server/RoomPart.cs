@@ -36,5 +36,10 @@ namespace Server
         public virtual void OnStandUp(GameTable table, RoomUser user)
         {
         }
+
+        /// <summary>After the user's link closed and the user left the room.</summary>
+        public virtual void OnLeave(RoomUser user)
+        {
+        }
     }
 }
