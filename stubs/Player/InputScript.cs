@@ -5,7 +5,7 @@
 //   key escape              the back key down for one frame
 //   drag NAME X             a press on NAME moved to X (0 left .. 1 right of the screen), released a frame later
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
-//   screen                  prints the active objects, indented, with texts, sprite names and toggle values
+//   screen                  prints the active objects, indented, with texts, sprite names, text-list lines and toggle values
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections.Generic;
@@ -253,6 +253,11 @@ public sealed class InputScript
         if (toggle != null)
         {
             s.Append(toggle.value ? " (on)" : " (off)");
+        }
+        UITextList lines = go.GetComponent<UITextList>();
+        if (lines != null)
+        {
+            s.Append(" {").Append(string.Join(" | ", lines.lines)).Append('}');
         }
         return s.ToString();
     }
