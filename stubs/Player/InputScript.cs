@@ -100,7 +100,13 @@ public sealed class InputScript
                     }
                     string text = parts.Length > 1 ? parts[1].Replace("{sms}", m_web.LastSmsCode ?? string.Empty) : string.Empty;
                     Debug.Log("Player: type " + parts[0] + " " + text);
-                    go.GetComponent<UIInput>().value = text;
+                    UIInput field = go.GetComponent<UIInput>();
+                    if (field == null)
+                    {
+                        Debug.Log("Player: " + parts[0] + " is no input");
+                        return true;
+                    }
+                    field.value = text;
                     return true;
                 }
             case "key":
