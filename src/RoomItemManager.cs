@@ -91,7 +91,7 @@ public class RoomItemManager : MonoBehaviour
 			Global.GameRoomPort=gameServer.wServerPort;
 			SocketManage.Instance.SendData((ushort)SELVIRAMainCmd.MDM_GR_LOGON,(ushort)SELVIRASubCmd.SUB_GR_LOGON_USERID,RoomManager.Instance.LoginGameServerData(vo.kindID),true);
 			
-		}else if(tailor){
+		}else if(tailor){ // the row's own flags: RoomGroup sets them apart from the vo for the extra match row
 			UIManage.Instance.ShowMainGroup(MainGroup.TailorGroup);
 			Global.MainUIGroupState=Global.EnumMainUIGroupState.TailorGroup;
 		}else if(match){

@@ -6,12 +6,8 @@ using UnityEngine;
 public static class MatchPrefabs
 {
     /// <summary>"Prefabs/UI/Match/MatchGroup": the timed (4) and the knock-out (16) match buttons under the group.</summary>
-    public static void Dress(string path, GameObject group)
+    public static void MatchGroup(GameObject group)
     {
-        if (path != "Prefabs/UI/Match/MatchGroup")
-        {
-            return;
-        }
         Scenes.Add(Scenes.Child(group, "TimedMatch", null), "MatchRoomItemManager", new Dictionary<string, object> { { "serverType", 4 } });
         Scenes.Add(Scenes.Child(group, "KnockoutMatch", null), "MatchRoomItemManager", new Dictionary<string, object> { { "serverType", 16 } });
     }

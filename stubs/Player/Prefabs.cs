@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// <summary>Resource path to the scripts on the prefab's root.</summary>
     public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
@@ -19,7 +19,6 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
-        { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
         { "Prefabs/UI/Match/MatchListGroup", new[] { "MatchListGroupManger" } },
         { "Prefabs/UI/Match/MatchListItem", new[] { "MatchListItemManager" } },
         { "Prefabs/UI/Match/MatchCertPanel_D", new[] { "MatchDescribe_ds" } },
@@ -44,6 +43,19 @@ public static class Prefabs
         { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
         { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
         { "Prefabs/Anims/SelectedCard", new[] { "UISprite" } },
+        { "Prefabs/UI/SafeBox/SafeBox", new[] { "SafeBoxManager" } },
+        { "Prefabs/UI/Pay/PayPanel", new[] { "PayManager", "CertainPayGoldToCoin" } },
+        { "Prefabs/UI/Pay/PanelItem", new[] { "PayItemManager" } },
+        { "Prefabs/UI/Pay/ChoosePayMethod", new[] { "ChoosePayMethod" } },
+        { "Prefabs/UI/Pay/CardPay", new[] { "CardsPay" } },
+        { "Prefabs/UI/Pay/PanelCoinItem", new[] { "CoinItem" } },
+        { "Prefabs/UI/Pay/ShopPropItem", new[] { "ShopPropItem" } },
+        { "Prefabs/UI/Pay/ShopBuyPropCount", new[] { "PropCount" } },
+        { "Prefabs/UI/Pay/ShopVIPItem", new[] { "vipitem" } },
+        { "Prefabs/UI/Exchange/ExchangePanel", new[] { "ExchangeManager", "Exchange" } },
+        { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
+        { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
+        { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
         { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
         { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
         { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
@@ -55,10 +67,25 @@ public static class Prefabs
         { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
         { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
         { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
+        { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
+    };
+
+    /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Fills = new Dictionary<string, Action<GameObject>>
+    {
+        { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
+        { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
+        { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
+        { "Prefabs/UI/Match/MatchGroup", MatchPrefabs.MatchGroup },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject profile = BuildProfile(path);
+        if (profile != null)
+        {
+            return profile;
+        }
         string[] scripts;
         if (!Scripts.TryGetValue(path, out scripts))
         {
@@ -69,8 +96,12 @@ public static class Prefabs
         {
             Scenes.Add(go, script);
         }
-        MatchPrefabs.Dress(path, go);
         TableScenes.Dress(path, go);
+        Action<GameObject> fill;
+        if (Fills.TryGetValue(path, out fill))
+        {
+            fill(go);
+        }
         return go;
     }
 }
