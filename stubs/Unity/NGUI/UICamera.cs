@@ -18,10 +18,12 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    // Stand-in: delivers one UI message (e.g. "OnClick", null) to go, as a touch on it would.
+    // Stand-in: delivers one UI message (e.g. "OnClick", null) to go, as a touch on it would; a touch
+    // does not hit an object whose collider is switched off.
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go != null && go.activeInHierarchy)
+        Collider collider = go != null ? go.GetComponent<Collider>() : null;
+        if (go != null && go.activeInHierarchy && (collider == null || collider.enabled))
         {
             go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         }
