@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// <summary>Resource path to the scripts on the prefab's root.</summary>
     public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
@@ -19,6 +19,14 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/GameChat/ChatItem", new[] { "ChatItemManager" } },
+        { "Prefabs/UI/GameChat/GameBuglePropertyPanel", new[] { "GameBuglePropertyManager" } },
+        { "Prefabs/UI/CommonProp/CommonPropPrefabs", new[] { "PropManager" } },
+        { "Prefabs/UI/CommonProp/PropItem", new[] { "PropItem" } },
+        { "Prefabs/UI/CommonProp/PropItemAnim", new[] { "PropItemAnim" } },
+        { "Prefabs/UI/CommonProp/charm", new[] { "charmAnim" } },
+        { "Prefabs/UI/Gotye/VoicePanel", new[] { "VoicePanelManager" } },
+        { "Prefabs/UI/BankRuptcy", new[] { "BankRuptcy" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -32,6 +40,11 @@ public static class Prefabs
         foreach (string script in scripts)
         {
             Scenes.Add(go, script);
+        }
+        Action<GameObject> finish;
+        if (Finish.TryGetValue(path, out finish))
+        {
+            finish(go);
         }
         return go;
     }
