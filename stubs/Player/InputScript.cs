@@ -4,6 +4,7 @@
 //   type NAME TEXT          sets NAME's UIInput value; {sms} is the last SMS code the web stand-in sent
 //   key escape              the back key down for one frame
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
+//   touch NAME down|up      a finger goes down on (or is lifted over) the active object NAME, as push-to-talk is held
 //   screen                  prints the active objects, indented, with texts, sprite names and toggle values
 // Blank lines and lines starting with # are skipped.
 using System;
@@ -111,6 +112,19 @@ public sealed class InputScript
                     {
                         go.SendMessage(parts[1], parts.Length > 2 ? parts[2] : string.Empty, SendMessageOptions.DontRequireReceiver);
                     }
+                    return true;
+                }
+            case "touch":
+                {
+                    string[] parts = rest.Split(new[] { ' ' }, 2);
+                    GameObject go = FindOrWait(parts[0]);
+                    if (go == null)
+                    {
+                        return m_findSince < 0;
+                    }
+                    Debug.Log("Player: touch " + rest);
+                    UICamera.hoveredObject = go;
+                    Input.SetTouches(new Touch(0, new Vector2(), parts.Length > 1 && parts[1] == "up" ? TouchPhase.Ended : TouchPhase.Began));
                     return true;
                 }
             case "screen":
