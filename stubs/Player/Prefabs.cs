@@ -27,6 +27,17 @@ public static partial class Prefabs
         { "Prefabs/UI/CommonProp/charm", new[] { "charmAnim" } },
         { "Prefabs/UI/Gotye/VoicePanel", new[] { "VoicePanelManager" } },
         { "Prefabs/UI/BankRuptcy", new[] { "BankRuptcy" } },
+        { "Prefabs/UI/Game/ColliderCard", new[] { "ColliderCard" } },
+        { "Prefabs/UI/Game/Card", new[] { "Card" } },
+        { "Prefabs/UI/Game/SettlementPanel", new[] { "SettlementPanelManager" } },
+        { "Prefabs/UI/Game/MultiGameSettlementPanel", new[] { "MultiGameSettlementPanelManager" } },
+        { "Prefabs/UI/Game/CangPanel", new[] { "CangPanelManager" } },
+        { "Prefabs/UI/Game/OperatePanel", new[] { "OperatePanelManager" } },
+        { "Prefabs/UI/Game/OperateGroup", new[] { "OperateGroupManager" } },
+        { "Prefabs/UI/Game/HuOperatePanel", new[] { "HuOperatePanelManager" } },
+        { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
+        { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
+        { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -46,6 +57,7 @@ public static partial class Prefabs
         {
             finish(go);
         }
+        TableScenes.Dress(path, go);
         return go;
     }
 }
