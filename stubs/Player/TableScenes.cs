@@ -36,6 +36,7 @@ public static class TableScenes
             { "mUIPlayerHeads", heads },
             { "mUITimers", timers },
         });
+        TableExtras.Build(game, heads);
         Scenes.Activate(uiRoot, game);
     }
 
