@@ -1,5 +1,5 @@
 // Stand-in for the at-the-table parts of the game scenes, which are not in the project: the chat button with
-// its panel, a chat bubble on each seat's head and the voice button (J34, J37).
+// its panel, a chat bubble on each seat's head, the voice button and the scrolling notice (J34, J36, J37).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,5 +17,7 @@ public static class TableExtras
             Scenes.Add(bubble, "ChatBubbleManager", new Dictionary<string, object> { { "m_Chair", i + 1 } });
         }
         Scenes.Add(Scenes.Child(game, "btnVoice", null), "VoiceInstence");
+        // the horn's marquee (UIManage.ShowSysMsg), as in the hall
+        Scenes.Add(Scenes.Child(game, "MsgPanel", null), "MsgPanelManager");
     }
 }
