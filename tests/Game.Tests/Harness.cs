@@ -101,6 +101,7 @@ public sealed class Harness : IDisposable
         // A fresh process starts with empty packet queues.
         SendHandler.Clear();
         ReceiveHandler.Clear();
+        gotye.GotyeAPI.Reset();
         if (Servers != null)
         {
             Servers.Dispose();

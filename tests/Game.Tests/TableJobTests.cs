@@ -1,7 +1,11 @@
 // At the table (issue 12): chat, gifts, horn, voice, the bankruptcy panel and the card back, each from where
 // its user starts it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using gotye;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -65,6 +69,106 @@ public class TableJobTests : IDisposable
         Assert.True(h.Until(() => bubble.text == GameChatPanelManager.easychat[2]));
         Assert.Contains("table chat from alice", h.Log);
         Assert.Contains("NGUITools.PlaySound m2", h.Log);
+    }
+
+    /// <summary>A second user of the voice service: logged in as name, in the room; keeps what it hears and records.</summary>
+    public class VoiceUser : DispatchProxy
+    {
+        public GotyeAPI Api;
+        public readonly List<GotyeMessage> Heard = new List<GotyeMessage>();
+        public GotyeMessage Recorded;
+
+        public static VoiceUser Enter(string name, GotyeRoom room)
+        {
+            ChatListener listener = Create<ChatListener, VoiceUser>();
+            VoiceUser user = (VoiceUser)(object)listener;
+            user.Api = new GotyeAPI();
+            user.Api.Init(GotyeManager.appKey, "test");
+            user.Api.AddListener(listener);
+            user.Api.Login(name, null);
+            user.Api.EnterRoom(room);
+            return user;
+        }
+
+        /// <summary>Records a talk and sends it to the room.</summary>
+        public void Talk()
+        {
+            Api.StartTalk(GotyeManager.Instance.room, GotyeWhineMode.GotyeWhineModeDefault, false, 20000);
+            Api.StopTalk();
+            Api.MainLoop();
+            Api.SendMessage(Recorded);
+        }
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            if (method.Name == "onReceiveMessage")
+            {
+                Heard.Add((GotyeMessage)args[0]);
+            }
+            else if (method.Name == "onStopTalk")
+            {
+                Recorded = (GotyeMessage)args[2];
+            }
+            return null;
+        }
+    }
+
+    /// <summary>Another user of the room, on a link of its own, seated at the given table.</summary>
+    TcpClient SeatElsewhere(Account account, ushort tableID)
+    {
+        GameRoom room = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0);
+        TcpClient client = new TcpClient("127.0.0.1", room.Port);
+        PacketConnection link = new PacketConnection(client, account.Name, TimeSpan.Zero, (l, cmd) => { }, l => { });
+        link.Start();
+        CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID();
+        logon.dwUserID = account.UserID;
+        logon.szPassWord = account.PasswordMD5;
+        link.Send(CmdGame.MDM_GR_LOGON, CmdGame.SUB_GR_LOGON_USERID, logon.ToArray());
+        CMD_GR_UserSitReq sit = new CMD_GR_UserSitReq();
+        sit.wTableID = tableID;
+        sit.wChairID = 0;
+        link.Send(CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_SIT_REQ, sit.ToArray());
+        return client;
+    }
+
+    [Fact]
+    public void J37VoiceTalkGoesToTheRoomAndATablematesTalkIsPlayed()
+    {
+        Account carol = h.Servers.Accounts.Create("carol", "secret1");
+        carol.Score = 100000;
+        LogIn("alice");
+        ToTable();
+        GameData game = DataManager.Instance.GameData;
+        uint mate = game.playersByChairID.Values.First(p => p.wChairID != game.meChairID).dwUserID;
+        VoiceUser bob = VoiceUser.Enter(mate.ToString(), GotyeManager.Instance.room);
+
+        // alice holds the mic and lets go over it: the talk reaches bob
+        UICamera.Notify(GameObject.Find("btnVoice"), "OnClick", null);
+        h.Frames(2);
+        UICamera.hoveredObject = VoicePanelManager.Instance.btn_Mic;
+        Input.SetTouches(new Touch(0, new Vector2(), TouchPhase.Began));
+        h.Frames(30);
+        Input.SetTouches(new Touch(0, new Vector2(), TouchPhase.Ended));
+        Assert.True(h.Until(() =>
+        {
+            bob.Api.MainLoop();
+            return bob.Heard.Count == 1;
+        }));
+        Assert.Equal(DataManager.Instance.UserData.userID.ToString(), bob.Heard[0].Sender.Name);
+
+        // a tablemate's talk is played; one from carol at another table is not
+        bob.Talk();
+        Assert.True(h.Until(() => h.Log.Contains("GotyeAPI.PlayMessage Audio from " + mate)));
+        using (SeatElsewhere(carol, (ushort)(game.meTableID + 1)))
+        {
+            Assert.True(h.Until(() => DataManager.Instance.RoomData.GetPlayer(carol.UserID) != null
+                && DataManager.Instance.RoomData.GetPlayer(carol.UserID).wTableID == game.meTableID + 1));
+            VoiceUser carolVoice = VoiceUser.Enter(carol.UserID.ToString(), GotyeManager.Instance.room);
+            carolVoice.Talk();
+            h.Frames(10);
+            Assert.DoesNotContain("GotyeAPI.PlayMessage Audio from " + carol.UserID + " (", h.Log);
+            Assert.Contains("发送语音的玩家id" + carol.UserID, h.Log);
+        }
     }
 
     [Fact]

@@ -40,6 +40,16 @@ namespace gotye
             }
         }
 
+        // Stand-in: forgets every session, as a new process starts (for tests, which run in one process).
+        public static void Reset()
+        {
+            lock (_lock)
+            {
+                _instance = null;
+                _online.Clear();
+            }
+        }
+
         // Stand-in: a further session in the same process (a second user for a test); the game uses GetInstance().
         public GotyeAPI()
         {
