@@ -38,6 +38,7 @@ public static partial class Prefabs
         { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
         { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
         { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
+        { "Prefabs/Anims/SelectedCard", new[] { "UISprite" } },
         { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
         { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
         { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
