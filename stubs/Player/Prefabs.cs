@@ -32,6 +32,28 @@ public static partial class Prefabs
         { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
         { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
         { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
+        { "Prefabs/UI/CommonProp/buyPropPrefabs", new[] { "GameBuyProp" } },
+        { "Prefabs/UI/CommonProp/BuyPropCount", new[] { "SurePropCount" } },
+        { "Prefabs/UI/GameChat/ChatItem", new[] { "ChatItemManager" } },
+        { "Prefabs/UI/GameChat/GameBuglePropertyPanel", new[] { "GameBuglePropertyManager" } },
+        { "Prefabs/UI/CommonProp/CommonPropPrefabs", new[] { "PropManager" } },
+        { "Prefabs/UI/CommonProp/PropItem", new[] { "PropItem" } },
+        { "Prefabs/UI/CommonProp/PropItemAnim", new[] { "PropItemAnim" } },
+        { "Prefabs/UI/CommonProp/charm", new[] { "charmAnim" } },
+        { "Prefabs/UI/Gotye/VoicePanel", new[] { "VoicePanelManager" } },
+        { "Prefabs/UI/BankRuptcy", new[] { "BankRuptcy" } },
+        { "Prefabs/UI/Game/ColliderCard", new[] { "ColliderCard" } },
+        { "Prefabs/UI/Game/Card", new[] { "Card" } },
+        { "Prefabs/UI/Game/SettlementPanel", new[] { "SettlementPanelManager" } },
+        { "Prefabs/UI/Game/MultiGameSettlementPanel", new[] { "MultiGameSettlementPanelManager" } },
+        { "Prefabs/UI/Game/CangPanel", new[] { "CangPanelManager" } },
+        { "Prefabs/UI/Game/OperatePanel", new[] { "OperatePanelManager" } },
+        { "Prefabs/UI/Game/OperateGroup", new[] { "OperateGroupManager" } },
+        { "Prefabs/UI/Game/HuOperatePanel", new[] { "HuOperatePanelManager" } },
+        { "Prefabs/UI/Game/MultiHuOperatePanel", new[] { "MultiHuOperatePanelManager" } },
+        { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
+        { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
+        { "Prefabs/Anims/SelectedCard", new[] { "UISprite" } },
         { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
         { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
         { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
@@ -71,6 +93,12 @@ public static partial class Prefabs
         {
             fill(go);
         }
+        Action<GameObject> finish;
+        if (Finish.TryGetValue(path, out finish))
+        {
+            finish(go);
+        }
+        TableScenes.Dress(path, go);
         return go;
     }
 }
