@@ -321,4 +321,34 @@ public class MoneyJobTests : IDisposable
         Assert.True(Alert("邀请码无效"));
         Assert.Equal(15000, alice.Score);
     }
+    [Fact]
+    public void J44PropsAreBoughtAtTheTableFromTheSafeBox()
+    {
+        Hall(10000, 0, 0, a => a.BankGold = 5000);
+        UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
+        h.Frames(2);
+        Click(All<RoomItemManager>().First(r => r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match).gameObject);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Game" && DataManager.Instance.GameData.playersByChairID.Count == 3));
+        h.Frames(2);
+        // The gift panel of a tablemate, then its buy button.
+        Click(GameObject.Find("PlayerGroup/Player2/Head/HeadImg/btnHeadImage"));
+        PropManager gifts = null;
+        Assert.True(h.Until(() => (gifts = Find<PropManager>()) != null));
+        h.Frames(1);
+        Click(gifts.btn_BuyProp);
+        GameBuyProp shop = null;
+        Assert.True(h.Until(() => (shop = Find<GameBuyProp>()) != null));
+        h.Frames(1);
+        Click(shop.btn_Prop1);
+        SurePropCount count = null;
+        Assert.True(h.Until(() => (count = Find<SurePropCount>()) != null));
+        h.Frames(1);
+        int roses = Global.RoseCount;
+        Click(count.btn_add);
+        Click(count.btn_buy);
+        Assert.True(Alert("恭喜你道具购买成功"));
+        Assert.Equal(roses + 2, Global.RoseCount);
+        Assert.Equal(2, alice.Props[1001]);
+        Assert.Equal(3000, alice.BankGold);
+    }
 }
