@@ -4,6 +4,12 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
+    // SafeBoxManager: the slider's track runs from LPoint to RPoint, 760 units (pixels) long
+    static void FillSafeBox(GameObject go)
+    {
+        go.GetComponent<SafeBoxManager>().RPoint.transform.localPosition = new Vector3(760, 0, 0);
+    }
+
     // PayManager: the tab buttons are told apart by their own caption; panels and highlights in Pay, Coin, Prop,
     // VIP order, the 元宝 tab shown first
     static void FillPayPanel(GameObject go)

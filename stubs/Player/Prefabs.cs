@@ -71,6 +71,7 @@ public static partial class Prefabs
     /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
     public static readonly Dictionary<string, Action<GameObject>> Fills = new Dictionary<string, Action<GameObject>>
     {
+        { "Prefabs/UI/SafeBox/SafeBox", FillSafeBox },
         { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
         { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
         { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },

@@ -68,12 +68,12 @@ public class MoneyJobTests : IDisposable
         return MainManager.Instance.uiPlayerCoin.GetComponent<UILabel>().text;
     }
 
-    /// <summary>Drags the safe box's knob to the right end (a touch, as on the device).</summary>
-    void DragKnobRight(SafeBoxManager safe)
+    /// <summary>Drags the safe box's knob halfway along its 760-pixel track (a touch, as on the device).</summary>
+    void DragKnobHalfway(SafeBoxManager safe)
     {
         UICamera.hoveredObject = safe.btn_Bar;
         Input.SetMouseButtonDown(0);
-        Input.SetTouches(new Touch(0, new Vector2(Screen.width, Screen.height / 2f), TouchPhase.Moved));
+        Input.SetTouches(new Touch(0, new Vector2(Screen.width / 2f + 380, Screen.height / 2f), TouchPhase.Moved));
         h.Frames(1);
         Input.SetMouseButtonUp(0);
         Input.SetTouches();
@@ -91,12 +91,12 @@ public class MoneyJobTests : IDisposable
         Assert.True(h.Until(() => (safe = Find<SafeBoxManager>()) != null && DataManager.Instance.UserData.gameGold == 15));
         Assert.Equal(32, alice.UserRight);
 
-        DragKnobRight(safe);
-        Assert.Equal("10000", safe.lb_SafeCoin.text);
+        DragKnobHalfway(safe);
+        Assert.Equal("5000", safe.lb_SafeCoin.text);
         Click(safe.btn_OK);
         Assert.True(Alert("存款成功"));
-        Assert.True(h.Until(() => HallCoins() == "0" && DataManager.Instance.UserData.BankGold == 10000));
-        Assert.Equal(10000, alice.BankGold);
+        Assert.True(h.Until(() => HallCoins() == "5000" && DataManager.Instance.UserData.BankGold == 5000));
+        Assert.Equal(5000, alice.BankGold);
 
         Click(safe.btn_Reset);
         Click(safe.btn_OK);
