@@ -79,6 +79,11 @@ public static partial class Prefabs
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject profile = BuildProfile(path);
+        if (profile != null)
+        {
+            return profile;
+        }
         string[] scripts;
         if (!Scripts.TryGetValue(path, out scripts))
         {

@@ -127,6 +127,10 @@ namespace Server
             int main = cmd.head.cmdCommand.wMainCmdID;
             int sub = cmd.head.cmdCommand.wSubCmdID;
             byte[] data = cmd.cbBuffer;
+            if (ProfilePacket(link, main, sub, data))
+            {
+                return;
+            }
             if (main == CmdPlatform.MDM_GP_LOGON && sub == CmdPlatform.SUB_GP_LOGON_ACCOUNTS)
             {
                 LogonByAccounts(link, data);
@@ -230,6 +234,7 @@ namespace Server
             WriteField(packet, CmdPlatform.DTP_USER_REGACCOUNTS, GBK(account.Name));
             WriteField(packet, CmdPlatform.DTP_USER_ACCOUNTS, GBK(account.NickName));
             WriteField(packet, CmdPlatform.DTP_USER_TEL, GBK(account.Phone));
+            WriteField(packet, CmdPlatform.DTP_USER_PASS, GBK(account.PasswordMD5));
             WriteField(packet, CmdPlatform.DTP_USER_RIGHT, BitConverter.GetBytes(account.UserRight));
             WriteField(packet, CmdPlatform.DTP_INSURE_SCORE, BitConverter.GetBytes(account.BankGold));
             if (account.VipDate.HasValue)

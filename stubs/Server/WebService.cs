@@ -60,6 +60,7 @@ namespace Server
             m_routes.Add("RegGuest", OnRegGuest);
             m_routes.Add("forgetPassword", OnForgetPassword);
             m_routes.Add("userinfo", OnUserinfo);
+            AddProfileRoutes();
             m_routes.Add("UserBox", OnUserBox);
             m_routes.Add("GamepointToGold", OnGamepointToGold);
             m_routes.Add("PayToGold", OnPayToGold);
@@ -162,6 +163,10 @@ namespace Server
                 m_routes.TryGetValue(path.Substring(prefix.Length, path.Length - prefix.Length - suffix.Length), out route);
             }
             HttpListenerResponse response = context.Response;
+            if (route == null && ServeFace(path, response))
+            {
+                return;
+            }
             if (route == null)
             {
                 Console.WriteLine("[web] " + request.HttpMethod + " " + rawUrl + ": 404, no such endpoint");
