@@ -80,6 +80,29 @@ public class MoneyJobTests : IDisposable
         h.Frames(1);
     }
 
+    /// <summary>Opens the shop from the hall and waits for the named rows its tab fills.</summary>
+    GameObject[] Shop(Func<PayManager, GameObject> tab, string rows, int count)
+    {
+        Click(MainManager.Instance.iconBtnShop);
+        PayManager pay = null;
+        Assert.True(h.Until(() => (pay = Find<PayManager>()) != null));
+        h.Frames(1);
+        if (tab != null)
+        {
+            Click(tab(pay));
+        }
+        return Rows(rows, count);
+    }
+
+    GameObject[] Rows(string name, int count)
+    {
+        GameObject[] rows = null;
+        Assert.True(h.Until(() => (rows = All<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy)
+            .Select(t => t.gameObject).ToArray()).Length == count), name);
+        h.Frames(1);
+        return rows;
+    }
+
     [Fact]
     public void J40SafeBoxIsBoughtWithIngotsAndTakesAndGivesBackTheCoins()
     {
@@ -121,29 +144,6 @@ public class MoneyJobTests : IDisposable
         Assert.True(h.Until(() => DataManager.Instance.UserData.BankGold == 1000));
         Assert.Equal(1000, alice.Score);
     }
-    /// <summary>Opens the shop from the hall and waits for the named rows its tab fills.</summary>
-    GameObject[] Shop(string tab, string rows, int count)
-    {
-        Click(MainManager.Instance.iconBtnShop);
-        PayManager pay = null;
-        Assert.True(h.Until(() => (pay = Find<PayManager>()) != null));
-        h.Frames(1);
-        if (tab != null)
-        {
-            Click((GameObject)typeof(PayManager).GetField(tab).GetValue(pay));
-        }
-        return Rows(rows, count);
-    }
-
-    GameObject[] Rows(string name, int count)
-    {
-        GameObject[] rows = null;
-        Assert.True(h.Until(() => (rows = All<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy)
-            .Select(t => t.gameObject).ToArray()).Length == count), name);
-        h.Frames(1);
-        return rows;
-    }
-
     [Fact]
     public void J41ATopUpIsOrderedAndTheBillingAnswersUnpaid()
     {
@@ -195,7 +195,7 @@ public class MoneyJobTests : IDisposable
     public void J42IngotsBuyACoinPackAndTooFewLeadToTheTopUpTab()
     {
         Hall(10000, 20);
-        GameObject[] packs = Shop("btnCoin", "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
+        GameObject[] packs = Shop(p => p.btnCoin, "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
         PayManager pay = Find<PayManager>();
         Click(packs[2].GetComponent<CoinItem>().btnPay);
         CommonTipManager tip = null;
@@ -218,7 +218,7 @@ public class MoneyJobTests : IDisposable
     public void J43ShopPropsAreBoughtWithCoins()
     {
         Hall(10000, 0);
-        GameObject[] props = Shop("btnProp", "ShopPropItem(Clone)", 5);
+        GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
         Assert.Equal("1000", props[0].GetComponent<ShopPropItem>().GoldCount.text);
         Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
@@ -235,7 +235,7 @@ public class MoneyJobTests : IDisposable
     public void J43APurchaseWithTooFewCoinsIsRefused()
     {
         Hall(1500, 0);
-        GameObject[] props = Shop("btnProp", "ShopPropItem(Clone)", 5);
+        GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
         Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
         Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
@@ -257,7 +257,7 @@ public class MoneyJobTests : IDisposable
     public void J45VipIsBoughtWithIngotsAndShownInTheHall()
     {
         Hall(10000, 40);
-        GameObject[] cards = Shop("btnVIP", "ShopVIPItem(Clone)", 3);
+        GameObject[] cards = Shop(p => p.btnVIP, "ShopVIPItem(Clone)", 3);
         vipitem month = cards[1].GetComponent<vipitem>();
         Assert.Equal("有效期一个月", month.VIPDes.text);
         Click(month.btn);
