@@ -54,6 +54,7 @@ namespace Server
         private readonly HashSet<int> m_cangPassed = new HashSet<int>();
         private readonly int[] m_cangCount;
         private readonly int[] m_claims;
+        private readonly int[] m_draws;
         private readonly bool[] m_tuoGuan;
         private readonly Queue<int> m_claimers = new Queue<int>();
         private Phase m_phase;
@@ -106,6 +107,7 @@ namespace Server
             m_canged = new Dictionary<int, int>[n];
             m_cangCount = new int[n];
             m_claims = new int[n];
+            m_draws = new int[n];
             m_tuoGuan = new bool[n];
             Scores = new long[n];
             for (int chair = 0; chair < n; chair++)
@@ -122,6 +124,27 @@ namespace Server
             {
                 return new List<int>(m_hands[chair]);
             }
+        }
+
+        /// <summary>Cards a chair drew, claims it took, cangs it made; whether it is in 托管.</summary>
+        public int Draws(int chair)
+        {
+            return m_draws[chair];
+        }
+
+        public int Claims(int chair)
+        {
+            return m_claims[chair];
+        }
+
+        public int Cangs(int chair)
+        {
+            return m_cangCount[chair];
+        }
+
+        public bool TuoGuan(int chair)
+        {
+            return m_tuoGuan[chair];
         }
 
         static int[] Shuffle(int[] cards)
@@ -653,6 +676,7 @@ namespace Server
             }
             int card = Take();
             m_hands[chair].Add(card);
+            m_draws[chair]++;
             m_drawHu = !Plays(chair) && IsHu(chair, 0);
             foreach (int other in m_chairs)
             {

@@ -141,4 +141,210 @@ public class RoundJobTests : IDisposable
         Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
         Settled((int)GameType.SDRSBG);
     }
+
+    /// <summary>The 3A deck with these cards first (the banker, chair 0, gets 26, the next chairs 25 each), the rest in order.</summary>
+    static int[] Deck(params int[] first)
+    {
+        List<int> rest = new List<int>(GameLogic3A.cardData);
+        foreach (int card in first)
+        {
+            Assert.True(rest.Remove(card));
+        }
+        return first.Concat(rest).ToArray();
+    }
+
+    static int[] Pairs(params int[] cards)
+    {
+        return cards.SelectMany(c => new[] { c, c }).ToArray();
+    }
+
+    /// <summary>A 3A round to its settlement, the user's turns played by the client's own timers.</summary>
+    GameMELRATORManager RoundTo3ASettlement()
+    {
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
+        h.Frames(1);
+        return GameMELRATORManager.Instance;
+    }
+
+    [Fact]
+    public void J32_ReadyForAnotherRoundFromTheSettlementPanel()
+    {
+        RoundTo3ASettlement();
+        TableRound first = Table(GameLogic3A.KIND_ID).Round;
+        UICamera.Notify(GameObject.Find("SettlementPanel(Clone)").GetComponent<SettlementPanelManager>().btnReady, "OnClick", null);
+        Assert.True(Play(() => Table(GameLogic3A.KIND_ID).Round != first && Hand().Count > 0), "a new round dealt");
+        Assert.Null(GameObject.Find("SettlementPanel(Clone)"));
+    }
+
+    [Fact]
+    public void J32_ChangeTableFromTheSettlementPanelSitsAgainAndReloadsTheGame()
+    {
+        RoundTo3ASettlement();
+        scenes.Clear();
+        UICamera.Notify(GameObject.Find("SettlementPanel(Clone)").GetComponent<SettlementPanelManager>().btnReturn, "OnClick", null);
+        Assert.True(Play(() => scenes.Count > 0 && Application.loadedLevelName == "Game"), "back at a table");
+        Assert.Equal(new[] { "Loading", "Main", "Loading", "Game" }, scenes);
+        Assert.Equal(1, Global.changeTableCount);
+        RoomUser me = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID);
+        Assert.Equal(DataManager.Instance.GameData.meTableID, me.TableID);
+    }
+
+    [Fact]
+    public void J32_LeaveAFreeTableGoesToTheHall()
+    {
+        GameMELRATORManager game = RoundTo3ASettlement();
+        UICamera.Notify(game.mUIBtnExit, "OnClick", null);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
+        Assert.Null(h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID).Table);
+    }
+
+    [Fact]
+    public void J32_LeaveDuringARoundAsksThenEndsItAndGoesToTheHall()
+    {
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        GameMELRATORManager game = GameMELRATORManager.Instance;
+        Assert.True(Play(() => Hand().Count > 0), "dealt");
+        UICamera.Notify(game.mUIBtnExit, "OnClick", null);
+        GameObject box = GameObject.Find("MessageBox(Clone)");
+        Assert.Equal("正在游戏中，退出将扣分，确定退出吗？", box.GetComponent<UIMessagebox>().LabelContent.GetComponent<UILabel>().text);
+        UICamera.Notify(box.GetComponent<UIMessagebox>().BtnOk, "OnClick", null);
+        Assert.True(Play(() => Application.loadedLevelName == "Main"), "in the hall");
+        PlayedRound round = alice.RoundsPlayed.Single();
+        Assert.True(round.Score < 0, "the leaver pays");
+        Assert.Equal(10000 + round.Score, alice.Score);
+    }
+
+    /// <summary>Runs frames in step with the links until done() or the game seconds pass (a turn's timer is 22 s).</summary>
+    bool Within(float seconds, Func<bool> done)
+    {
+        float end = Time.time + seconds;
+        while (!done())
+        {
+            if (Time.time > end)
+            {
+                return false;
+            }
+            EngineLoop.RunFrame(1f / 30);
+            Thread.Sleep(5);
+        }
+        return true;
+    }
+
+    [Fact]
+    public void J33_AutoPlayPlaysTheUsersTurnsUntilCancelled()
+    {
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        GameMELRATORManager game = GameMELRATORManager.Instance;
+        UICamera.Notify(game.mUIBtnTuoGuan, "OnClick", null);
+        Assert.True(game.mUITuoGuanPanel.activeSelf);
+        int me = DataManager.Instance.GameData.meChairID;
+        Func<TableRound> round = () => Table(GameLogic3A.KIND_ID).Round;
+        Assert.True(Play(() => round() != null && round().Draws(me) == 1), "the user's first draw");
+        Assert.True(Within(5, () => round().Hand(me).Count == 25), "the drawn card played at once");
+        UICamera.Notify(game.mUIBtnTuoGuanCancel, "OnClick", null);
+        Assert.False(game.mUITuoGuanPanel.activeSelf);
+        Assert.True(Play(() => round().Draws(me) == 2 || round().Over), "the next draw");
+        Assert.False(Within(5, () => round().Hand(me).Count == 25), "the user's turn waits for the user");
+    }
+
+    [Fact]
+    public void J33_AutoPlayOfSBGIsAnsweredAndPlayedByTheServer()
+    {
+        ToTable((int)GameType.SDRSBG, "GameSBG");
+        GameSBGManager game = GameSBGManager.Instance;
+        int me = DataManager.Instance.GameData.meChairID;
+        Func<TableRound> round = () => Table((int)GameType.SDRSBG).Round;
+        Assert.True(Play(() => round() != null && Hand().Count > 0), "dealt");
+        UICamera.Notify(game.mUIBtnTuoGuan, "OnClick", null);
+        Assert.True(Within(5, () => round().TuoGuan(me)), "托管 at the server");
+        Assert.True(Play(() => round().Draws(me) == 1), "the user's first draw");
+        Assert.True(Within(5, () => round().Hand(me).Count == 25), "played by the server");
+        UICamera.Notify(game.mUIBtnTuoGuanCancel, "OnClick", null);
+        Assert.True(Within(5, () => !round().TuoGuan(me)), "托管 cancelled at the server");
+        Assert.False(game.mUITuoGuanPanel.activeSelf);
+    }
+
+    [Fact]
+    public void AClaimTakenMakesItTheClaimersTurn()
+    {
+        // alice (banker) holds 2 of 0x02 and plays 0x0A; chair 1 discards its single 0x02
+        RoundPart.NextDeck = Deck(new[] { 0x02, 0x02 }.Concat(Pairs(0x21, 0x22, 0x23, 0x24, 0x25, 0x26, 0x27, 0x28, 0x29, 0x2A, 0x2B))
+            .Concat(new[] { 0x0A, 0x09, 0x02 }).Concat(Pairs(0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x21, 0x22, 0x23, 0x24, 0x25, 0x26)).ToArray());
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        GameMELRATORManager game = GameMELRATORManager.Instance;
+        UILabel tips = game.mUIWaitTips.GetComponent<UILabel>();
+        Assert.True(Play(() => tips.text == "请选择要操作的牌"), "the user's turn");
+        GameObject ten = Hand().First(c => c.GetComponent<ColliderCard>().Value == 0x0A);
+        UICamera.Notify(ten, "OnClick", null);
+        UICamera.Notify(game.mUIBtnOutCard, "OnClick", null);
+        Assert.True(Play(() => GameObject.Find("OperateGroup(Clone)") != null), "对 offered");
+        h.Frames(1);
+        Assert.Equal("请稍等。。。", tips.text);
+        UICamera.Notify(GameObject.Find("OperateGroup(Clone)"), "OnClick", null);
+        Assert.True(Play(() => tips.text == "请选择要操作的牌"), "the claimer's turn");
+        Assert.Equal(1, Table(GameLogic3A.KIND_ID).Round.Claims(0));
+    }
+
+    [Fact]
+    public void AGameEndWithAWinnerShowsTheWinnerAndTheScores()
+    {
+        // alice holds pairs and a single 0x02; chair 1's discarded 0x02 makes every index a pair: 胡
+        RoundPart.NextDeck = Deck(Pairs(0x21, 0x22, 0x23, 0x24, 0x25, 0x26, 0x27, 0x28, 0x29, 0x2A, 0x2B, 0x2C)
+            .Concat(new[] { 0x02, 0x0A, 0x02 }).Concat(Pairs(0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x21, 0x22, 0x23, 0x24, 0x25, 0x26)).ToArray());
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        GameMELRATORManager game = GameMELRATORManager.Instance;
+        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        UICamera.Notify(Hand().First(c => c.GetComponent<ColliderCard>().Value == 0x0A), "OnClick", null);
+        UICamera.Notify(game.mUIBtnOutCard, "OnClick", null);
+        Assert.True(Play(() => GameObject.Find("HuOperatePanel(Clone)") != null), "胡 offered");
+        h.Frames(1);
+        UICamera.Notify(GameObject.Find("HuOperatePanel(Clone)").GetComponent<HuOperatePanelManager>().mBtnHu, "OnClick", null);
+        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null), "settled");
+        SettlementPanelManager panel = GameObject.Find("SettlementPanel(Clone)").GetComponent<SettlementPanelManager>();
+        Assert.Equal("alice", panel.labelHuPlayerName.GetComponent<UILabel>().text);
+        long[] scores = Table(GameLogic3A.KIND_ID).Round.Scores;
+        Assert.True(scores[0] > 0 && scores[1] < 0 && scores[2] < 0);
+        for (int chair = 0; chair < 3; chair++)
+        {
+            Assert.Equal(scores[chair].ToString(), GameObject.Find("Row" + chair).transform.FindChild("ColCoin").GetComponent<UILabel>().text);
+        }
+        Assert.Equal("胡牌", GameObject.Find("Row0").transform.FindChild("ColInfo").GetComponent<UILabel>().text);
+        Assert.Equal(10000 + scores[0], alice.Score);
+    }
+
+    [Fact]
+    public void TheCangPhaseEndsWhenTheCurrentActionIs0()
+    {
+        // alice (banker) holds four 三 and is offered 四藏 first
+        RoundPart.NextDeck = Deck(0x03, 0x03, 0x03, 0x13);
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        GameMELRATORManager game = GameMELRATORManager.Instance;
+        Assert.True(Play(() => GameObject.Find("CangPanel(Clone)") != null), "四藏 offered");
+        h.Frames(1);
+        Assert.Equal((int)GameStatus.GS_CANG, game.mGameStatus);
+        UICamera.Notify(GameObject.Find("OperateGroup(Clone)"), "OnClick", null);
+        Assert.True(Play(() => game.mGameStatus == (int)GameStatus.GS_PLAYING), "play begins");
+        Assert.Equal(1, Table(GameLogic3A.KIND_ID).Round.Cangs(0));
+        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the banker discards first");
+    }
+
+    [Fact]
+    public void ASixthChangeOfTableIsRefused()
+    {
+        GameMELRATORManager game = RoundTo3ASettlement();
+        // five changes made since the last round was finished
+        Global.changeTableCount = 5;
+        UICamera.Notify(game.mUIBtnChangeTableOnTable, "OnClick", null);
+        h.Frames(60);
+        Assert.Equal("已连续换桌5次，请完成一盘后再换桌", AlertText());
+        Assert.Equal("Game", Application.loadedLevelName);
+        Assert.NotNull(h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID).Table);
+    }
+
+    static string AlertText()
+    {
+        GameObject alert = GameObject.Find("AlertPrefab(Clone)");
+        return alert == null ? null : alert.GetComponent<AlertController>().alertContent.text;
+    }
 }
