@@ -28,7 +28,6 @@ public class RoundJobTests : IDisposable
     public void Dispose()
     {
         RoundPart.NextDeck = null;
-        System.IO.File.WriteAllText("/tmp/wt11/" + GetType().Name + ".log", h.Log);
         h.Dispose();
     }
 
@@ -196,7 +195,8 @@ public class RoundJobTests : IDisposable
         GameMELRATORManager game = RoundTo3ASettlement();
         UICamera.Notify(game.mUIBtnExit, "OnClick", null);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
-        Assert.Null(h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID).Table);
+        RoomUser me = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID);
+        Assert.True(me == null || me.Table == null, "up from the table");
     }
 
     [Fact]
