@@ -23,8 +23,6 @@ namespace Server
         public const string StartedText = "比赛已开始，请等待下一场比赛！";
         public const string TooFewCoinsText = "您的金币不足，不能报名比赛！";
 
-        private readonly Dictionary<GameRoom, MatchRun> m_runs = new Dictionary<GameRoom, MatchRun>();
-
         private MatchStore Rules
         {
             get { return Server.Accounts.Matches; }
@@ -40,20 +38,13 @@ namespace Server
             return room.ServerType == (int)AureoleServerType.RunMatch;
         }
 
-        private GameRoom RoomOf(RoomUser user)
+        private static MatchRun Run(GameRoom room)
         {
-            return Server.Rooms.Find(r => r.Users.Contains(user));
-        }
-
-        private MatchRun Run(GameRoom room)
-        {
-            MatchRun run;
-            if (!m_runs.TryGetValue(room, out run))
+            if (room.Match == null)
             {
-                run = new MatchRun();
-                m_runs.Add(room, run);
+                room.Match = new MatchRun();
             }
-            return run;
+            return room.Match;
         }
 
         private static void Log(GameRoom room, string text)
@@ -75,7 +66,7 @@ namespace Server
 
         public override void OnLogon(RoomUser user)
         {
-            GameRoom room = RoomOf(user);
+            GameRoom room = user.Room;
             if (IsMatch(room) && IsKnockOut(room))
             {
                 user.Send(CmdGame.MDM_GR_MATCH_T, CmdGame.SUB_GR_MATCH_DESC, Description());
@@ -110,7 +101,7 @@ namespace Server
 
         public override bool OnSitRequest(RoomUser user, CMD_GR_UserSitReq request)
         {
-            GameRoom room = RoomOf(user);
+            GameRoom room = user.Room;
             if (!IsMatch(room))
             {
                 return false;
@@ -129,7 +120,7 @@ namespace Server
 
         public override bool OnMessage(RoomUser user, int main, int sub, byte[] data)
         {
-            GameRoom room = RoomOf(user);
+            GameRoom room = user.Room;
             if (main != CmdGame.MDM_GR_MATCH_T || sub != CmdGame.SUB_GR_MATCH_FEE || !IsMatch(room))
             {
                 return false;
@@ -188,16 +179,12 @@ namespace Server
             return message.ToArray();
         }
 
-        // the stand-in players have signed up: each user still in the room sits at an empty table
+        // the stand-in players have signed up: each user signed up sits at an empty table
         private void Start(GameRoom room, MatchRun run)
         {
-            foreach (RoomUser gone in run.Entrants.Keys.Where(u => !room.Users.Contains(u)).ToList())
+            if (room.Match != run)
             {
-                run.Entrants.Remove(gone);
-            }
-            if (run.Entrants.Count == 0)
-            {
-                m_runs.Remove(room);
+                // every user gave it up meanwhile
                 return;
             }
             run.Started = true;
@@ -227,16 +214,26 @@ namespace Server
             }
         }
 
-        // a user leaving the match table before its end gives the match up
+        // a user leaving the match table before its end, or the room while signed up, gives the match up
         public override void OnStandUp(GameTable table, RoomUser user)
         {
-            MatchRun run;
-            if (!user.IsStandIn && IsMatch(table.Room) && m_runs.TryGetValue(table.Room, out run) && run.Entrants.Remove(user))
+            GiveUp(user);
+        }
+
+        public override void OnLeave(RoomUser user)
+        {
+            GiveUp(user);
+        }
+
+        private void GiveUp(RoomUser user)
+        {
+            MatchRun run = user.Room.Match;
+            if (!user.IsStandIn && run != null && run.Entrants.Remove(user))
             {
-                Log(table.Room, user + " left the match");
+                Log(user.Room, user + " left the match");
                 if (!run.Entrants.Keys.Any(u => !u.IsStandIn))
                 {
-                    m_runs.Remove(table.Room);
+                    user.Room.Match = null;
                 }
             }
         }
@@ -245,8 +242,8 @@ namespace Server
         public override void OnRoundEnded(GameTable table, TableRound round)
         {
             GameRoom room = table.Room;
-            MatchRun run;
-            if (!IsMatch(room) || !m_runs.TryGetValue(room, out run))
+            MatchRun run = room.Match;
+            if (!IsMatch(room) || run == null)
             {
                 return;
             }
@@ -286,7 +283,7 @@ namespace Server
                 held.Ranking[i].Reward = Rules.PrizeOf(i + 1, held.Ranking[i].Wins);
             }
             Rules.Add(held);
-            m_runs.Remove(room);
+            room.Match = null;
             foreach (KeyValuePair<RoomUser, MatchRank> entrant in run.Entrants.Where(e => !e.Key.IsStandIn))
             {
                 RoomUser user = entrant.Key;
