@@ -11,6 +11,8 @@ public class MatchJobTests : IDisposable
     readonly Harness h = new Harness();
     Account alice;
 
+    readonly TimeSpan standInDelay = RoundPart.StandInDelay;
+
     public MatchJobTests()
     {
         RoundPart.StandInDelay = TimeSpan.FromMilliseconds(20);
@@ -18,6 +20,7 @@ public class MatchJobTests : IDisposable
 
     public void Dispose()
     {
+        RoundPart.StandInDelay = standInDelay;
         h.Dispose();
     }
 
@@ -205,7 +208,7 @@ public class MatchJobTests : IDisposable
     public void TimedMatchTakesTheFeeWaitsAndSitsAtTheMatchTable()
     {
         Hall();
-        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(1);
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(2);
         MatchGroup();
         Click("TimedMatch");
         Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
@@ -222,7 +225,7 @@ public class MatchJobTests : IDisposable
     public void KnockOutMatchShowsItsDescriptionSignsUpOnApplyAndSitsAtTheMatchTable()
     {
         Hall();
-        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(1);
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(2);
         MatchGroup();
         Click("KnockoutMatch");
         Assert.True(h.Until(() => MatchDescribe_js.Instance != null && MatchDescribe_js.Instance.lb_Fee.GetComponent<UILabel>().text == "100金币"));
