@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// <summary>Resource path to the scripts on the prefab's root.</summary>
     public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
@@ -19,6 +19,29 @@ public static class Prefabs
         { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/SafeBox/SafeBox", new[] { "SafeBoxManager" } },
+        { "Prefabs/UI/Pay/PayPanel", new[] { "PayManager", "CertainPayGoldToCoin" } },
+        { "Prefabs/UI/Pay/PanelItem", new[] { "PayItemManager" } },
+        { "Prefabs/UI/Pay/ChoosePayMethod", new[] { "ChoosePayMethod" } },
+        { "Prefabs/UI/Pay/CardPay", new[] { "CardsPay" } },
+        { "Prefabs/UI/Pay/PanelCoinItem", new[] { "CoinItem" } },
+        { "Prefabs/UI/Pay/ShopPropItem", new[] { "ShopPropItem" } },
+        { "Prefabs/UI/Pay/ShopBuyPropCount", new[] { "PropCount" } },
+        { "Prefabs/UI/Pay/ShopVIPItem", new[] { "vipitem" } },
+        { "Prefabs/UI/Exchange/ExchangePanel", new[] { "ExchangeManager", "Exchange" } },
+        { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
+        { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
+        { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
+        { "Prefabs/UI/CommonProp/buyPropPrefabs", new[] { "GameBuyProp" } },
+        { "Prefabs/UI/CommonProp/BuyPropCount", new[] { "SurePropCount" } },
+        { "Prefabs/UI/GameChat/ChatItem", new[] { "ChatItemManager" } },
+        { "Prefabs/UI/GameChat/GameBuglePropertyPanel", new[] { "GameBuglePropertyManager" } },
+        { "Prefabs/UI/CommonProp/CommonPropPrefabs", new[] { "PropManager" } },
+        { "Prefabs/UI/CommonProp/PropItem", new[] { "PropItem" } },
+        { "Prefabs/UI/CommonProp/PropItemAnim", new[] { "PropItemAnim" } },
+        { "Prefabs/UI/CommonProp/charm", new[] { "charmAnim" } },
+        { "Prefabs/UI/Gotye/VoicePanel", new[] { "VoicePanelManager" } },
+        { "Prefabs/UI/BankRuptcy", new[] { "BankRuptcy" } },
         { "Prefabs/UI/Game/ColliderCard", new[] { "ColliderCard" } },
         { "Prefabs/UI/Game/Card", new[] { "Card" } },
         { "Prefabs/UI/Game/SettlementPanel", new[] { "SettlementPanelManager" } },
@@ -45,8 +68,22 @@ public static class Prefabs
         { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
     };
 
+    /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Fills = new Dictionary<string, Action<GameObject>>
+    {
+        { "Prefabs/UI/SafeBox/SafeBox", FillSafeBox },
+        { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
+        { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
+        { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
+    };
+
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject profile = BuildProfile(path);
+        if (profile != null)
+        {
+            return profile;
+        }
         string[] scripts;
         if (!Scripts.TryGetValue(path, out scripts))
         {
@@ -56,6 +93,16 @@ public static class Prefabs
         foreach (string script in scripts)
         {
             Scenes.Add(go, script);
+        }
+        Action<GameObject> fill;
+        if (Fills.TryGetValue(path, out fill))
+        {
+            fill(go);
+        }
+        Action<GameObject> finish;
+        if (Finish.TryGetValue(path, out finish))
+        {
+            finish(go);
         }
         TableScenes.Dress(path, go);
         return go;
