@@ -28,6 +28,7 @@ public class RoundJobTests : IDisposable
     public void Dispose()
     {
         RoundPart.NextDeck = null;
+        RoundPart.StandInDelay = TimeSpan.FromSeconds(1);
         h.Dispose();
     }
 
