@@ -7,7 +7,8 @@
 // - Cang phase (400/98): from the banker on, a chair is offered 四藏 (16) while it holds 4 or more of
 //   a card index it has not hidden, 五藏 (32) while it holds all 5; it answers 400/2 (code 0 passes
 //   and ends its offers). Each answer gets 400/124 with the next offer, or cbCurrentAction 0 (耍刁子:
-//   bFinishCang) when no chair has one left, and the banker discards first.
+//   bFinishCang) when no chair has one left, and the banker discards first. 400/10 is answered
+//   400/160 with each chair's cang count.
 // - Turns: the current chair discards (400/1 → 400/101). Then, from the next chair on, a chair
 //   holding 2 of the card's index is offered 对 (1), 3: also 招 (2), 4: also 开放 (4), and 胡 (128)
 //   when the card would leave every index in its hand held 2 or more times (400/103). A claim
@@ -18,8 +19,8 @@
 //   each other chair pays points × cell score to the winner. The leaver pays 2 × cell score to each
 //   other chair. A draw moves nothing. 400/106 (耍刁子: 400/110 on a win, then 400/106, 400/105).
 //   Scores go to the seated accounts' coins, win/lost/draw counts and RoundsPlayed.
-// - Stand-in players play plainly after StandInDelay: discard a card
-//   of their fewest index, pass every cang and claim. A chair in 托管 (双别杆, 400/4 → 400/130) is
+// - Stand-in players play plainly after StandInDelay: discard a card of their fewest index, pass
+//   every cang and claim. A chair in 托管 (双别杆, 400/4 → 400/130) is
 //   played the same way.
 using System;
 using System.Collections.Generic;
