@@ -1,6 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Builds the system task list from the task service reply. The reply keeps per-task fields in
@@ -19,8 +20,13 @@ public class SystemTaskManager : MonoBehaviour {
 	private string[] id;
 
 	void Start () {
-		
-
+		var url = Define.Web_server + "/webservice/gameTask.aspx";
+		Dictionary<string, string> headers = new Dictionary<string, string>();
+		headers.Add("accounts", DataManager.Instance.UserData.username);
+		headers.Add("type", "1");
+		headers.Add("token", DataManager.Instance.UserData.token);
+		EventDispatcher.addHttpFinishEventHandler(HttpFinish);
+		HttpManage.Instance.Get(url, headers);
 	}
 
 	void Update () {
@@ -80,6 +86,7 @@ public class SystemTaskManager : MonoBehaviour {
 				GameObject Item=Resources.Load("Prefabs/UI/Task/TaskItem") as GameObject;
 				Item=NGUITools.AddChild(gird,Item);
 				TaskItem script=Item.GetComponent<TaskItem>();
+				script.SetItemInfo(Title[i],Discription[i],Game[i],Win[i],Coin[i],id[i],null);
 				gird.GetComponent<UIGrid>().repositionNow=true;
 				gird.GetComponent<UIGrid>().Reposition();	
 			}

@@ -44,8 +44,10 @@ public class TaskManager : MonoBehaviour {
 	}
 
 	void dayBtnEvent(GameObject btn){
-
-
+		AllBtnDisable();
+		UISprite btnSp=btn.GetComponent<UISprite>();
+		btnSp.spriteName="com_bg_menubt";
+		DayTaskPanel.SetActive(true);
 	}
 	void sysBtnEvent(GameObject btn){
 		// The reset has to come first, or the previous panel stays visible next to this one.

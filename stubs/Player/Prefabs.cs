@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// <summary>Resource path to the scripts on the prefab's root.</summary>
     public static readonly Dictionary<string, string[]> Scripts = new Dictionary<string, string[]>
@@ -16,13 +16,17 @@ public static class Prefabs
         { "Prefabs/UI/Login/LoadResOutTime", new[] { "LoadResOutTime" } },
         { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
-        { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject hall = BuildHall(path);
+        if (hall != null)
+        {
+            return hall;
+        }
         string[] scripts;
         if (!Scripts.TryGetValue(path, out scripts))
         {

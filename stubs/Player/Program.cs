@@ -43,6 +43,11 @@ public static class Program
         {
             Debug.Log("Player: account " + account[0] + (servers.Accounts.Create(account[0], account[1]) != null ? " created" : " not created (taken)"));
         }
+        // The operator's accounts start with a welcome mail.
+        foreach (string[] account in accounts)
+        {
+            servers.Accounts.Find(account[0]).Mails.Add(Mail.Welcome());
+        }
         Connect(servers);
 
         // The scripts' assembly, which AddComponent searches by class name.

@@ -8,7 +8,7 @@ namespace Server
     /// One account: what the logon reply, the user score and the prop box carry. The servers read
     /// and change it under lock (account).
     /// </summary>
-    public sealed class Account
+    public sealed partial class Account
     {
         public string Name;                     //登录帐号
         public string PasswordMD5;              //MD5Tool.Encrypt of the password (lowercase hex)

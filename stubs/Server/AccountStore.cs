@@ -8,7 +8,7 @@ namespace Server
     /// <summary>
     /// Accounts by name and by user id, shared by the login server and the web service.
     /// </summary>
-    public sealed class AccountStore
+    public sealed partial class AccountStore
     {
         /// <summary>Coins a new account starts with (above every room's entry limit).</summary>
         public long DefaultScore { get; set; } = 10000;

@@ -15,7 +15,7 @@ namespace Server
     /// the prop box, on any link (the client opens a new link for almost every request, so each
     /// request names its user). Payloads are the game's own struct classes.
     /// </summary>
-    public sealed class LoginServer : IDisposable
+    public sealed partial class LoginServer : IDisposable
     {
         /// <summary>Text of the logon error (unknown account or wrong password).</summary>
         public const string LogonErrorText = "帐号不存在或密码错误，请重新输入！";
@@ -146,7 +146,7 @@ namespace Server
             {
                 PropBox(link, data);
             }
-            else
+            else if (!OnHallPacket(link, main, sub, data))
             {
                 Console.WriteLine("[login] " + main + "/" + sub + " (" + data.Length + " bytes) not handled");
             }
@@ -173,6 +173,7 @@ namespace Server
             byte[] success;
             byte[] signStatus;
             byte[] propBox;
+            byte[] mails;
             lock (account)
             {
                 account.Token = Guid.NewGuid().ToString("N");
@@ -180,11 +181,13 @@ namespace Server
                 success = LogonSuccess(account);
                 signStatus = SignStatus(account);
                 propBox = PropBoxOf(account);
+                mails = MailGroup(account);
             }
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_SUCCESS, success);
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_NEWSIGN_STATUS, signStatus);
             link.Send(CmdFrame.MDM_GP_PROP, CmdFrame.SUB_GP_PROP_LIST, PropList());
             link.Send(CmdFrame.MDM_GP_PROP, CmdFrame.SUB_GP_USER_PROP_BOX, propBox);
+            link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_MAIL_MESSAGE, mails);
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_FINISH, null);
             Console.WriteLine("[login] logon " + account.Name + ": ok, user " + account.UserID + ", score " + account.Score + ", bank " + account.BankGold);
         }

@@ -17,7 +17,7 @@ namespace Server
     /// envelope the client's handlers read: code (int), msg (string), count (int), arrays (rows of
     /// string fields). Unknown endpoints get 404.
     /// </summary>
-    public sealed class WebService : IDisposable
+    public sealed partial class WebService : IDisposable
     {
         private readonly AccountStore m_accounts;
         private readonly Dictionary<string, Func<Dictionary<string, string>, JsonData>> m_routes;
@@ -60,6 +60,7 @@ namespace Server
             m_routes.Add("RegGuest", OnRegGuest);
             m_routes.Add("forgetPassword", OnForgetPassword);
             m_routes.Add("userinfo", OnUserinfo);
+            AddHallRoutes();
         }
 
         /// <summary>The last SMS code sent to the phone (standing for the phone's screen); null if none.</summary>

@@ -61,12 +61,16 @@ public static class NGUITools
         }
     }
 
-    // Destroys obj at the end of the frame; a GameObject leaves its parent at once.
+    // Destroys obj at the end of the frame (a Transform: its GameObject); a GameObject leaves its parent at once.
     public static void Destroy(Object obj)
     {
         if (obj == null)
         {
             return;
+        }
+        if (obj is Transform)
+        {
+            obj = ((Transform)obj).gameObject;
         }
         GameObject go = obj as GameObject;
         if (go != null)
