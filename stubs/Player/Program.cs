@@ -56,12 +56,9 @@ public static class Program
                 created.Score = money.Length > 1 ? long.Parse(money[1]) : created.Score;
                 created.GamePoint = money.Length > 2 ? long.Parse(money[2]) : created.GamePoint;
                 created.Tickets = money.Length > 3 ? int.Parse(money[3]) : created.Tickets;
+                // The operator's accounts start with a welcome mail.
+                created.Mails.Add(Mail.Welcome());
             }
-        }
-        // The operator's accounts start with a welcome mail.
-        foreach (string[] account in accounts)
-        {
-            servers.Accounts.Find(account[0]).Mails.Add(Mail.Welcome());
         }
         Connect(servers);
 
