@@ -165,6 +165,66 @@ public class HallJobTests : IDisposable
         Assert.Equal(new[] { "欢迎" }, Rows<SysMsgItemManager>(panel.grid).Select(r => r.Title.text));
     }
 
+    /// <summary>The hall's game icon, then the gold room row of 三精: seated at a table, the game scene up.</summary>
+    void SitAtAGoldTable()
+    {
+        Func<RoomItemManager> row = () => UnityEngine.Object.FindObjectsOfType(typeof(RoomItemManager)).Cast<RoomItemManager>()
+            .FirstOrDefault(r => r.vo != null && r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match);
+        // the hall's pages start; back from a room it opens the room rows by itself
+        h.Frames(3);
+        if (row() == null)
+        {
+            Click(GameGroupManager.Instance.iconBtnMELRATOR);
+        }
+        Assert.True(h.Until(() => row() != null));
+        h.Frames(1);
+        Click(row().gameObject);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Game"));
+    }
+
+    /// <summary>The text is on the scrolling notice, or queued for it.</summary>
+    bool OnTheNotice(string text)
+    {
+        return h.Until(() => MsgPanelManager.Instance.curMsg.text == text || MsgPanelManager.Instance.listSysMsg.ContainsValue(text));
+    }
+
+    [Fact]
+    public void J61_RoomNoticesScrollAndACloseRoomOrAnEjectGoesBackToTheHall()
+    {
+        RoomNotices notices = h.Servers.GameRoom.Parts.OfType<RoomNotices>().Single();
+        GameRoom chat = h.Servers.GameRoom.FindRoom((int)GameType.Chat, 3);
+        GameRoom gold = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0);
+        EnterHall();
+        // in the hall's chat room a notice comes through the room (206/160), at a table through the game frame (401/300)
+        Click(MainManager.Instance.btnChatRoom);
+        Assert.True(h.Until(() => chat.Users.Count == 1));
+        notices.Announce("今晚十点停机维护");
+        Assert.True(OnTheNotice("今晚十点停机维护"));
+        Click(GameObject.Find("ChatRoom(Clone)").GetComponent<ChatRoomManager>().btn_Exit);
+        Assert.True(h.Until(() => chat.Users.Count == 0));
+        SitAtAGoldTable();
+        notices.Announce("恭喜玩家bob赢得10000金币");
+        Assert.True(OnTheNotice("恭喜玩家bob赢得10000金币"));
+
+        // the room closed: back to the hall, with the reason on the notice
+        notices.CloseRoom(gold, "房间维护，请稍后再来");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
+        Assert.True(OnTheNotice("房间维护，请稍后再来"));
+
+        // the account logs on to the room at another device: this one is ejected to the hall
+        SitAtAGoldTable();
+        CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID();
+        logon.dwUserID = alice.UserID;
+        logon.szPassWord = sysUtility.MD5Tool.Encrypt("secret1");
+        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", gold.Port))
+        {
+            byte[] packet = Packet.Build(201, 102, logon.ToArray());
+            other.GetStream().Write(packet, 0, packet.Length);
+            Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
+            Assert.True(OnTheNotice(RoomNotices.EjectText));
+        }
+    }
+
     [Fact]
     public void J62_MusicAndEffectsSwitchesAreAppliedAndKeptAcrossARestart()
     {
