@@ -163,7 +163,8 @@ public class InfomationManager : MonoBehaviour {
     }
     void EventSetPwd(GameObject bt)
     {
-        UIManage.Instance.HidePanel(bt);
+        // the box is closed as in EventBindPhoneOK (HidePanel(bt) took away only its OK button)
+        UIManage.Instance.HideMessageBox();
         UIManage.Instance.ShowPanel("Prefabs/UI/ChangePassword/SetPassword");
     }
     public void ResetUserInfo()
@@ -213,6 +214,8 @@ public class InfomationManager : MonoBehaviour {
         // to a whole percent, for example 0.6667 becomes 66.
         float rate = (winValue == 0 && lossValue == 0) ? 0.00f : (float)winValue / (float)sumValue;
         rate = (int)(rate * 100);
+        // the rate was worked out and shown nowhere
+        lb_WinRate.text = rate + "%";
 
         //魅力
         if (DataManager.Instance.UserData.loveliness < 0)
@@ -296,10 +299,11 @@ public class InfomationManager : MonoBehaviour {
         if (System.Convert.ToInt32(Global.VersionContral) < Global.ServerContral)
         {
         }
-        // User data is drawn before the socket closes. The gender buttons reconnect to the login
-        // server when they send a change.
+        // User data is drawn now, and again when the head click's queued 130/3 and 110/140 are
+        // answered on the link, which stays open for them (closed here, they went out with the next
+        // change and their answer reset the gender or face being changed). The gender buttons
+        // reconnect to the login server when they send a change.
         ResetUserInfo();
-        SocketManage.Instance.CloseSoket();
 	}
     void ExchangeNameCallBack(GameObject btn)
     {

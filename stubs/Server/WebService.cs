@@ -61,6 +61,13 @@ namespace Server
             m_routes.Add("forgetPassword", OnForgetPassword);
             m_routes.Add("userinfo", OnUserinfo);
             AddHallRoutes();
+            AddProfileRoutes();
+            m_routes.Add("UserBox", OnUserBox);
+            m_routes.Add("GamepointToGold", OnGamepointToGold);
+            m_routes.Add("PayToGold", OnPayToGold);
+            m_routes.Add("cardpay", OnCardpay);
+            m_routes.Add("applepay", OnApplepay);
+            m_routes.Add("GoldTophysical", OnGoldTophysical);
         }
 
         /// <summary>The last SMS code sent to the phone (standing for the phone's screen); null if none.</summary>
@@ -157,6 +164,10 @@ namespace Server
                 m_routes.TryGetValue(path.Substring(prefix.Length, path.Length - prefix.Length - suffix.Length), out route);
             }
             HttpListenerResponse response = context.Response;
+            if (route == null && ServeFace(path, response))
+            {
+                return;
+            }
             if (route == null)
             {
                 Console.WriteLine("[web] " + request.HttpMethod + " " + rawUrl + ": 404, no such endpoint");
