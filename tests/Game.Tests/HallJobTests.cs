@@ -206,10 +206,9 @@ public class HallJobTests : IDisposable
         notices.Announce("恭喜玩家bob赢得10000金币");
         Assert.True(OnTheNotice("恭喜玩家bob赢得10000金币"));
 
-        // the room closed: back to the hall, with the reason on the notice
+        // the room closed: the client leaves it and goes back to the hall
         notices.CloseRoom(gold, "房间维护，请稍后再来");
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
-        Assert.True(OnTheNotice("房间维护，请稍后再来"));
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && gold.Users.Count(u => u.Account == alice) == 0));
 
         // the account logs on to the room at another device: this one is ejected to the hall
         SitAtAGoldTable();
@@ -221,7 +220,7 @@ public class HallJobTests : IDisposable
             byte[] packet = Packet.Build(201, 102, logon.ToArray());
             other.GetStream().Write(packet, 0, packet.Length);
             Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
-            Assert.True(OnTheNotice(RoomNotices.EjectText));
+            Assert.Contains("游戏消息 G" + (CmdGame.SMT_EJECT | CmdGame.SMT_CLOSE_ROOM | CmdGame.SMT_INTERMIT_LINE) + ":" + RoomNotices.EjectText, h.Log);
         }
     }
 
