@@ -33,6 +33,19 @@ public class HallJobTests : IDisposable
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
     }
 
+    /// <summary>The app closed and started again (same servers, same saved settings): it logs in by itself.</summary>
+    void Restart()
+    {
+        SocketManage.Instance.CloseSoket();
+        EngineLoop.Reset();
+        SendHandler.Clear();
+        ReceiveHandler.Clear();
+        EngineLoop.SceneHook = Scenes.Build;
+        Resources.Provider = Prefabs.Build;
+        h.Load("Login");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
+    }
+
     static void Click(GameObject button)
     {
         UICamera.Notify(button, "OnClick", null);
@@ -163,6 +176,10 @@ public class HallJobTests : IDisposable
         Assert.Equal(1, second.Status);
         panel = Open<SysMsgManager>(MainManager.Instance.btnMsg, "SysMsgPanel");
         Assert.Equal(new[] { "欢迎" }, Rows<SysMsgItemManager>(panel.grid).Select(r => r.Title.text));
+        // the next login's push has it read
+        Restart();
+        panel = Open<SysMsgManager>(MainManager.Instance.btnMsg, "SysMsgPanel");
+        Assert.Equal(new[] { "欢迎" }, Rows<SysMsgItemManager>(panel.grid).Select(r => r.Title.text));
     }
 
     /// <summary>The hall's game icon, then the gold room row of 三精: seated at a table, the game scene up.</summary>
@@ -237,13 +254,7 @@ public class HallJobTests : IDisposable
         Assert.Equal(-1, PlayerPrefs.GetInt("EfSound"));
 
         // a restart: the engine starts over on the same saved settings
-        SocketManage.Instance.CloseSoket();
-        EngineLoop.Reset();
-        SendHandler.Clear();
-        ReceiveHandler.Clear();
-        EngineLoop.SceneHook = Scenes.Build;
-        Resources.Provider = Prefabs.Build;
-        EnterHall();
+        Restart();
         Assert.Equal(0f, SoundManager.Instance.GetComponentInChildren<AudioSource>().volume);
         panel = Open<SettingPanelManager>(MainManager.Instance.btnSetting, "SettingPanel");
         Assert.Equal(UIOnOffSwitchButtonState.OFF, panel.musicbtnonoff.GetComponent<UIOnOffSwitchButton>().State);
