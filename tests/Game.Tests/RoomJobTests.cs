@@ -40,6 +40,8 @@ public class RoomJobTests : IDisposable
         UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
             && DataManager.Instance.UserData.gameScore > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
     }
 
     static string AlertText()
