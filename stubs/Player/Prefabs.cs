@@ -16,7 +16,6 @@ public static partial class Prefabs
         { "Prefabs/UI/Login/LoadResOutTime", new[] { "LoadResOutTime" } },
         { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
-        { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
         { "Prefabs/UI/Match/MatchListGroup", new[] { "MatchListGroupManger" } },
@@ -92,6 +91,11 @@ public static partial class Prefabs
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject hall = BuildHall(path);
+        if (hall != null)
+        {
+            return hall;
+        }
         GameObject profile = BuildProfile(path);
         if (profile != null)
         {

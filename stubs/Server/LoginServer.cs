@@ -163,7 +163,7 @@ namespace Server
             {
                 LowProGet(link, data);
             }
-            else
+            else if (!OnHallPacket(link, main, sub, data))
             {
                 Console.WriteLine("[login] " + main + "/" + sub + " (" + data.Length + " bytes) not handled");
             }
@@ -190,6 +190,7 @@ namespace Server
             byte[] success;
             byte[] signStatus;
             byte[] propBox;
+            byte[] mails;
             lock (account)
             {
                 account.Token = Guid.NewGuid().ToString("N");
@@ -197,11 +198,13 @@ namespace Server
                 success = LogonSuccess(account);
                 signStatus = SignStatus(account);
                 propBox = PropBoxOf(account);
+                mails = MailGroup(account);
             }
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_SUCCESS, success);
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_NEWSIGN_STATUS, signStatus);
             link.Send(CmdFrame.MDM_GP_PROP, CmdFrame.SUB_GP_PROP_LIST, PropList());
             link.Send(CmdFrame.MDM_GP_PROP, CmdFrame.SUB_GP_USER_PROP_BOX, propBox);
+            link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_MAIL_MESSAGE, mails);
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_FINISH, null);
             Console.WriteLine("[login] logon " + account.Name + ": ok, user " + account.UserID + ", score " + account.Score + ", bank " + account.BankGold);
         }

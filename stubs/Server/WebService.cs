@@ -61,6 +61,7 @@ namespace Server
             m_routes.Add("forgetPassword", OnForgetPassword);
             m_routes.Add("userinfo", OnUserinfo);
             AddMatchRoutes();
+            AddHallRoutes();
             AddProfileRoutes();
             m_routes.Add("UserBox", OnUserBox);
             m_routes.Add("GamepointToGold", OnGamepointToGold);
