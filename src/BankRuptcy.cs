@@ -141,8 +141,9 @@ public class BankRuptcy : MonoBehaviour
         //移除事件
         EventDispatcher.removeGetLowProEventHandler(EventGetLowProResurt);
 
-        // Destroying this panel always closes the socket and reloads the main scene through
-        // Loading, even when ExitEvent only hides it.
+        // Destroying this panel closes the socket and reloads the main scene through Loading,
+        // even when ExitEvent only hides it; not on the way to the free room, whose link is new.
+        if (Global.isGotoFreeRoom) return;
         SocketManage.Instance.CloseSoket();
         Global.loadSceneName = "Main";
         Application.LoadLevel("Loading");

@@ -335,6 +335,9 @@ public class GameMELRATORManager : MonoBehaviour
     /// </summary>
     IEnumerator GotoFreeRoom()
     {
+        // The move is a change of table to another room: the stand-up reply and Main read
+        // isChangeTable (Main clears isGotoFreeRoom with it).
+        Global.isChangeTable = true;
         CmdStandup();
         yield return new WaitForSeconds(1f);
 

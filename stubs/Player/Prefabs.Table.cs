@@ -11,6 +11,7 @@ public static partial class Prefabs
     {
         { "Prefabs/UI/CommonProp/CommonPropPrefabs", PropPanel },
         { "Prefabs/UI/CommonProp/PropItem", FlyingProp },
+        { "Prefabs/UI/BankRuptcy", BankruptcyPanel },
     };
 
     /// <summary>PropManager.PropEvent tells the gift buttons by their names, Prop1..Prop5; each has a collider.</summary>
@@ -32,5 +33,11 @@ public static partial class Prefabs
         {
             sprite.SetActive(false);
         }
+    }
+
+    /// <summary>The free-coin button starts enabled: BankRuptcy.FreeCoinEvent reads that from its sprite.</summary>
+    static void BankruptcyPanel(GameObject go)
+    {
+        go.GetComponent<BankRuptcy>().btn_FreeCoin.GetComponent<UISprite>().spriteName = "com_btnbg_0";
     }
 }

@@ -32,6 +32,14 @@ namespace Server
                 Console.WriteLine("[login] relief info of user " + request.dwUserID + ": no such user");
                 return;
             }
+            CMD_GP_LowPro_Info info = ReliefInfo(account);
+            link.Send(CmdPlatform.MDM_GP_LOWPRO, CmdPlatform.SUB_GP_LOWPRO_INFO_RETURN, info.ToArray());
+            Console.WriteLine("[login] relief info of " + account.Name + ": " + (info.lGold > 0 ? "relief" : "none") + " left today, free room " + (info.ITime > 0 ? "offered" : "not offered"));
+        }
+
+        /// <summary>120/4's answer for the account (the game-room stand-in pushes it too, J38).</summary>
+        public CMD_GP_LowPro_Info ReliefInfo(Account account)
+        {
             CMD_GP_LowPro_Info info = new CMD_GP_LowPro_Info();
             int left;
             lock (account)
@@ -41,8 +49,7 @@ namespace Server
             bool freeRoom = Rooms.Exists(r => r.RoomLev == (int)ROOM_LEVEL.ROOM_LEV_FREE_GAME);
             info.lGold = left > 0 ? ReliefGold : 0;
             info.ITime = left == 0 && freeRoom ? (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds : 0;
-            link.Send(CmdPlatform.MDM_GP_LOWPRO, CmdPlatform.SUB_GP_LOWPRO_INFO_RETURN, info.ToArray());
-            Console.WriteLine("[login] relief info of " + account.Name + ": " + left + " left today, free room " + (info.ITime > 0 ? "offered" : "not offered"));
+            return info;
         }
 
         // 120/1 -> 120/2: pays the relief into the account when its coins and bank are below the

@@ -32,6 +32,11 @@ namespace Server
         {
         }
 
+        /// <summary>After a round's end at the table went out (202/111, 202/112).</summary>
+        public virtual void OnRoundEnded(GameTable table)
+        {
+        }
+
         /// <summary>Before the user leaves the chair (stand up, leave, link closed); user.Table is still set.</summary>
         public virtual void OnStandUp(GameTable table, RoomUser user)
         {

@@ -165,6 +165,10 @@ namespace Server
                 Server.SendRoom(table.Room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_STATUS, RoomPackets.UserStatus(user));
                 Server.SendRoom(table.Room, CmdGame.MDM_GR_USER, CmdGame.SUB_GR_USER_SCORE, RoomPackets.UserScore(user));
             }
+            foreach (RoomPart part in Server.Parts)
+            {
+                part.OnRoundEnded(table);
+            }
         }
     }
 }

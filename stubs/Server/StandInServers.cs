@@ -27,6 +27,7 @@ namespace Server
             servers.GameRoom = new GameRoomServer(servers.Accounts);
             servers.GameRoom.Start();
             servers.Login.Rooms = servers.GameRoom.Rooms;
+            servers.GameRoom.Login = servers.Login;
             Console.WriteLine("[servers] game-room server: " + servers.GameRoom.Rooms.Count + " rooms, ports " + servers.GameRoom.Rooms[0].Port + "..");
             servers.Web = new WebService(servers.Accounts);
             servers.Web.Start();

@@ -16,6 +16,7 @@ public class TableJobTests : IDisposable
 
     public void Dispose()
     {
+        RoundPart.NextDeck = null;
         h.Dispose();
     }
 
@@ -169,6 +170,49 @@ public class TableJobTests : IDisposable
             Assert.DoesNotContain("GotyeAPI.PlayMessage Audio from " + carol.UserID + " (", h.Log);
             Assert.Contains("发送语音的玩家id" + carol.UserID, h.Log);
         }
+    }
+
+    /// <summary>At a 三精 table, a round that leaves alice below the room's limit; its bankruptcy panel.</summary>
+    BankRuptcy BrokeAfterARound(Account alice)
+    {
+        RoundPart.StandInDelay = TimeSpan.FromMilliseconds(20);
+        // a short deck: the round is a draw after a few turns
+        RoundPart.NextDeck = GameLogic3A.Instance.GetCardData().Take(79).ToArray();
+        ToTable();
+        lock (alice)
+        {
+            // what she holds went below the room's limit while she plays
+            alice.Score = 500;
+        }
+        Assert.True(h.Until(() => GameObject.Find("BankRuptcy(Clone)") != null, 40), "the round ended and 120/4 came");
+        h.Frames(1);
+        return GameObject.Find("BankRuptcy(Clone)").GetComponent<BankRuptcy>();
+    }
+
+    [Fact]
+    public void J38BrokeAfterARoundTheGamesPanelPaysTheRelief()
+    {
+        Account alice = LogIn("alice");
+        BankRuptcy panel = BrokeAfterARound(alice);
+        UICamera.Notify(panel.btn_FreeCoin, "OnClick", null);
+        Assert.True(h.Until(() => panel.TitleRuptcy.GetComponent<UILabel>().text == "恭喜你获得免费金币"));
+        Assert.Equal("2000", panel.CoinCount.text);
+        Assert.Equal(2500, alice.Score);
+    }
+
+    [Fact]
+    public void J38WithTheReliefsUsedUpThePanelCountsDownAndGoesToTheFreeRoom()
+    {
+        Account alice = LogIn("alice");
+        alice.ReliefDate = DateTime.Today;
+        alice.ReliefsTaken = 3;
+        BankRuptcy panel = BrokeAfterARound(alice);
+        Assert.Equal("破产补助倒计时：", panel.TitleRuptcy.GetComponent<UILabel>().text);
+        Assert.Matches("^[0-9]{2,}:[0-9]{2}$", panel.CoinCount.text);
+        UICamera.Notify(panel.btn_EnterFreeRoom, "OnClick", null);
+        GameRoom free = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, (int)ROOM_LEVEL.ROOM_LEV_FREE_GAME);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Game" && free.FindUser(alice.UserID) != null
+            && free.FindUser(alice.UserID).Table != null, 15));
     }
 
     [Fact]
