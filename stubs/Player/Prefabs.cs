@@ -39,6 +39,19 @@ public static partial class Prefabs
         { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
         { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
         { "Prefabs/Anims/SelectedCard", new[] { "UISprite" } },
+        { "Prefabs/UI/SafeBox/SafeBox", new[] { "SafeBoxManager" } },
+        { "Prefabs/UI/Pay/PayPanel", new[] { "PayManager", "CertainPayGoldToCoin" } },
+        { "Prefabs/UI/Pay/PanelItem", new[] { "PayItemManager" } },
+        { "Prefabs/UI/Pay/ChoosePayMethod", new[] { "ChoosePayMethod" } },
+        { "Prefabs/UI/Pay/CardPay", new[] { "CardsPay" } },
+        { "Prefabs/UI/Pay/PanelCoinItem", new[] { "CoinItem" } },
+        { "Prefabs/UI/Pay/ShopPropItem", new[] { "ShopPropItem" } },
+        { "Prefabs/UI/Pay/ShopBuyPropCount", new[] { "PropCount" } },
+        { "Prefabs/UI/Pay/ShopVIPItem", new[] { "vipitem" } },
+        { "Prefabs/UI/Exchange/ExchangePanel", new[] { "ExchangeManager", "Exchange" } },
+        { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
+        { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
+        { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
         { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
         { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
         { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
@@ -50,10 +63,27 @@ public static partial class Prefabs
         { "Prefabs/UI/Main/CreateTable", new[] { "CreateTable" } },
         { "Prefabs/UI/Main/InputPassword", new[] { "InputPassWord" } },
         { "Prefabs/UI/Main/ChatRoom", new[] { "ChatRoomManager" } },
+        { "Prefabs/UI/Match/MatchGroup", new[] { "MatchGroupManager" } },
+    };
+
+    /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Fills = new Dictionary<string, Action<GameObject>>
+    {
+        { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
+        { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
+        { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
+        { "Prefabs/UI/CommonProp/CommonPropPrefabs", PropPanel },
+        { "Prefabs/UI/CommonProp/PropItem", FlyingProp },
+        { "Prefabs/UI/BankRuptcy", BankruptcyPanel },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject profile = BuildProfile(path);
+        if (profile != null)
+        {
+            return profile;
+        }
         string[] scripts;
         if (!Scripts.TryGetValue(path, out scripts))
         {
@@ -64,10 +94,10 @@ public static partial class Prefabs
         {
             Scenes.Add(go, script);
         }
-        Action<GameObject> finish;
-        if (Finish.TryGetValue(path, out finish))
+        Action<GameObject> fill;
+        if (Fills.TryGetValue(path, out fill))
         {
-            finish(go);
+            fill(go);
         }
         TableScenes.Dress(path, go);
         return go;
