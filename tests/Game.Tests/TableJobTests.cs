@@ -23,7 +23,7 @@ public class TableJobTests : IDisposable
     /// <summary>Logs name in from the login screen and waits for the hall's game list.</summary>
     Account LogIn(string name)
     {
-        Account account = h.Servers.Accounts.Create(name, "secret1");
+        Account account = h.Servers.Accounts.Find(name) ?? h.Servers.Accounts.Create(name, "secret1");
         PlayerPrefs.SetString("username", name);
         PlayerPrefs.SetString("password", "secret1");
         h.Load("Login");
@@ -72,6 +72,97 @@ public class TableJobTests : IDisposable
         Assert.Contains("NGUITools.PlaySound m2", h.Log);
     }
 
+    /// <summary>Taps the head of Player n and waits for the gift panel it opens.</summary>
+    PropManager GiftPanel(int n)
+    {
+        UICamera.Notify(Seat(n).transform.Find("HeadImg/btnHeadImage").gameObject, "OnClick", null);
+        h.Frames(2);
+        return GameObject.Find("CommonPropPrefabs(Clone)").GetComponent<PropManager>();
+    }
+
+    [Fact]
+    public void J35GiftFromTheSendersPropBoxFliesToTheTablemateWhoseCharmRises()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE] = 2;
+        LogIn("alice");
+        ToTable();
+        Assert.Equal(2, Global.RoseCount);
+        GameData game = DataManager.Instance.GameData;
+        GamePlayer mate = game.playersByChairID.Values.Single(p => GameLogic3A.Instance.GetPlayerChair(game.meChairID, p.wChairID) == 2);
+        PropManager panel = GiftPanel(2);
+        Assert.Equal(Utility.GetPlatfromEncodingString(mate.szName), panel.NameLabel.text);
+        Assert.Equal("x2", panel.Prop1Count.text);
+        Assert.True(h.Until(() => h.Log.Contains("[web] GET /webservice/UserBox.aspx")));
+
+        UICamera.Notify(panel.btn_Prop1, "OnClick", null);
+        Assert.True(h.Until(() => Global.UserCharm.ContainsKey(mate.dwUserID)));
+        Assert.Equal(1, Global.UserCharm[mate.dwUserID]);
+        Assert.Equal(1, Global.RoseCount);
+        Assert.Equal(1, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE]);
+        Assert.NotNull(GameObject.Find("PropItem(Clone)"));
+    }
+
+    [Fact]
+    public void J35AGiftToOneselfIsRefusedByThePanel()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE] = 2;
+        LogIn("alice");
+        ToTable();
+        PropManager panel = GiftPanel(1);
+        UICamera.Notify(panel.btn_Prop1, "OnClick", null);
+        h.Until(() => false, 1);
+        Assert.Equal(2, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE]);
+        Assert.DoesNotContain("[room] gift", h.Log);
+    }
+
+    [Fact]
+    public void J36HornGoesToEveryoneInTheRoomAndTheHornCountDrops()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA] = 1;
+        Account carol = h.Servers.Accounts.Create("carol", "secret1");
+        carol.Score = 100000;
+        LogIn("alice");
+        ToTable();
+        List<string> carolGot = new List<string>();
+        using (SeatElsewhere(carol, (ushort)(DataManager.Instance.GameData.meTableID + 1), carolGot))
+        {
+            UICamera.Notify(GiftPanel(2).btn_Prop5, "OnClick", null);
+            h.Frames(2);
+            GameBuglePropertyManager horn = GameObject.Find("GameBuglePropertyPanel(Clone)").GetComponent<GameBuglePropertyManager>();
+            horn.input.value = "hello room";
+            UICamera.Notify(horn.btn_Send, "OnClick", null);
+            Assert.True(h.Until(() => MsgPanelManager.Instance.curMsg.text == "hello room"));
+            Assert.Equal(0, Global.LaBaCount);
+            Assert.Equal(0, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA]);
+            Assert.True(h.Until(() =>
+            {
+                lock (carolGot)
+                {
+                    return carolGot.Contains("402/2");
+                }
+            }));
+        }
+    }
+
+    [Fact]
+    public void J36AHornWithAnEmptyTextIsNotSent()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA] = 1;
+        LogIn("alice");
+        ToTable();
+        UICamera.Notify(GiftPanel(2).btn_Prop5, "OnClick", null);
+        h.Frames(2);
+        GameBuglePropertyManager horn = GameObject.Find("GameBuglePropertyPanel(Clone)").GetComponent<GameBuglePropertyManager>();
+        UICamera.Notify(horn.btn_Send, "OnClick", null);
+        h.Until(() => false, 1);
+        Assert.Equal(1, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA]);
+        Assert.DoesNotContain("[room] horn", h.Log);
+    }
+
     /// <summary>A second user of the voice service: logged in as name, in the room; keeps what it hears and records.</summary>
     public class VoiceUser : DispatchProxy
     {
@@ -114,12 +205,21 @@ public class TableJobTests : IDisposable
         }
     }
 
-    /// <summary>Another user of the room, on a link of its own, seated at the given table.</summary>
-    TcpClient SeatElsewhere(Account account, ushort tableID)
+    /// <summary>Another user of the room, on a link of its own, seated at the given table; got keeps what it gets.</summary>
+    TcpClient SeatElsewhere(Account account, ushort tableID, List<string> got = null)
     {
         GameRoom room = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0);
         TcpClient client = new TcpClient("127.0.0.1", room.Port);
-        PacketConnection link = new PacketConnection(client, account.Name, TimeSpan.Zero, (l, cmd) => { }, l => { });
+        PacketConnection link = new PacketConnection(client, account.Name, TimeSpan.Zero, (l, cmd) =>
+        {
+            if (got != null)
+            {
+                lock (got)
+                {
+                    got.Add(cmd.head.cmdCommand.wMainCmdID + "/" + cmd.head.cmdCommand.wSubCmdID);
+                }
+            }
+        }, l => { });
         link.Start();
         CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID();
         logon.dwUserID = account.UserID;
