@@ -325,5 +325,12 @@ public class TableJobTests : IDisposable
         UICamera.Notify(settings.m_goCardSelectBtn, "OnClick", null);
         Assert.Equal((int)CardPatternType.Salix, PlayerPrefs.GetInt("CardPatternType"));
         Assert.Equal(CardPatternType.Salix, Global.playerCardPatternType);
+
+        // the next table deals its cards from that atlas
+        UIManage.Instance.HidePanel(settings.gameObject);
+        ToTable();
+        ColliderCard card = null;
+        Assert.True(h.Until(() => (card = UnityEngine.Object.FindObjectsOfType(typeof(ColliderCard)).Cast<ColliderCard>().FirstOrDefault()) != null));
+        Assert.Equal("MELRATOR_S_Card", card.up.GetComponent<UISprite>().atlas.name);
     }
 }
