@@ -22,6 +22,7 @@ public static partial class Prefabs
         { "Prefabs/UI/GameChat/ChatItem", new[] { "ChatItemManager" } },
         { "Prefabs/UI/GameChat/GameBuglePropertyPanel", new[] { "GameBuglePropertyManager" } },
         { "Prefabs/UI/CommonProp/CommonPropPrefabs", new[] { "PropManager" } },
+        { "Prefabs/UI/Common/SceneUIRoot", new[] { "SceneUIRootManager" } },
         { "Prefabs/UI/CommonProp/PropItem", new[] { "PropItem" } },
         { "Prefabs/UI/CommonProp/PropItemAnim", new[] { "PropItemAnim" } },
         { "Prefabs/UI/CommonProp/charm", new[] { "charmAnim" } },

@@ -2,25 +2,32 @@
 // - 401/200 table chat: the line goes to everyone at the sender's table as 401/200, signed with the sender.
 // - 402/1 gift: taken from the sender's prop box (the account store); refused (bSuccess 0, to the sender)
 //   when the box holds none or the receiver is not at the sender's table. Given: 402/1 to the table, the
-//   receiver's charm changes (rose +1, thumb-up +3, slipper -1, bomb -3, as the client's charm label says)
-//   and 202/112 with it goes to the room.
+//   receiver's charm changes by the prop's charm in the shop list (LoginServer.ShopProps) and 202/112 with
+//   it goes to the room.
 // - 402/2 horn: one horn taken from the sender's prop box, the text to everyone in the room as 402/2,
 //   signed with the sender's account; with no horn left nothing goes out.
 using System;
-using System.Collections.Generic;
 
 namespace Server
 {
     public sealed class TablePresents : RoomPart
     {
-        /// <summary>Gift id to the receiver's change of charm.</summary>
-        public static readonly Dictionary<int, int> Charm = new Dictionary<int, int>
+        /// <summary>The receiver's change of charm for a gift (1001-1004), from the shop list; null for no gift.</summary>
+        public static int? CharmOf(int giftID)
         {
-            { (int)E_BR_OP_ID.E_BR_UITEM_ROSE, 1 },
-            { (int)E_BR_OP_ID.E_BR_UITEM_THUMB, 3 },
-            { (int)E_BR_OP_ID.E_BR_UITEM_SHOOSE, -1 },
-            { (int)E_BR_OP_ID.E_BR_UITEM_BOMB, -3 },
-        };
+            if (giftID < (int)E_BR_OP_ID.E_BR_UITEM_ROSE || giftID > (int)E_BR_OP_ID.E_BR_UITEM_BOMB)
+            {
+                return null;
+            }
+            foreach (int[] prop in LoginServer.ShopProps)
+            {
+                if (prop[0] == giftID)
+                {
+                    return prop[3];
+                }
+            }
+            return null;
+        }
 
         public override bool OnMessage(RoomUser user, int main, int sub, byte[] data)
         {
@@ -75,7 +82,8 @@ namespace Server
             notify.dwSendUserID = user.UserID;
             notify.dwRcvUserID = gift.dwRcvUserID;
             notify.wGiftID = gift.wGiftID;
-            if (receiver == null || !Charm.ContainsKey(gift.wGiftID) || !TakeProp(user.Account, gift.wGiftID))
+            int? charm = CharmOf(gift.wGiftID);
+            if (receiver == null || charm == null || !TakeProp(user.Account, gift.wGiftID))
             {
                 user.Send(CmdFrame.MDM_GF_PRESENT, CmdFrame.SUB_GF_FLOWER, notify.ToArray());
                 Console.WriteLine("[room] gift " + gift.wGiftID + " from " + user + " to " + gift.dwRcvUserID + ": refused");
@@ -83,7 +91,7 @@ namespace Server
             }
             lock (receiver.Account)
             {
-                receiver.Account.Loveliness += Charm[gift.wGiftID];
+                receiver.Account.Loveliness += charm.Value;
             }
             notify.bSuccess = 1;
             Server.SendTable(user.Table, CmdFrame.MDM_GF_PRESENT, CmdFrame.SUB_GF_FLOWER, notify.ToArray());
