@@ -20,14 +20,15 @@ public class TableJobTests : IDisposable
         h.Dispose();
     }
 
-    /// <summary>Logs name in from the login screen and waits for the hall's game list.</summary>
+    /// <summary>Logs name in from the login screen and waits for the hall's game list and prop box.</summary>
     Account LogIn(string name)
     {
         Account account = h.Servers.Accounts.Find(name) ?? h.Servers.Accounts.Create(name, "secret1");
         PlayerPrefs.SetString("username", name);
         PlayerPrefs.SetString("password", "secret1");
         h.Load("Login");
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0), "in the hall");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
+            && DataManager.Instance.UserData.UserPropBox != null), "in the hall, the prop box counted");
         return account;
     }
 
