@@ -16,13 +16,26 @@ public static partial class Prefabs
         { "Prefabs/UI/Login/LoadResOutTime", new[] { "LoadResOutTime" } },
         { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
-        { "Prefabs/UI/Setting/SettingPanel", new[] { "SettingPanelManager" } },
         { "Prefabs/UI/Login/PhoneRegPanel", new[] { "PhoneRegPanel" } },
         { "Prefabs/UI/Login/FindPassword", new[] { "FindPasswordManager" } },
+        { "Prefabs/UI/SafeBox/SafeBox", new[] { "SafeBoxManager" } },
+        { "Prefabs/UI/Pay/PayPanel", new[] { "PayManager", "CertainPayGoldToCoin" } },
+        { "Prefabs/UI/Pay/PanelItem", new[] { "PayItemManager" } },
+        { "Prefabs/UI/Pay/ChoosePayMethod", new[] { "ChoosePayMethod" } },
+        { "Prefabs/UI/Pay/CardPay", new[] { "CardsPay" } },
+        { "Prefabs/UI/Pay/PanelCoinItem", new[] { "CoinItem" } },
+        { "Prefabs/UI/Pay/ShopPropItem", new[] { "ShopPropItem" } },
+        { "Prefabs/UI/Pay/ShopBuyPropCount", new[] { "PropCount" } },
+        { "Prefabs/UI/Pay/ShopVIPItem", new[] { "vipitem" } },
+        { "Prefabs/UI/Exchange/ExchangePanel", new[] { "ExchangeManager", "Exchange" } },
+        { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
+        { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
+        { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
+        { "Prefabs/UI/CommonProp/buyPropPrefabs", new[] { "GameBuyProp" } },
+        { "Prefabs/UI/CommonProp/BuyPropCount", new[] { "SurePropCount" } },
         { "Prefabs/UI/GameChat/ChatItem", new[] { "ChatItemManager" } },
         { "Prefabs/UI/GameChat/GameBuglePropertyPanel", new[] { "GameBuglePropertyManager" } },
         { "Prefabs/UI/CommonProp/CommonPropPrefabs", new[] { "PropManager" } },
-        { "Prefabs/UI/Common/SceneUIRoot", new[] { "SceneUIRootManager" } },
         { "Prefabs/UI/CommonProp/PropItem", new[] { "PropItem" } },
         { "Prefabs/UI/CommonProp/PropItemAnim", new[] { "PropItemAnim" } },
         { "Prefabs/UI/CommonProp/charm", new[] { "charmAnim" } },
@@ -40,19 +53,6 @@ public static partial class Prefabs
         { "Prefabs/UI/Game/WareaCardGroup", new[] { "WareaCardGroupManager" } },
         { "Prefabs/Anims/MoneyNumberAnim", new[] { "MoneyNumberAnim" } },
         { "Prefabs/Anims/SelectedCard", new[] { "UISprite" } },
-        { "Prefabs/UI/SafeBox/SafeBox", new[] { "SafeBoxManager" } },
-        { "Prefabs/UI/Pay/PayPanel", new[] { "PayManager", "CertainPayGoldToCoin" } },
-        { "Prefabs/UI/Pay/PanelItem", new[] { "PayItemManager" } },
-        { "Prefabs/UI/Pay/ChoosePayMethod", new[] { "ChoosePayMethod" } },
-        { "Prefabs/UI/Pay/CardPay", new[] { "CardsPay" } },
-        { "Prefabs/UI/Pay/PanelCoinItem", new[] { "CoinItem" } },
-        { "Prefabs/UI/Pay/ShopPropItem", new[] { "ShopPropItem" } },
-        { "Prefabs/UI/Pay/ShopBuyPropCount", new[] { "PropCount" } },
-        { "Prefabs/UI/Pay/ShopVIPItem", new[] { "vipitem" } },
-        { "Prefabs/UI/Exchange/ExchangePanel", new[] { "ExchangeManager", "Exchange" } },
-        { "Prefabs/UI/Exchange/ExangeObjectManager", new[] { "ExchangeEntryItem" } },
-        { "Prefabs/UI/Exchange/ExchangeRecordItem", new[] { "ExchangeRecordItem" } },
-        { "Prefabs/UI/InvateReward/InvateReward", new[] { "Invatereward" } },
         { "Prefabs/UI/Main/GameGroup", new[] { "GameGroupManager" } },
         { "Prefabs/UI/Main/RoomGroup", new[] { "UIGrid", "RoomGroupManager" } },
         { "Prefabs/UI/Main/RoomItem", new[] { "RoomItemManager" } },
@@ -70,6 +70,7 @@ public static partial class Prefabs
     /// <summary>Resource path to what a prefab holds beyond its scripts' references (tabs, captions).</summary>
     public static readonly Dictionary<string, Action<GameObject>> Fills = new Dictionary<string, Action<GameObject>>
     {
+        { "Prefabs/UI/SafeBox/SafeBox", FillSafeBox },
         { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
         { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
         { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
@@ -80,6 +81,11 @@ public static partial class Prefabs
 
     public static UnityEngine.Object Build(string path, Type type)
     {
+        GameObject hall = BuildHall(path);
+        if (hall != null)
+        {
+            return hall;
+        }
         GameObject profile = BuildProfile(path);
         if (profile != null)
         {

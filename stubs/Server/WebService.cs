@@ -60,6 +60,7 @@ namespace Server
             m_routes.Add("RegGuest", OnRegGuest);
             m_routes.Add("forgetPassword", OnForgetPassword);
             m_routes.Add("userinfo", OnUserinfo);
+            AddHallRoutes();
             AddProfileRoutes();
             m_routes.Add("UserBox", OnUserBox);
             m_routes.Add("GamepointToGold", OnGamepointToGold);

@@ -68,16 +68,39 @@ public class MoneyJobTests : IDisposable
         return MainManager.Instance.uiPlayerCoin.GetComponent<UILabel>().text;
     }
 
-    /// <summary>Drags the safe box's knob to the right end (a touch, as on the device).</summary>
-    void DragKnobRight(SafeBoxManager safe)
+    /// <summary>Drags the safe box's knob halfway along its 760-pixel track (a touch, as on the device).</summary>
+    void DragKnobHalfway(SafeBoxManager safe)
     {
         UICamera.hoveredObject = safe.btn_Bar;
         Input.SetMouseButtonDown(0);
-        Input.SetTouches(new Touch(0, new Vector2(Screen.width, Screen.height / 2f), TouchPhase.Moved));
+        Input.SetTouches(new Touch(0, new Vector2(Screen.width / 2f + 380, Screen.height / 2f), TouchPhase.Moved));
         h.Frames(1);
         Input.SetMouseButtonUp(0);
         Input.SetTouches();
         h.Frames(1);
+    }
+
+    /// <summary>Opens the shop from the hall and waits for the named rows its tab fills.</summary>
+    GameObject[] Shop(Func<PayManager, GameObject> tab, string rows, int count)
+    {
+        Click(MainManager.Instance.iconBtnShop);
+        PayManager pay = null;
+        Assert.True(h.Until(() => (pay = Find<PayManager>()) != null));
+        h.Frames(1);
+        if (tab != null)
+        {
+            Click(tab(pay));
+        }
+        return Rows(rows, count);
+    }
+
+    GameObject[] Rows(string name, int count)
+    {
+        GameObject[] rows = null;
+        Assert.True(h.Until(() => (rows = All<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy)
+            .Select(t => t.gameObject).ToArray()).Length == count), name);
+        h.Frames(1);
+        return rows;
     }
 
     [Fact]
@@ -91,12 +114,12 @@ public class MoneyJobTests : IDisposable
         Assert.True(h.Until(() => (safe = Find<SafeBoxManager>()) != null && DataManager.Instance.UserData.gameGold == 15));
         Assert.Equal(32, alice.UserRight);
 
-        DragKnobRight(safe);
-        Assert.Equal("10000", safe.lb_SafeCoin.text);
+        DragKnobHalfway(safe);
+        Assert.Equal("5000", safe.lb_SafeCoin.text);
         Click(safe.btn_OK);
         Assert.True(Alert("存款成功"));
-        Assert.True(h.Until(() => HallCoins() == "0" && DataManager.Instance.UserData.BankGold == 10000));
-        Assert.Equal(10000, alice.BankGold);
+        Assert.True(h.Until(() => HallCoins() == "5000" && DataManager.Instance.UserData.BankGold == 5000));
+        Assert.Equal(5000, alice.BankGold);
 
         Click(safe.btn_Reset);
         Click(safe.btn_OK);
@@ -121,29 +144,6 @@ public class MoneyJobTests : IDisposable
         Assert.True(h.Until(() => DataManager.Instance.UserData.BankGold == 1000));
         Assert.Equal(1000, alice.Score);
     }
-    /// <summary>Opens the shop from the hall and waits for the named rows its tab fills.</summary>
-    GameObject[] Shop(string tab, string rows, int count)
-    {
-        Click(MainManager.Instance.iconBtnShop);
-        PayManager pay = null;
-        Assert.True(h.Until(() => (pay = Find<PayManager>()) != null));
-        h.Frames(1);
-        if (tab != null)
-        {
-            Click((GameObject)typeof(PayManager).GetField(tab).GetValue(pay));
-        }
-        return Rows(rows, count);
-    }
-
-    GameObject[] Rows(string name, int count)
-    {
-        GameObject[] rows = null;
-        Assert.True(h.Until(() => (rows = All<Transform>().Where(t => t.gameObject.name == name && t.gameObject.activeInHierarchy)
-            .Select(t => t.gameObject).ToArray()).Length == count), name);
-        h.Frames(1);
-        return rows;
-    }
-
     [Fact]
     public void J41ATopUpIsOrderedAndTheBillingAnswersUnpaid()
     {
@@ -195,7 +195,7 @@ public class MoneyJobTests : IDisposable
     public void J42IngotsBuyACoinPackAndTooFewLeadToTheTopUpTab()
     {
         Hall(10000, 20);
-        GameObject[] packs = Shop("btnCoin", "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
+        GameObject[] packs = Shop(p => p.btnCoin, "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
         PayManager pay = Find<PayManager>();
         Click(packs[2].GetComponent<CoinItem>().btnPay);
         CommonTipManager tip = null;
@@ -218,7 +218,7 @@ public class MoneyJobTests : IDisposable
     public void J43ShopPropsAreBoughtWithCoins()
     {
         Hall(10000, 0);
-        GameObject[] props = Shop("btnProp", "ShopPropItem(Clone)", 5);
+        GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
         Assert.Equal("1000", props[0].GetComponent<ShopPropItem>().GoldCount.text);
         Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
@@ -235,7 +235,7 @@ public class MoneyJobTests : IDisposable
     public void J43APurchaseWithTooFewCoinsIsRefused()
     {
         Hall(1500, 0);
-        GameObject[] props = Shop("btnProp", "ShopPropItem(Clone)", 5);
+        GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
         Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
         Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
@@ -257,7 +257,7 @@ public class MoneyJobTests : IDisposable
     public void J45VipIsBoughtWithIngotsAndShownInTheHall()
     {
         Hall(10000, 40);
-        GameObject[] cards = Shop("btnVIP", "ShopVIPItem(Clone)", 3);
+        GameObject[] cards = Shop(p => p.btnVIP, "ShopVIPItem(Clone)", 3);
         vipitem month = cards[1].GetComponent<vipitem>();
         Assert.Equal("有效期一个月", month.VIPDes.text);
         Click(month.btn);
@@ -320,5 +320,35 @@ public class MoneyJobTests : IDisposable
         Click(invite.btn_Bind);
         Assert.True(Alert("邀请码无效"));
         Assert.Equal(15000, alice.Score);
+    }
+    [Fact]
+    public void J44PropsAreBoughtAtTheTableFromTheSafeBox()
+    {
+        Hall(10000, 0, 0, a => a.BankGold = 5000);
+        UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
+        h.Frames(2);
+        Click(All<RoomItemManager>().First(r => r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match).gameObject);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Game" && DataManager.Instance.GameData.playersByChairID.Count == 3));
+        h.Frames(2);
+        // The gift panel of a tablemate, then its buy button.
+        Click(GameObject.Find("PlayerGroup/Player2/Head/HeadImg/btnHeadImage"));
+        PropManager gifts = null;
+        Assert.True(h.Until(() => (gifts = Find<PropManager>()) != null));
+        h.Frames(1);
+        Click(gifts.btn_BuyProp);
+        GameBuyProp shop = null;
+        Assert.True(h.Until(() => (shop = Find<GameBuyProp>()) != null));
+        h.Frames(1);
+        Click(shop.btn_Prop1);
+        SurePropCount count = null;
+        Assert.True(h.Until(() => (count = Find<SurePropCount>()) != null));
+        h.Frames(1);
+        int roses = Global.RoseCount;
+        Click(count.btn_add);
+        Click(count.btn_buy);
+        Assert.True(Alert("恭喜你道具购买成功"));
+        Assert.Equal(roses + 2, Global.RoseCount);
+        Assert.Equal(2, alice.Props[1001]);
+        Assert.Equal(3000, alice.BankGold);
     }
 }
