@@ -17,6 +17,7 @@ public class TableJobTests : IDisposable
     public void Dispose()
     {
         RoundPart.NextDeck = null;
+        RoundPart.StandInDelay = TimeSpan.FromSeconds(1);
         h.Dispose();
     }
 
