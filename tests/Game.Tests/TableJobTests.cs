@@ -98,8 +98,8 @@ public class TableJobTests : IDisposable
         Assert.True(h.Until(() => h.Log.Contains("[web] GET /webservice/UserBox.aspx")));
 
         UICamera.Notify(panel.btn_Prop1, "OnClick", null);
-        Assert.True(h.Until(() => Global.UserCharm.ContainsKey(mate.dwUserID)));
-        Assert.Equal(1, Global.UserCharm[mate.dwUserID]);
+        // the 202/112 after the gift carries the receiver's charm
+        Assert.True(h.Until(() => Global.UserCharm.ContainsKey(mate.dwUserID) && Global.UserCharm[mate.dwUserID] == 1));
         Assert.Equal(1, Global.RoseCount);
         Assert.Equal(1, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE]);
         Assert.NotNull(GameObject.Find("PropItem(Clone)"));
