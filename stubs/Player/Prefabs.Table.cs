@@ -1,18 +1,11 @@
 // Stand-in for the table's prefabs (chat, gifts, horn, voice, bankruptcy): what their scripts read beyond the
-// references Scenes.Wire fills, set as the prefabs have it.
+// references Scenes.Wire fills, set as the prefabs have it (Prefabs.Fills).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Prefabs
 {
-    /// <summary>Resource path to the set-up done after the scripts are added.</summary>
-    static readonly Dictionary<string, Action<GameObject>> Finish = new Dictionary<string, Action<GameObject>>
-    {
-        { "Prefabs/UI/CommonProp/CommonPropPrefabs", PropPanel },
-        { "Prefabs/UI/CommonProp/PropItem", FlyingProp },
-    };
-
     /// <summary>PropManager.PropEvent tells the gift buttons by their names, Prop1..Prop5; each has a collider.</summary>
     static void PropPanel(GameObject go)
     {
@@ -32,5 +25,11 @@ public static partial class Prefabs
         {
             sprite.SetActive(false);
         }
+    }
+
+    /// <summary>The free-coin button starts enabled: BankRuptcy.FreeCoinEvent reads that from its sprite.</summary>
+    static void BankruptcyPanel(GameObject go)
+    {
+        go.GetComponent<BankRuptcy>().btn_FreeCoin.GetComponent<UISprite>().spriteName = "com_btnbg_0";
     }
 }

@@ -87,6 +87,9 @@ public static partial class Prefabs
         { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
         { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
         { "Prefabs/UI/Match/MatchGroup", MatchPrefabs.MatchGroup },
+        { "Prefabs/UI/CommonProp/CommonPropPrefabs", PropPanel },
+        { "Prefabs/UI/CommonProp/PropItem", FlyingProp },
+        { "Prefabs/UI/BankRuptcy", BankruptcyPanel },
     };
 
     public static UnityEngine.Object Build(string path, Type type)
@@ -115,11 +118,6 @@ public static partial class Prefabs
         if (Fills.TryGetValue(path, out fill))
         {
             fill(go);
-        }
-        Action<GameObject> finish;
-        if (Finish.TryGetValue(path, out finish))
-        {
-            finish(go);
         }
         TableScenes.Dress(path, go);
         return go;

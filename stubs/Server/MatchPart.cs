@@ -239,9 +239,10 @@ namespace Server
         }
 
         /// <summary>A round at a match table is over: the standings, 209/405, and at the last round the match's end.</summary>
-        public override void OnRoundEnded(GameTable table, TableRound round)
+        public override void OnRoundEnded(GameTable table)
         {
             GameRoom room = table.Room;
+            TableRound round = table.Round;
             MatchRun run = room.Match;
             if (!IsMatch(room) || run == null)
             {

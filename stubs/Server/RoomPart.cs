@@ -37,8 +37,8 @@ namespace Server
         {
         }
 
-        /// <summary>After a round at the table is over and its statuses and scores went out.</summary>
-        public virtual void OnRoundEnded(GameTable table, TableRound round)
+        /// <summary>After a round's end at the table went out (202/111, 202/112).</summary>
+        public virtual void OnRoundEnded(GameTable table)
         {
         }
 

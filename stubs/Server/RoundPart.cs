@@ -171,7 +171,7 @@ namespace Server
             }
             foreach (RoomPart part in Server.Parts)
             {
-                part.OnRoundEnded(table, round);
+                part.OnRoundEnded(table);
             }
         }
     }

@@ -16,17 +16,20 @@ public class TableJobTests : IDisposable
 
     public void Dispose()
     {
+        RoundPart.NextDeck = null;
+        RoundPart.StandInDelay = TimeSpan.FromSeconds(1);
         h.Dispose();
     }
 
-    /// <summary>Logs name in from the login screen and waits for the hall's game list.</summary>
+    /// <summary>Logs name in from the login screen and waits for the hall's game list and prop box.</summary>
     Account LogIn(string name)
     {
-        Account account = h.Servers.Accounts.Create(name, "secret1");
+        Account account = h.Servers.Accounts.Find(name) ?? h.Servers.Accounts.Create(name, "secret1");
         PlayerPrefs.SetString("username", name);
         PlayerPrefs.SetString("password", "secret1");
         h.Load("Login");
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0), "in the hall");
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
+            && DataManager.Instance.UserData.UserPropBox != null), "in the hall, the prop box counted");
         return account;
     }
 
@@ -71,6 +74,97 @@ public class TableJobTests : IDisposable
         Assert.Contains("NGUITools.PlaySound m2", h.Log);
     }
 
+    /// <summary>Taps the head of Player n and waits for the gift panel it opens.</summary>
+    PropManager GiftPanel(int n)
+    {
+        UICamera.Notify(Seat(n).transform.Find("HeadImg/btnHeadImage").gameObject, "OnClick", null);
+        h.Frames(2);
+        return GameObject.Find("CommonPropPrefabs(Clone)").GetComponent<PropManager>();
+    }
+
+    [Fact]
+    public void J35GiftFromTheSendersPropBoxFliesToTheTablemateWhoseCharmRises()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE] = 2;
+        LogIn("alice");
+        ToTable();
+        Assert.Equal(2, Global.RoseCount);
+        GameData game = DataManager.Instance.GameData;
+        GamePlayer mate = game.playersByChairID.Values.Single(p => GameLogic3A.Instance.GetPlayerChair(game.meChairID, p.wChairID) == 2);
+        PropManager panel = GiftPanel(2);
+        Assert.Equal(Utility.GetPlatfromEncodingString(mate.szName), panel.NameLabel.text);
+        Assert.Equal("x2", panel.Prop1Count.text);
+        Assert.True(h.Until(() => h.Log.Contains("[web] GET /webservice/UserBox.aspx")));
+
+        UICamera.Notify(panel.btn_Prop1, "OnClick", null);
+        // the 202/112 after the gift carries the receiver's charm
+        Assert.True(h.Until(() => Global.UserCharm.ContainsKey(mate.dwUserID) && Global.UserCharm[mate.dwUserID] == 1));
+        Assert.Equal(1, Global.RoseCount);
+        Assert.Equal(1, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE]);
+        Assert.NotNull(GameObject.Find("PropItem(Clone)"));
+    }
+
+    [Fact]
+    public void J35AGiftToOneselfIsRefusedByThePanel()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE] = 2;
+        LogIn("alice");
+        ToTable();
+        PropManager panel = GiftPanel(1);
+        UICamera.Notify(panel.btn_Prop1, "OnClick", null);
+        h.Until(() => false, 1);
+        Assert.Equal(2, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE]);
+        Assert.DoesNotContain("[room] gift", h.Log);
+    }
+
+    [Fact]
+    public void J36HornGoesToEveryoneInTheRoomAndTheHornCountDrops()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA] = 1;
+        Account carol = h.Servers.Accounts.Create("carol", "secret1");
+        carol.Score = 100000;
+        LogIn("alice");
+        ToTable();
+        List<string> carolGot = new List<string>();
+        using (SeatElsewhere(carol, (ushort)(DataManager.Instance.GameData.meTableID + 1), carolGot))
+        {
+            UICamera.Notify(GiftPanel(2).btn_Prop5, "OnClick", null);
+            h.Frames(2);
+            GameBuglePropertyManager horn = GameObject.Find("GameBuglePropertyPanel(Clone)").GetComponent<GameBuglePropertyManager>();
+            horn.input.value = "hello room";
+            UICamera.Notify(horn.btn_Send, "OnClick", null);
+            Assert.True(h.Until(() => MsgPanelManager.Instance.curMsg.text == "hello room"));
+            Assert.Equal(0, Global.LaBaCount);
+            Assert.Equal(0, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA]);
+            Assert.True(h.Until(() =>
+            {
+                lock (carolGot)
+                {
+                    return carolGot.Contains("402/2");
+                }
+            }));
+        }
+    }
+
+    [Fact]
+    public void J36AHornWithAnEmptyTextIsNotSent()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA] = 1;
+        LogIn("alice");
+        ToTable();
+        UICamera.Notify(GiftPanel(2).btn_Prop5, "OnClick", null);
+        h.Frames(2);
+        GameBuglePropertyManager horn = GameObject.Find("GameBuglePropertyPanel(Clone)").GetComponent<GameBuglePropertyManager>();
+        UICamera.Notify(horn.btn_Send, "OnClick", null);
+        h.Until(() => false, 1);
+        Assert.Equal(1, alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA]);
+        Assert.DoesNotContain("[room] horn", h.Log);
+    }
+
     /// <summary>A second user of the voice service: logged in as name, in the room; keeps what it hears and records.</summary>
     public class VoiceUser : DispatchProxy
     {
@@ -113,12 +207,21 @@ public class TableJobTests : IDisposable
         }
     }
 
-    /// <summary>Another user of the room, on a link of its own, seated at the given table.</summary>
-    TcpClient SeatElsewhere(Account account, ushort tableID)
+    /// <summary>Another user of the room, on a link of its own, seated at the given table; got keeps what it gets.</summary>
+    TcpClient SeatElsewhere(Account account, ushort tableID, List<string> got = null)
     {
         GameRoom room = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0);
         TcpClient client = new TcpClient("127.0.0.1", room.Port);
-        PacketConnection link = new PacketConnection(client, account.Name, TimeSpan.Zero, (l, cmd) => { }, l => { });
+        PacketConnection link = new PacketConnection(client, account.Name, TimeSpan.Zero, (l, cmd) =>
+        {
+            if (got != null)
+            {
+                lock (got)
+                {
+                    got.Add(cmd.head.cmdCommand.wMainCmdID + "/" + cmd.head.cmdCommand.wSubCmdID);
+                }
+            }
+        }, l => { });
         link.Start();
         CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID();
         logon.dwUserID = account.UserID;
@@ -171,6 +274,49 @@ public class TableJobTests : IDisposable
         }
     }
 
+    /// <summary>At a 三精 table, a round that leaves alice below the room's limit; its bankruptcy panel.</summary>
+    BankRuptcy BrokeAfterARound(Account alice)
+    {
+        RoundPart.StandInDelay = TimeSpan.FromMilliseconds(20);
+        // a short deck: the round is a draw after a few turns
+        RoundPart.NextDeck = GameLogic3A.Instance.GetCardData().Take(79).ToArray();
+        ToTable();
+        lock (alice)
+        {
+            // what she holds went below the room's limit while she plays
+            alice.Score = 500;
+        }
+        Assert.True(h.Until(() => GameObject.Find("BankRuptcy(Clone)") != null, 40), "the round ended and 120/4 came");
+        h.Frames(1);
+        return GameObject.Find("BankRuptcy(Clone)").GetComponent<BankRuptcy>();
+    }
+
+    [Fact]
+    public void J38BrokeAfterARoundTheGamesPanelPaysTheRelief()
+    {
+        Account alice = LogIn("alice");
+        BankRuptcy panel = BrokeAfterARound(alice);
+        UICamera.Notify(panel.btn_FreeCoin, "OnClick", null);
+        Assert.True(h.Until(() => panel.TitleRuptcy.GetComponent<UILabel>().text == "恭喜你获得免费金币"));
+        Assert.Equal("2000", panel.CoinCount.text);
+        Assert.Equal(2500, alice.Score);
+    }
+
+    [Fact]
+    public void J38WithTheReliefsUsedUpThePanelCountsDownAndGoesToTheFreeRoom()
+    {
+        Account alice = LogIn("alice");
+        alice.ReliefDate = DateTime.Today;
+        alice.ReliefsTaken = 3;
+        BankRuptcy panel = BrokeAfterARound(alice);
+        Assert.Equal("破产补助倒计时：", panel.TitleRuptcy.GetComponent<UILabel>().text);
+        Assert.Matches("^[0-9]{2,}:[0-9]{2}$", panel.CoinCount.text);
+        UICamera.Notify(panel.btn_EnterFreeRoom, "OnClick", null);
+        GameRoom free = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, (int)ROOM_LEVEL.ROOM_LEV_FREE_GAME);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Game" && free.FindUser(alice.UserID) != null
+            && free.FindUser(alice.UserID).Table != null, 15));
+    }
+
     [Fact]
     public void J39CardBackSwitchStoresTheChoiceAndTheNextTableLoadsThatAtlas()
     {
@@ -181,5 +327,12 @@ public class TableJobTests : IDisposable
         UICamera.Notify(settings.m_goCardSelectBtn, "OnClick", null);
         Assert.Equal((int)CardPatternType.Salix, PlayerPrefs.GetInt("CardPatternType"));
         Assert.Equal(CardPatternType.Salix, Global.playerCardPatternType);
+
+        // the next table deals its cards from that atlas
+        UIManage.Instance.HidePanel(settings.gameObject);
+        ToTable();
+        ColliderCard card = null;
+        Assert.True(h.Until(() => (card = UnityEngine.Object.FindObjectsOfType(typeof(ColliderCard)).Cast<ColliderCard>().FirstOrDefault()) != null));
+        Assert.Equal("MELRATOR_S_Card", card.up.GetComponent<UISprite>().atlas.name);
     }
 }
