@@ -1,6 +1,7 @@
 // Matches (issue 13): the description, results and top ten, each from where its user starts it in the hall.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Server;
 using UnityEngine;
@@ -45,12 +46,15 @@ public class MatchJobTests : IDisposable
         UICamera.Notify(go, "OnClick", null);
     }
 
-    /// <summary>The hall's match page, as the room list's match row opens it.</summary>
+    /// <summary>The hall's match page, from the game's icon and the room list's match row.</summary>
     void MatchGroup()
     {
-        Global.serverType = 4;
-        UIManage.Instance.ShowMainGroup(MainGroup.MatchGroup);
-        h.Frames(1);
+        UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
+        h.Frames(2);
+        GameObject row = UnityEngine.Object.FindObjectsOfType(typeof(RoomItemManager)).Cast<RoomItemManager>()
+            .First(r => r.match && !r.tailor).gameObject;
+        UICamera.Notify(row, "OnClick", null);
+        h.Frames(2);
     }
 
     static string MessageBoxText()
