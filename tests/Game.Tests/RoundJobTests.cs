@@ -216,17 +216,22 @@ public class RoundJobTests : IDisposable
         Assert.Equal(10000 + round.Score, alice.Score);
     }
 
-    /// <summary>Runs frames in step with the links until done() or the game seconds pass (a turn's timer is 22 s).</summary>
+    /// <summary>Runs frames in step with the links until done() or the game seconds pass (a turn's timer is 22 s);
+    /// game time never runs ahead of real time, so the links have those seconds on a busy machine too.</summary>
     bool Within(float seconds, Func<bool> done)
     {
-        float end = Time.time + seconds;
+        float start = Time.time;
+        DateTime began = DateTime.UtcNow;
         while (!done())
         {
-            if (Time.time > end)
+            if (Time.time - start > seconds)
             {
                 return false;
             }
-            EngineLoop.RunFrame(1f / 30);
+            if (Time.time - start < (DateTime.UtcNow - began).TotalSeconds)
+            {
+                EngineLoop.RunFrame(1f / 30);
+            }
             Thread.Sleep(5);
         }
         return true;
@@ -235,23 +240,29 @@ public class RoundJobTests : IDisposable
     [Fact]
     public void J33_AutoPlayPlaysTheUsersTurnsUntilCancelled()
     {
+        // stand-in players slow enough that the round is still on when auto-play is cancelled
+        RoundPart.StandInDelay = TimeSpan.FromMilliseconds(250);
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
         UICamera.Notify(game.mUIBtnTuoGuan, "OnClick", null);
         Assert.True(game.mUITuoGuanPanel.activeSelf);
         int me = DataManager.Instance.GameData.meChairID;
         Func<TableRound> round = () => Table(GameLogic3A.KIND_ID).Round;
-        Assert.True(Play(() => round() != null && round().Draws(me) == 1), "the user's first draw");
-        Assert.True(Within(5, () => round().Hand(me).Count == 25), "the drawn card played at once");
+        // the hand is back at 25 once the drawn card is played, or the next draw shows it was
+        Assert.True(Play(() => round() != null && round().Draws(me) >= 1), "the user's first draw");
+        Assert.True(Within(5, () => round().Draws(me) >= 2 || round().Hand(me).Count == 25), "the drawn card played at once");
         UICamera.Notify(game.mUIBtnTuoGuanCancel, "OnClick", null);
         Assert.False(game.mUITuoGuanPanel.activeSelf);
-        Assert.True(Play(() => round().Draws(me) == 2 || round().Over), "the next draw");
+        int drawn = round().Draws(me);
+        Assert.True(Play(() => round().Draws(me) > drawn), "the next draw");
         Assert.False(Within(5, () => round().Hand(me).Count == 25), "the user's turn waits for the user");
     }
 
     [Fact]
     public void J33_AutoPlayOfSBGIsAnsweredAndPlayedByTheServer()
     {
+        // the server plays the user's turns too: slow enough that the round is still on at the cancel
+        RoundPart.StandInDelay = TimeSpan.FromMilliseconds(250);
         ToTable((int)GameType.SDRSBG, "GameSBG");
         GameSBGManager game = GameSBGManager.Instance;
         int me = DataManager.Instance.GameData.meChairID;
@@ -259,8 +270,8 @@ public class RoundJobTests : IDisposable
         Assert.True(Play(() => round() != null && Hand().Count > 0), "dealt");
         UICamera.Notify(game.mUIBtnTuoGuan, "OnClick", null);
         Assert.True(Within(5, () => round().TuoGuan(me)), "托管 at the server");
-        Assert.True(Play(() => round().Draws(me) == 1), "the user's first draw");
-        Assert.True(Within(5, () => round().Hand(me).Count == 25), "played by the server");
+        Assert.True(Play(() => round().Draws(me) >= 1), "the user's first draw");
+        Assert.True(Within(5, () => round().Draws(me) >= 2 || round().Hand(me).Count == 25), "played by the server");
         UICamera.Notify(game.mUIBtnTuoGuanCancel, "OnClick", null);
         Assert.True(Within(5, () => !round().TuoGuan(me)), "托管 cancelled at the server");
         Assert.False(game.mUITuoGuanPanel.activeSelf);
