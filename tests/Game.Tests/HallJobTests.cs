@@ -31,6 +31,8 @@ public class HallJobTests : IDisposable
         LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
         Click(LoginManager.Instance.btnLogin);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
     }
 
     /// <summary>The app closed and started again (same servers, same saved settings): it logs in by itself.</summary>
@@ -44,6 +46,8 @@ public class HallJobTests : IDisposable
         Resources.Provider = Prefabs.Build;
         h.Load("Login");
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
     }
 
     static void Click(GameObject button)

@@ -37,6 +37,8 @@ public class MatchJobTests : IDisposable
         LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
         UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
     }
 
     static void Click(string name)

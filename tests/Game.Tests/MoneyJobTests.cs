@@ -34,6 +34,8 @@ public class MoneyJobTests : IDisposable
         LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
         Click(LoginManager.Instance.btnLogin);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
     }
 
     static void Click(GameObject go)

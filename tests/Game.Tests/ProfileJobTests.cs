@@ -29,6 +29,8 @@ public class ProfileJobTests : IDisposable
         LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = password;
         Click(LoginManager.Instance.btnLogin);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
     }
 
     /// <summary>Clicks the hall's head; the next frame the profile's info tab has started.</summary>

@@ -32,7 +32,10 @@ public class RegisterJobTests : IDisposable
 
     bool InHall()
     {
-        return h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0);
+        bool inHall = h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0);
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
+        return inHall;
     }
 
     static List<string> Alerts()

@@ -61,6 +61,8 @@ public class RoundJobTests : IDisposable
         UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
             && DataManager.Instance.UserData.gameScore > 0));
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
         UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
         h.Frames(2);
         GameObject row = UnityEngine.Object.FindObjectsOfType(typeof(RoomItemManager)).Cast<RoomItemManager>()

@@ -30,6 +30,8 @@ public class TableJobTests : IDisposable
         h.Load("Login");
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
             && DataManager.Instance.UserData.UserPropBox != null), "in the hall, the prop box counted");
+        // the hall's pages have started (wired their buttons)
+        h.Frames(1);
         return account;
     }
 
