@@ -36,7 +36,7 @@ namespace Server
         public string MachineSerial;            //the device registered from
         public string GuestPwd;                 //plain password RegGuest gives back to the device
         public DateTime? VipDate;               //member until
-        public int UserRight = 32;              //32 shows the safe box
+        public int UserRight;                   //32 owns the safe box (bought with 元宝); a new account has none
         public string Token;                    //set at each logon
         public Dictionary<ushort, int> Props = new Dictionary<ushort, int>(); //prop box: id -> count
         public int SignDays;                    //days signed in the current 7-day run

@@ -106,7 +106,7 @@ public class MoneyJobTests : IDisposable
     [Fact]
     public void J40SafeBoxIsBoughtWithIngotsAndTakesAndGivesBackTheCoins()
     {
-        Hall(10000, 25, 0, a => a.UserRight = 0);
+        Hall(10000, 25);
         Click(MainManager.Instance.btnSafeBox);
         Click(MessageBox("是否花费" + WebService.SafeBoxPrice + "元宝购买保险箱").BtnOk);
         Assert.True(Alert("购买成功！"));
@@ -131,7 +131,7 @@ public class MoneyJobTests : IDisposable
     [Fact]
     public void J40AWithdrawalBeyondTheBoxIsRefused()
     {
-        Hall(1000, 0, 0, a => a.BankGold = 5000);
+        Hall(1000, 0, 0, a => { a.UserRight = 32; a.BankGold = 5000; });
         Click(MainManager.Instance.btnSafeBox);
         SafeBoxManager safe = null;
         Assert.True(h.Until(() => (safe = Find<SafeBoxManager>()) != null));
@@ -324,7 +324,7 @@ public class MoneyJobTests : IDisposable
     [Fact]
     public void J44PropsAreBoughtAtTheTableFromTheSafeBox()
     {
-        Hall(10000, 0, 0, a => a.BankGold = 5000);
+        Hall(10000, 0, 0, a => { a.UserRight = 32; a.BankGold = 5000; });
         UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
         h.Frames(2);
         Click(All<RoomItemManager>().First(r => r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match).gameObject);

@@ -150,6 +150,7 @@ public class RoomJobTests : IDisposable
     public void TooFewCoinsWithEnoughInTheSafeBoxOffersTheSafeBox()
     {
         alice.Score = 100;
+        alice.UserRight = 32;
         alice.BankGold = 5000;
         ToHall();
         UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
