@@ -19,6 +19,10 @@
 //   each other chair pays points × cell score to the winner. The leaver pays 2 × cell score to each
 //   other chair. A draw moves nothing. 400/106 (耍刁子: 400/110 on a win, then 400/106, 400/105).
 //   Scores go to the seated accounts' coins, win/lost/draw counts and RoundsPlayed.
+// - Service fee: at every round's end (win, draw or quit) each seated chair pays the room's fee, one
+//   cell score (the room's entry limit / 100, at least 1): sent as lTax, taken off its score
+//   (lGameScore, 耍刁子's 400/105 too) and so off its coins; the win/lost/draw count goes by the
+//   score before the fee.
 // - Stand-in players play plainly after StandInDelay: discard a card of their fewest index, pass
 //   every cang and claim. A chair in 托管 (双别杆, 400/4 → 400/130) is
 //   played the same way.
@@ -73,6 +77,8 @@ namespace Server
         public TimeSpan StandInDelay { get; set; } = TimeSpan.FromSeconds(1);
         /// <summary>Coins each chair won (negative: lost), set at the end.</summary>
         public long[] Scores { get; private set; }
+        /// <summary>The service fee each seated chair paid at the end (in Scores): one cell score.</summary>
+        public long Tax { get; private set; }
         public int Winner { get; private set; } = NoChair;
         public bool Over { get { return m_phase == Phase.Over; } }
         /// <summary>Runs once when the round is over (the table sends 202/111 and 202/112).</summary>
@@ -779,13 +785,18 @@ namespace Server
                     Scores[chair] += 2 * CellScore;
                 }
             }
+            Tax = CellScore;
+            foreach (int chair in m_chairs)
+            {
+                Scores[chair] -= Tax;
+            }
             if (winner != NoChair && provider == winner)
             {
                 // A 胡 on an own draw: the card stays in the hand it was drawn into.
                 m_hands[winner].Remove(huCard);
             }
             Console.WriteLine("[room] round of kind " + KindID + " over: " + (leaver != NoChair ? "chair " + leaver + " left" : winner == NoChair ? "draw" : "chair " + winner + " wins " + points + " points")
-                + ", scores " + string.Join(" ", Scores));
+                + ", fee " + Tax + ", scores " + string.Join(" ", Scores));
 
             if (m_variant == RoundVariant.Multi)
             {
@@ -819,11 +830,11 @@ namespace Server
                 lock (account)
                 {
                     account.Score += Scores[chair];
-                    if (Scores[chair] > 0)
+                    if (Scores[chair] + Tax > 0)
                     {
                         account.WinCount++;
                     }
-                    else if (Scores[chair] < 0)
+                    else if (Scores[chair] + Tax < 0)
                     {
                         account.LostCount++;
                     }
@@ -847,6 +858,7 @@ namespace Server
                 sbg.wChiHuUserCount = (ushort)(winner != NoChair ? 1 : 0);
                 sbg.cbChiHuCard = (byte)huCard;
                 sbg.bIsQuit = quit;
+                sbg.lTax = Tax;
                 sbg.lHuPoint = points;
                 sbg.HuCardItem.cbHuPoint = (byte)points;
                 sbg.HuCardItem.cbHuScore = (byte)Math.Min(255, points * CellScore);
@@ -860,6 +872,7 @@ namespace Server
             end.wChiHuUserCount = (ushort)(winner != NoChair ? 1 : 0);
             end.cbChiHuCard = (byte)huCard;
             end.bIsQuit = quit;
+            end.lTax = Tax;
             end.lHuPoint = points;
             end.HuCardItem.cbHuPoint = (byte)points;
             end.HuCardItem.cbHuScore = (byte)Math.Min(255, points * CellScore);
@@ -879,6 +892,7 @@ namespace Server
             end.wProvideUser = (ushort)provider;
             end.cbChiHuCard = (byte)huCard;
             end.bIsQuit = quit;
+            end.lTax = Tax;
             end.HuCardItem.cbHuPoint = (byte)points;
             end.HuCardItem.cbHuScore = (byte)Math.Min(255, points * CellScore);
             FillHands(null, end.cbCardData, null);

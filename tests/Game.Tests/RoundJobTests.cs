@@ -311,6 +311,9 @@ public class RoundJobTests : IDisposable
             Assert.Equal(scores[chair].ToString(), GameObject.Find("Row" + chair).transform.FindChild("ColCoin").GetComponent<UILabel>().text);
         }
         Assert.Equal("胡牌", GameObject.Find("Row0").transform.FindChild("ColInfo").GetComponent<UILabel>().text);
+        // each chair paid the service fee, one cell score (10), off its score
+        Assert.Equal("本局服务费10金币", panel.labelTax.text);
+        Assert.Equal(-30, scores.Sum());
         Assert.Equal(10000 + scores[0], alice.Score);
     }
 

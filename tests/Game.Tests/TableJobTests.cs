@@ -280,12 +280,12 @@ public class TableJobTests : IDisposable
         RoundPart.StandInDelay = TimeSpan.FromMilliseconds(20);
         // a short deck: the round is a draw after a few turns
         RoundPart.NextDeck = GameLogic3A.Instance.GetCardData().Take(79).ToArray();
-        ToTable();
         lock (alice)
         {
-            // what she holds went below the room's limit while she plays
-            alice.Score = 500;
+            // just above the room's limit of 1000: the round's service fee (10) takes her below it
+            alice.Score = 1005;
         }
+        ToTable();
         Assert.True(h.Until(() => GameObject.Find("BankRuptcy(Clone)") != null, 40), "the round ended and 120/4 came");
         h.Frames(1);
         return GameObject.Find("BankRuptcy(Clone)").GetComponent<BankRuptcy>();
@@ -299,7 +299,7 @@ public class TableJobTests : IDisposable
         UICamera.Notify(panel.btn_FreeCoin, "OnClick", null);
         Assert.True(h.Until(() => panel.TitleRuptcy.GetComponent<UILabel>().text == "恭喜你获得免费金币"));
         Assert.Equal("2000", panel.CoinCount.text);
-        Assert.Equal(2500, alice.Score);
+        Assert.Equal(2995, alice.Score);
     }
 
     [Fact]
