@@ -56,6 +56,11 @@ public static class Program
                 created.Score = money.Length > 1 ? long.Parse(money[1]) : created.Score;
                 created.GamePoint = money.Length > 2 ? long.Parse(money[2]) : created.GamePoint;
                 created.Tickets = money.Length > 3 ? int.Parse(money[3]) : created.Tickets;
+                // an account named by a phone number was registered with that phone (TelToeReg)
+                if (System.Text.RegularExpressions.Regex.IsMatch(account[0], "^1[0-9]{10}$"))
+                {
+                    created.Phone = account[0];
+                }
                 // The operator's accounts start with a welcome mail.
                 created.Mails.Add(Mail.Welcome());
             }
