@@ -163,6 +163,8 @@ public class MatchJobTests : IDisposable
         Assert.Equal(3, held.Ranking.Count);
         Assert.Contains(held.Ranking, r => r.Account == "alice");
         long coins = alice.Score;
+        // the new match waits for its players while the wait panel is looked for (at 200 ms it can start in between)
+        h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(60);
         UICamera.Notify(ribbon.btn_StartMatch, "OnClick", null);
         ConfirmFee();
         Assert.True(h.Until(() => GameObject.Find("MatchWaitPanel(Clone)") != null && RibbonManger.Instance == null));
