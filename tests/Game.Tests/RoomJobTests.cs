@@ -104,9 +104,13 @@ public class RoomJobTests : IDisposable
     public void APartnerAppNotInstalledOpensItsDownloadPage(string button, string url)
     {
         ToHall();
-        GameGroupManager games = GameGroupManager.Instance;
-        UICamera.Notify(button == "iconBtnLandLord" ? games.iconBtnLandLord : games.iconBtnXueLiu, "OnClick", null);
-        Assert.Contains("Application.OpenURL(" + url + ")", h.Log);
+        // tapped again until it answers: the hall's page may be shown anew (a new, not yet started page) by a late reply
+        Assert.True(h.Until(() =>
+        {
+            GameGroupManager games = GameGroupManager.Instance;
+            UICamera.Notify(button == "iconBtnLandLord" ? games.iconBtnLandLord : games.iconBtnXueLiu, "OnClick", null);
+            return h.Log.Contains("Application.OpenURL(" + url + ")");
+        }));
     }
 
     [Fact]
