@@ -50,5 +50,13 @@ namespace Server
         {
             get { return VipDate.HasValue && VipDate.Value >= DateTime.Today; }
         }
+
+        /// <summary>Adds count of the prop to the prop box (under lock (account)).</summary>
+        public void AddProp(ushort propID, int count)
+        {
+            int had;
+            Props.TryGetValue(propID, out had);
+            Props[propID] = had + count;
+        }
     }
 }

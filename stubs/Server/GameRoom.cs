@@ -31,11 +31,6 @@ namespace Server
             get { return RoomLev == 1; }
         }
 
-        public bool IsChat
-        {
-            get { return KindID == (ushort)GameType.Chat; }
-        }
-
         public GameRoom(int tableCount, int chairCount)
         {
             Tables = new GameTable[tableCount];

@@ -526,16 +526,10 @@ namespace Server
             Console.WriteLine("[room " + room.ServerID + "] chat from " + user + ": " + RoomPackets.GBKString(chat.szChatMessage, chat.wChatLength));
         }
 
-        /// <summary>data zero-extended to size, as the client's CmdStruct.PolishingStruct does.</summary>
+        /// <summary>data (null as empty) zero-extended to size by the client's own CmdStruct.PolishingStruct.</summary>
         public static byte[] Pad(byte[] data, int size)
         {
-            if (data.Length >= size)
-            {
-                return data;
-            }
-            byte[] padded = new byte[size];
-            Array.Copy(data, padded, data.Length);
-            return padded;
+            return CmdStruct.PolishingStruct(data ?? new byte[0], size);
         }
     }
 }

@@ -51,9 +51,7 @@ namespace Server
                     }
                     else
                     {
-                        int had;
-                        account.Props.TryGetValue((ushort)prop, out had);
-                        account.Props[(ushort)prop] = had + count;
+                        account.AddProp((ushort)prop, count);
                     }
                     account.SignDays = day + 1;
                     account.LastSignDate = DateTime.Today;
@@ -82,7 +80,7 @@ namespace Server
                 message.idx = mail.Idx;
                 message.kind = mail.Kind;
                 message.status = (MailStatus)mail.Status;
-                byte[] text = GBK(mail.Title + "|" + mail.Describe + "|" + mail.Content);
+                byte[] text = RoomPackets.GBK(mail.Title + "|" + mail.Describe + "|" + mail.Content);
                 Array.Copy(text, message.strMsg, Math.Min(text.Length, message.strMsg.Length - 1));
                 mails.WriteBytes(message.ToArray(), CMD_Mail_Message.Size);
                 group.num++;

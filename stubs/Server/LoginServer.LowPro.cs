@@ -24,12 +24,9 @@ namespace Server
         // seconds until the reliefs come back, which sends the client to the free room
         private void LowProInfo(PacketConnection link, byte[] data)
         {
-            CMD_GP_UserID request = new CMD_GP_UserID();
-            request.Init(data);
-            Account account = m_accounts.FindById(request.dwUserID);
+            Account account = UserOf(data, "relief info");
             if (account == null)
             {
-                Console.WriteLine("[login] relief info of user " + request.dwUserID + ": no such user");
                 return;
             }
             CMD_GP_LowPro_Info info = ReliefInfo(account);
@@ -56,12 +53,9 @@ namespace Server
         // smallest entry limit and it has reliefs left today
         private void LowProGet(PacketConnection link, byte[] data)
         {
-            CMD_GP_UserID request = new CMD_GP_UserID();
-            request.Init(data);
-            Account account = m_accounts.FindById(request.dwUserID);
+            Account account = UserOf(data, "relief");
             if (account == null)
             {
-                Console.WriteLine("[login] relief of user " + request.dwUserID + ": no such user");
                 return;
             }
             long limit = 0;
@@ -95,7 +89,7 @@ namespace Server
             }
             CMD_GP_LowPro_Return result = new CMD_GP_LowPro_Return();
             result.cbReturnValue = refused == null ? (byte)0 : (byte)1;
-            result.szDescribeString = GBK(refused ?? "领取成功");
+            result.szDescribeString = RoomPackets.GBK(refused ?? "领取成功");
             link.Send(CmdPlatform.MDM_GP_LOWPRO, CmdPlatform.SUB_GP_LOWPRO_RETURN, result.ToArray());
             Console.WriteLine("[login] relief of " + account.Name + ": " + (refused == null ? "paid " + ReliefGold + ", score " + score : "refused (" + refused + ")"));
         }

@@ -49,7 +49,7 @@ namespace Server
                 }
             }
             result.IReturnValue = why == null ? 0 : 1;
-            result.szDescribeString = Fixed(GBK(why ?? "操作成功"), 128);
+            result.szDescribeString = Fixed(RoomPackets.GBK(why ?? "操作成功"), 128);
             link.Send(CmdPlatform.MDM_GP_BANK, CmdPlatform.SUM_GP_BANK_OPERATE_RESURT, result.ToArray());
             Console.WriteLine("[login] bank " + (request.cbOperate == 1 ? "deposit " : "withdrawal ") + request.lAmount + " of user " + request.dwUserID
                 + ": " + (why ?? "ok") + ", score " + result.IGold + ", bank " + result.IBankGold);
@@ -83,9 +83,7 @@ namespace Server
                         account.GamePoint -= ingots;
                         if (!AddVip(account, request.wPropID, (int)request.dwCount))
                         {
-                            int had;
-                            account.Props.TryGetValue(request.wPropID, out had);
-                            account.Props[request.wPropID] = had + (int)request.dwCount;
+                            account.AddProp(request.wPropID, (int)request.dwCount);
                         }
                     }
                 }

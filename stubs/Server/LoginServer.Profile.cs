@@ -86,7 +86,7 @@ namespace Server
             }
             CMD_GP_ModifyIndividualResult result = new CMD_GP_ModifyIndividualResult();
             result.cbOperateSuccess = error == null ? (byte)0 : (byte)1;
-            result.szErrorDescribe = GBK(error ?? "修改成功");
+            result.szErrorDescribe = RoomPackets.GBK(error ?? "修改成功");
             link.Send(CmdPlatform.MDM_GP_USER, CmdPlatform.SUB_GP_MODIFY_INDIVIDUAL_RESULT, result.ToArray());
             Console.WriteLine("[login] modify individual of user " + request.dwUserID + ": " + (error ?? change));
         }
@@ -131,7 +131,7 @@ namespace Server
             }
             CMD_GP_UploadFaceResult result = new CMD_GP_UploadFaceResult();
             result.bOperateSuccess = true;
-            result.szDescribeMsg = GBK("头像上传成功");
+            result.szDescribeMsg = RoomPackets.GBK("头像上传成功");
             link.Send(CmdPlatform.MDM_GP_USER, CmdPlatform.SUB_GP_UPLOAD_FACE_RESULT, result.ToArray());
             Console.WriteLine("[login] face of " + account.Name + ": " + face.Length + " bytes kept, face " + account.FaceID);
         }
@@ -146,7 +146,7 @@ namespace Server
             if (account == null || string.IsNullOrEmpty(request.szDesPassword))
             {
                 result.cbOperateSuccess = 0;
-                result.szDescribeMsg = GBK("原密码错误");
+                result.szDescribeMsg = RoomPackets.GBK("原密码错误");
             }
             else
             {
@@ -159,7 +159,7 @@ namespace Server
                     }
                 }
                 result.cbOperateSuccess = 1;
-                result.szDescribeMsg = GBK("密码修改成功");
+                result.szDescribeMsg = RoomPackets.GBK("密码修改成功");
             }
             link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_MODIFY_RESULT, result.ToArray());
             Console.WriteLine("[login] password of user " + request.dwUserID + ": " + (result.cbOperateSuccess != 0 ? "changed" : "refused (wrong old password)"));

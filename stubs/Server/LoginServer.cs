@@ -181,7 +181,7 @@ namespace Server
             {
                 CMD_GP_LogonError error = new CMD_GP_LogonError();
                 error.lErrorCode = account == null ? CmdPlatform.ERC_GP_ACCOUNTS_NOT_EXIST : CmdPlatform.ERC_GP_PASSWORD_ERCOR;
-                error.szErrorDescribe = GBK(LogonErrorText);
+                error.szErrorDescribe = RoomPackets.GBK(LogonErrorText);
                 link.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_ERROR, error.ToArray());
                 Console.WriteLine("[login] logon " + logon.szAccounts + ": refused (" + (account == null ? "no such account" : "wrong password") + ")");
                 return;
@@ -234,10 +234,10 @@ namespace Server
 
             StructBase packet = new StructBase();
             packet.WriteBytes(success.ToArray(), CMD_GP_LogonSuccess.Size);
-            WriteField(packet, CmdPlatform.DTP_USER_REGACCOUNTS, GBK(account.Name));
-            WriteField(packet, CmdPlatform.DTP_USER_ACCOUNTS, GBK(account.NickName));
-            WriteField(packet, CmdPlatform.DTP_USER_TEL, GBK(account.Phone));
-            WriteField(packet, CmdPlatform.DTP_USER_PASS, GBK(account.PasswordMD5));
+            WriteField(packet, CmdPlatform.DTP_USER_REGACCOUNTS, RoomPackets.GBK(account.Name));
+            WriteField(packet, CmdPlatform.DTP_USER_ACCOUNTS, RoomPackets.GBK(account.NickName));
+            WriteField(packet, CmdPlatform.DTP_USER_TEL, RoomPackets.GBK(account.Phone));
+            WriteField(packet, CmdPlatform.DTP_USER_PASS, RoomPackets.GBK(account.PasswordMD5));
             WriteField(packet, CmdPlatform.DTP_USER_RIGHT, BitConverter.GetBytes(account.UserRight));
             WriteField(packet, CmdPlatform.DTP_INSURE_SCORE, BitConverter.GetBytes(account.BankGold));
             if (account.VipDate.HasValue)
@@ -347,15 +347,25 @@ namespace Server
             Console.WriteLine("[login] user score of " + account.Name + ": score " + score.lGold + ", bank " + score.lBankGold);
         }
 
-        // 130/3 -> 130/3
-        private void PropBox(PacketConnection link, byte[] data)
+        // the account a CMD_GP_UserID request names; null (and a line said) if none
+        private Account UserOf(byte[] data, string what)
         {
             CMD_GP_UserID request = new CMD_GP_UserID();
             request.Init(data);
             Account account = m_accounts.FindById(request.dwUserID);
             if (account == null)
             {
-                Console.WriteLine("[login] prop box of user " + request.dwUserID + ": no such user");
+                Console.WriteLine("[login] " + what + " of user " + request.dwUserID + ": no such user");
+            }
+            return account;
+        }
+
+        // 130/3 -> 130/3
+        private void PropBox(PacketConnection link, byte[] data)
+        {
+            Account account = UserOf(data, "prop box");
+            if (account == null)
+            {
                 return;
             }
             byte[] box;
@@ -391,7 +401,7 @@ namespace Server
             tagGameType type = new tagGameType();
             type.wSortID = 1;
             type.wTypeID = typeID;
-            type.szTypeName = GBK("棋牌游戏");
+            type.szTypeName = RoomPackets.GBK("棋牌游戏");
             types.WriteBytes(type.ToArray(), tagGameType.Size);
 
             StructBase kinds = new StructBase();
@@ -403,14 +413,14 @@ namespace Server
                 kind.wTypeID = typeID;
                 kind.wKindID = (ushort)Kinds[i].Kind;
                 kind.dwMaxVersion = CmdPlatform.VER_PLAZA_FRAME;
-                kind.szKindName = GBK(Kinds[i].Name);
+                kind.szKindName = RoomPackets.GBK(Kinds[i].Name);
                 kinds.WriteBytes(kind.ToArray(), tagGameKind.Size);
 
                 tagGameStation station = new tagGameStation();
                 station.wSortID = (ushort)(i + 1);
                 station.wKindID = kind.wKindID;
                 station.wStationID = (ushort)(i + 1);
-                station.szStationName = GBK(Kinds[i].Name);
+                station.szStationName = RoomPackets.GBK(Kinds[i].Name);
                 stations.WriteBytes(station.ToArray(), tagGameStation.Size);
             }
 
@@ -447,9 +457,5 @@ namespace Server
 
         #endregion
 
-        private static byte[] GBK(string s)
-        {
-            return Encoding.GetEncoding(936).GetBytes(s ?? string.Empty);
-        }
     }
 }

@@ -88,11 +88,11 @@ namespace Server
             StructBase desc = new StructBase();
             foreach (string title in titles)
             {
-                desc.WriteBytes(GameRoomServer.Pad(RoomPackets.GBK(title), 16), 16);
+                desc.WriteBytes(RoomPackets.GBK(title), 16);
             }
             foreach (string text in texts)
             {
-                desc.WriteBytes(GameRoomServer.Pad(RoomPackets.GBK(text), 64), 64);
+                desc.WriteBytes(RoomPackets.GBK(text), 64);
             }
             desc.WriteDWord(0);
             desc.WriteDWord(0);
@@ -153,7 +153,7 @@ namespace Server
             user.Send(CmdGame.MDM_GR_MATCH_T, CmdGame.SUB_GR_MATCH_STATUS, new byte[] { 1 });
             if (IsKnockOut(room))
             {
-                user.Send(CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_MESSAGE, WaitText(CmdFrame.SMT_INFO | CmdFrame.SMT_MATCH_INFO,
+                user.Send(CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_MESSAGE, RoomPackets.Message(CmdFrame.SMT_INFO | CmdFrame.SMT_MATCH_INFO,
                     "报名成功，满" + Rules.MinPlayers + "人开赛，请耐心等待！"));
             }
             else
@@ -166,17 +166,6 @@ namespace Server
                 Later(room, Rules.StartDelay, () => Start(room, run));
             }
             return true;
-        }
-
-        // 401/300 CMD_GF_Message: type, length, 1024 bytes of text
-        private static byte[] WaitText(int type, string text)
-        {
-            byte[] content = RoomPackets.GBK(text);
-            StructBase message = new StructBase();
-            message.WriteWord((ushort)type);
-            message.WriteWord((ushort)content.Length);
-            message.WriteBytes(GameRoomServer.Pad(content, 1024), 1024);
-            return message.ToArray();
         }
 
         // the stand-in players have signed up: each user signed up sits at an empty table

@@ -35,9 +35,7 @@ namespace Server
                 else
                 {
                     account.BankGold -= price;
-                    int had;
-                    account.Props.TryGetValue(request.wPropID, out had);
-                    account.Props[request.wPropID] = had + (int)request.dwCount;
+                    account.AddProp(request.wPropID, (int)request.dwCount);
                 }
             }
             user.Send(CmdFrame.MDM_GF_PRESENT, CmdFrame.SUB_GF_BUY_PROP_RESULT, new byte[] { why == null ? (byte)1 : (byte)0 });

@@ -208,23 +208,23 @@ namespace Server
                 {
                     case 1:
                         CmdHuapai.CMD_C_OutCard outCard = new CmdHuapai.CMD_C_OutCard();
-                        outCard.Init(Pad(data, CmdHuapai.CMD_C_OutCard.Size));
+                        outCard.Init(GameRoomServer.Pad(data, CmdHuapai.CMD_C_OutCard.Size));
                         OutCard(chair, outCard.cbCardData);
                         break;
                     case 2:
                         // 双别杆 adds three bytes after the two read here.
                         CmdHuapai.CMD_C_CangCard cang = new CmdHuapai.CMD_C_CangCard();
-                        cang.Init(Pad(data, CmdHuapai.CMD_C_CangCard.Size));
+                        cang.Init(GameRoomServer.Pad(data, CmdHuapai.CMD_C_CangCard.Size));
                         Cang(chair, cang.cbOperateCode, cang.cbOperateCard);
                         break;
                     case 3:
                         CmdHuapai.CMD_C_OperateCard operate = new CmdHuapai.CMD_C_OperateCard();
-                        operate.Init(Pad(data, CmdHuapai.CMD_C_OperateCard.Size));
+                        operate.Init(GameRoomServer.Pad(data, CmdHuapai.CMD_C_OperateCard.Size));
                         Operate(chair, operate.cbOperateCode, operate.cbOperateCard);
                         break;
                     case SocketCmd.MeSubTuoGuan:
                         CmdHuapai.CMD_C_TUO_GUAN tuoGuan = new CmdHuapai.CMD_C_TUO_GUAN();
-                        tuoGuan.Init(Pad(data, CmdHuapai.CMD_C_TUO_GUAN.Size));
+                        tuoGuan.Init(GameRoomServer.Pad(data, CmdHuapai.CMD_C_TUO_GUAN.Size));
                         TuoGuan(chair, tuoGuan.bTuoGuan != 0);
                         break;
                     case 10:
@@ -247,11 +247,6 @@ namespace Server
                     End(NoChair, chair, 0, chair);
                 }
             }
-        }
-
-        static byte[] Pad(byte[] data, int size)
-        {
-            return CmdStruct.PolishingStruct(data ?? new byte[0], size);
         }
 
         int Take()

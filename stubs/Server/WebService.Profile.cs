@@ -50,25 +50,11 @@ namespace Server
             return true;
         }
 
-        // the account named, if the token is the one its last logon got (the client's has a NUL at the end)
-        private Account LoggedIn(Dictionary<string, string> fields)
-        {
-            Account account = m_accounts.Find(Get(fields, "accounts"));
-            if (account == null)
-            {
-                return null;
-            }
-            lock (account)
-            {
-                return account.Token != null && account.Token == Get(fields, "token").TrimEnd('\0') ? account : null;
-            }
-        }
-
         // bindtel.aspx: (accounts, tel, token) sends a code to tel; (accounts, smsid, confirms, token) checks it
         // and binds the phone it was sent to
         private JsonData OnBindtel(Dictionary<string, string> fields)
         {
-            Account account = LoggedIn(fields);
+            Account account = Authorized(fields);
             if (account == null)
             {
                 return Reply(1, "登录已失效，请重新登录");
