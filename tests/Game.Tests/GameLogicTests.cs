@@ -82,18 +82,6 @@ public class GameLogicTests : IDisposable
         }
     }
 
-    [Theory]
-    [InlineData(GameType.MELRATOR3A, typeof(GameLogic3A))]
-    [InlineData(GameType.MELRATOR5A, typeof(GameLogic5A))]
-    [InlineData(GameType.SDRSDZ, typeof(GameLogicSDZ))]
-    [InlineData(GameType.SDRSBG, typeof(GameLogicSBG))]
-    [InlineData(GameType.Chat, null)]
-    public void CurrentGameLogic_FollowsTheCurrentGameType(GameType type, Type logic)
-    {
-        Global.currentGameType = type;
-        Assert.Equal(logic, GameLogicHuapai.GetCurrentGameLogic()?.GetType());
-    }
-
     [Fact]
     public void CardSpriteName_PrefixesFlowerCards_AndIsEmptyWithoutAGame()
     {

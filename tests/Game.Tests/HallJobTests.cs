@@ -22,19 +22,6 @@ public class HallJobTests : IDisposable
         h.Dispose();
     }
 
-    /// <summary>Boots, logs alice in and waits for the hall.</summary>
-    void EnterHall()
-    {
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = "alice";
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
-        Click(LoginManager.Instance.btnLogin);
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
-    }
-
     /// <summary>The app closed and started again (same servers, same saved settings): it logs in by itself.</summary>
     void Restart()
     {
@@ -45,20 +32,13 @@ public class HallJobTests : IDisposable
         EngineLoop.SceneHook = Scenes.Build;
         Resources.Provider = Prefabs.Build;
         h.Load("Login");
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
-    }
-
-    static void Click(GameObject button)
-    {
-        UICamera.Notify(button, "OnClick", null);
+        Assert.True(h.InHall());
     }
 
     /// <summary>Clicks a hall button and returns the script of the page it opens, once the page has started.</summary>
     T Open<T>(GameObject button, string name) where T : Component
     {
-        Click(button);
+        Harness.Click(button);
         h.Frames(2);
         return GameObject.Find(name + "(Clone)").GetComponent<T>();
     }
@@ -85,11 +65,11 @@ public class HallJobTests : IDisposable
     [Fact]
     public void J57_TheLoginRewardsPanelOpensByItselfAndTodaysItemPaysOnceADay()
     {
-        EnterHall();
+        h.ToHall("alice", "secret1");
         Assert.True(h.Until(() => GameObject.Find("LoginRewardsPanel(Clone)") != null));
         h.Frames(2);
         GameObject day1 = GameObject.Find("Scroll View/Grid").transform.GetChild(0).FindChild("LoginRewardItem").gameObject;
-        Click(day1.GetComponent<LoginRewardItem>().btnGet);
+        Harness.Click(day1.GetComponent<LoginRewardItem>().btnGet);
         // day 1 is 3000 coins: the store pays them and the hall's user info follows
         Assert.True(h.Until(() => DataManager.Instance.UserData.gameScore == 13000));
         Assert.Equal(13000, alice.Score);
@@ -97,9 +77,9 @@ public class HallJobTests : IDisposable
         Assert.True(DataManager.Instance.UserData.loginNewRewards.bSigned);
 
         // a second sign-in the same day: the panel refuses from its status, the server from its store
-        Click(MainManager.Instance.btnLoginRewards);
+        Harness.Click(MainManager.Instance.btnLoginRewards);
         h.Frames(2);
-        Click(GameObject.Find("Scroll View/Grid").transform.GetChild(1).FindChild("LoginRewardItem").GetComponent<LoginRewardItem>().btnGet);
+        Harness.Click(GameObject.Find("Scroll View/Grid").transform.GetChild(1).FindChild("LoginRewardItem").GetComponent<LoginRewardItem>().btnGet);
         Assert.Contains("今天的奖励领完了!明天再来", Alerts());
         SocketManage.Instance.ConnectLoginServer();
         SendUtilsPlatform.SendSignRequest();
@@ -114,7 +94,7 @@ public class HallJobTests : IDisposable
         Round(alice, true);
         Round(alice, false);
         Round(alice, true);
-        EnterHall();
+        h.ToHall("alice", "secret1");
         TaskManager tasks = Open<TaskManager>(MainManager.Instance.iconBtnTask, "TaskPanel");
         GameObject dayGrid = tasks.DayTaskPanel.GetComponent<EverydayTaskManager>().gird;
         Assert.True(h.Until(() => dayGrid.transform.childCount == 3));
@@ -124,21 +104,21 @@ public class HallJobTests : IDisposable
         Assert.Equal("2", rows[1].WinLabel.text);           // 2 of 2 rounds won
 
         // a double tap on the first task's reward: paid once, the second refused
-        Click(rows[0].getBtn);
-        Click(rows[0].getBtn);
+        Harness.Click(rows[0].getBtn);
+        Harness.Click(rows[0].getBtn);
         Assert.True(h.Until(() => Alerts().Contains("奖励已经领取过了") && Alerts().Contains("领取成功，获得500金币")));
         Assert.Equal(10500, alice.Score);
         Assert.True(rows[0].finished.activeSelf);
         Assert.True(h.Until(() => DataManager.Instance.UserData.gameScore == 10500));
 
         // the system tab lists the lifetime tasks, and the daily tab's button goes back
-        Click(tasks.systemTaskBtn);
+        Harness.Click(tasks.systemTaskBtn);
         GameObject sysGrid = tasks.SystemTaskPanel.GetComponent<SystemTaskManager>().gird;
         Assert.True(h.Until(() => sysGrid.transform.childCount == 2));
         h.Frames(1);
         Assert.Equal("20", Rows<TaskItem>(sysGrid)[0].GameLabel.text);
         Assert.Equal("3", Rows<TaskItem>(sysGrid)[0].WinLabel.text);
-        Click(tasks.everyTaskBtn);
+        Harness.Click(tasks.everyTaskBtn);
         Assert.True(tasks.DayTaskPanel.activeSelf);
         Assert.False(tasks.SystemTaskPanel.activeSelf);
     }
@@ -150,13 +130,13 @@ public class HallJobTests : IDisposable
         h.Servers.Accounts.Create("carol", "pw").Loveliness = 99;
         Global.money = string.Empty;
         Global.time = string.Empty;
-        EnterHall();
+        h.ToHall("alice", "secret1");
         TopManager top = Open<TopManager>(MainManager.Instance.iconBtnTop, "TopPanel");
         Assert.True(h.Until(() => Global.time != string.Empty));
         TopItemManager[] coins = Rows<TopItemManager>(top.Grid);
         Assert.Equal(new[] { "bob", "alice", "carol" }, coins.Select(r => r.Name.text));
         Assert.Equal("50000", coins[0].Value.text);
-        Click(top.btn_Time);
+        Harness.Click(top.btn_Time);
         h.Frames(1);
         TopItemManager[] charm = Rows<TopItemManager>(top.Grid).Where(r => r.Desc.text == "魅力值").ToArray();
         Assert.Equal("carol", charm[0].Name.text);
@@ -169,11 +149,11 @@ public class HallJobTests : IDisposable
         alice.Mails.Add(Mail.Welcome());
         Mail second = new Mail { Idx = 2, Title = "维护通知", Describe = "今晚维护", Content = "今晚零点维护一小时。" };
         alice.Mails.Add(second);
-        EnterHall();
+        h.ToHall("alice", "secret1");
         SysMsgManager panel = Open<SysMsgManager>(MainManager.Instance.btnMsg, "SysMsgPanel");
         SysMsgItemManager[] rows = Rows<SysMsgItemManager>(panel.grid);
         Assert.Equal(new[] { "欢迎", "维护通知" }, rows.Select(r => r.Title.text));
-        Click(rows[1].btnShow);
+        Harness.Click(rows[1].btnShow);
         Assert.Equal("今晚零点维护一小时。", panel.lb_Content.GetComponent<UILabel>().text);
         // the store marks it read, so the next push lists it read; the client marks its copy on the answer
         Assert.True(h.Until(() => DataManager.Instance.MailData.GetMails().Count(m => m.status == 0) == 1));
@@ -195,11 +175,11 @@ public class HallJobTests : IDisposable
         h.Frames(3);
         if (row() == null)
         {
-            Click(GameGroupManager.Instance.iconBtnMELRATOR);
+            Harness.Click(GameGroupManager.Instance.iconBtnMELRATOR);
         }
         Assert.True(h.Until(() => row() != null));
         h.Frames(1);
-        Click(row().gameObject);
+        Harness.Click(row().gameObject);
         Assert.True(h.Until(() => Application.loadedLevelName == "Game"));
     }
 
@@ -215,13 +195,13 @@ public class HallJobTests : IDisposable
         RoomNotices notices = h.Servers.GameRoom.Parts.OfType<RoomNotices>().Single();
         GameRoom chat = h.Servers.GameRoom.FindRoom((int)GameType.Chat, 3);
         GameRoom gold = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0);
-        EnterHall();
+        h.ToHall("alice", "secret1");
         // in the hall's chat room a notice comes through the room (206/160), at a table through the game frame (401/300)
-        Click(MainManager.Instance.btnChatRoom);
+        Harness.Click(MainManager.Instance.btnChatRoom);
         Assert.True(h.Until(() => chat.Users.Count == 1));
         notices.Announce("今晚十点停机维护");
         Assert.True(OnTheNotice("今晚十点停机维护"));
-        Click(GameObject.Find("ChatRoom(Clone)").GetComponent<ChatRoomManager>().btn_Exit);
+        Harness.Click(GameObject.Find("ChatRoom(Clone)").GetComponent<ChatRoomManager>().btn_Exit);
         Assert.True(h.Until(() => chat.Users.Count == 0));
         SitAtAGoldTable();
         notices.Announce("恭喜玩家bob赢得10000金币");
@@ -248,10 +228,10 @@ public class HallJobTests : IDisposable
     [Fact]
     public void J62_MusicAndEffectsSwitchesAreAppliedAndKeptAcrossARestart()
     {
-        EnterHall();
+        h.ToHall("alice", "secret1");
         SettingPanelManager panel = Open<SettingPanelManager>(MainManager.Instance.btnSetting, "SettingPanel");
-        Click(panel.musicbtnonoff);
-        Click(panel.soundbtnonoff);
+        Harness.Click(panel.musicbtnonoff);
+        Harness.Click(panel.soundbtnonoff);
         AudioSource music = SoundManager.Instance.GetComponentInChildren<AudioSource>();
         Assert.Equal(0f, music.volume);
         Assert.Equal(-1, PlayerPrefs.GetInt("BgSound"));
@@ -263,7 +243,7 @@ public class HallJobTests : IDisposable
         panel = Open<SettingPanelManager>(MainManager.Instance.btnSetting, "SettingPanel");
         Assert.Equal(UIOnOffSwitchButtonState.OFF, panel.musicbtnonoff.GetComponent<UIOnOffSwitchButton>().State);
         Assert.Equal(UIOnOffSwitchButtonState.OFF, panel.soundbtnonoff.GetComponent<UIOnOffSwitchButton>().State);
-        Click(panel.musicbtnonoff);
+        Harness.Click(panel.musicbtnonoff);
         Assert.Equal(1f, SoundManager.Instance.GetComponentInChildren<AudioSource>().volume);
     }
 
@@ -271,15 +251,15 @@ public class HallJobTests : IDisposable
     public void J63_HelpTextsLoadInTurnAndShowSplitOnHashAndAboutShowsTheVersion()
     {
         Global.problemText = Global.explainText = Global.privacyText = Global.agreementText = Global.declarationText = "请稍等";
-        EnterHall();
+        h.ToHall("alice", "secret1");
         SettingManager settings = Open<SettingManager>(MainManager.Instance.btnSetting, "SettingPanel");
         Assert.True(h.Until(() => Global.declarationText != "请稍等"));
         Assert.Equal(h.Servers.Web.HelpTexts["497"], Global.declarationText);
-        Click(settings.msg_g_problem);
+        Harness.Click(settings.msg_g_problem);
         h.Frames(2);
         string[] faq = h.Servers.Web.HelpTexts["493"].Split('#');
         Assert.Equal(new[] { faq[0], "", faq[1], "" }, settings.problempanel.GetComponent<ProblemManager>().problem_textlist.lines);
-        Click(settings.msg_g_about);
+        Harness.Click(settings.msg_g_about);
         h.Frames(2);
         Assert.Equal(Global.strVersion, settings.aboutpanel.GetComponent<AboutManager>().aboutcontent.text);
         Assert.Equal(h.Servers.Web.HelpTexts["494"].Split('#')[0], settings.aboutpanel.GetComponent<AboutItem>().explain_textlist.lines[0]);
@@ -288,24 +268,24 @@ public class HallJobTests : IDisposable
     [Fact]
     public void J64_FeedbackIsKeptAndListedWithItsAnswerAndAnEmptyOneIsNotSent()
     {
-        EnterHall();
+        h.ToHall("alice", "secret1");
         SettingManager settings = Open<SettingManager>(MainManager.Instance.btnSetting, "SettingPanel");
-        Click(settings.msg_g_feedback);
+        Harness.Click(settings.msg_g_feedback);
         h.Frames(1);
         FeedbackManager form = settings.feedbackpanel.GetComponent<FeedbackManager>();
         form.iptTel.GetComponent<UIInput>().value = "13800000000";
-        Click(form.btnok);
+        Harness.Click(form.btnok);
         Assert.Contains("请输入反馈问题", Alerts());
         form.iptRemak.GetComponent<UIInput>().value = "充值没有到账 & 怎么办?";
-        Click(form.btn_plm_pay);
-        Click(form.btnok);
+        Harness.Click(form.btn_plm_pay);
+        Harness.Click(form.btnok);
         Assert.True(h.Until(() => Alerts().Contains("提交成功，我们会尽快回复您")));
         Feedback question = Assert.Single(alice.Feedbacks);
         Assert.Equal("充值没有到账 & 怎么办?", question.Text);
         Assert.Equal("1", question.Type);
 
         Assert.True(h.Servers.Web.AnswerFeedback(question.RequestId, "已为您补发"));
-        Click(form.btnhstory);
+        Harness.Click(form.btnhstory);
         GameObject grid = form.hstorypanel.GetComponent<FeedBackHistoryManager>().grid;
         Assert.True(h.Until(() => grid.transform.childCount == 2));
         h.Frames(1);
@@ -316,11 +296,11 @@ public class HallJobTests : IDisposable
     [Fact]
     public void J65_TheActivitiesPageOpensAndItsCloseReturnsToTheHall()
     {
-        EnterHall();
-        Click(MainManager.Instance.iconBtnActivity);
+        h.ToHall("alice", "secret1");
+        Harness.Click(MainManager.Instance.iconBtnActivity);
         h.Frames(2);
         Assert.NotNull(GameObject.Find("SceneUIRoot(Clone)/ActivityPanel(Clone)"));
-        Click(SceneUIRootManager.Instance.BtnClose);
+        Harness.Click(SceneUIRootManager.Instance.BtnClose);
         h.Frames(1);
         Assert.Null(GameObject.Find("ActivityPanel(Clone)"));
         Assert.NotNull(GameObject.Find("GameGroup(Clone)"));

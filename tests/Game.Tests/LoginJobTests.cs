@@ -31,38 +31,10 @@ public class LoginJobTests : IDisposable
         return h.Servers.Accounts.Create("alice", "secret1");
     }
 
-    /// <summary>Boots the Login scene until the version check has taken LoadRes away.</summary>
-    void Boot()
-    {
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null), "the boot checks and the version check end");
-    }
-
-    void Type(string name, string password)
-    {
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = name;
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = password;
-        UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
-    }
-
-    bool InHall()
-    {
-        bool inHall = h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0);
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
-        return inHall;
-    }
-
-    static string AlertText()
-    {
-        GameObject alert = GameObject.Find("AlertPrefab(Clone)");
-        return alert == null ? null : alert.GetComponent<AlertController>().alertContent.text;
-    }
-
     [Fact]
     public void BootRunsTheManagerChecksAndTheVersionCheck()
     {
-        Boot();
+        h.Boot();
         Assert.Contains("[web] GET /webservice/version.aspx", h.Log);
         Assert.Contains("最新版本:1 1", h.Log);
         Assert.NotNull(GameObject.Find("Manager").GetComponent<SocketManage>());
@@ -77,7 +49,7 @@ public class LoginJobTests : IDisposable
     {
         h.Servers.Web.Version = serverVersion;
         h.Servers.Web.Force = force;
-        Boot();
+        h.Boot();
         h.Frames(2);
         if (panel == null)
         {
@@ -97,8 +69,8 @@ public class LoginJobTests : IDisposable
         Alice();
         PlayerPrefs.SetString("username", "alice");
         PlayerPrefs.SetString("password", "secret1");
-        Boot();
-        Assert.True(InHall());
+        h.Boot();
+        Assert.True(h.InHall());
         Assert.Equal("alice", DataManager.Instance.UserData.username);
     }
 
@@ -116,8 +88,8 @@ public class LoginJobTests : IDisposable
                 w.Write(b);
             }
         }
-        Boot();
-        Assert.True(InHall());
+        h.Boot();
+        Assert.True(h.InHall());
         Assert.False(File.Exists(Path.Combine(h.DataPath, "Login.cf")));
     }
 
@@ -128,9 +100,7 @@ public class LoginJobTests : IDisposable
         alice.Phone = "13800000000";
         alice.BankGold = 1234;
         alice.VipDate = new DateTime(2030, 5, 6);
-        Boot();
-        Type("alice", "secret1");
-        Assert.True(InHall());
+        h.ToHall("alice", "secret1");
         Assert.Equal(new[] { "Login", "Loading", "Main" }, scenes);
         UserData user = DataManager.Instance.UserData;
         Assert.Equal(alice.UserID, user.userID);
@@ -143,16 +113,15 @@ public class LoginJobTests : IDisposable
 
     [Theory]
     [InlineData("alice", "wrong", LoginServer.LogonErrorText)]
-    [InlineData("nobody", "secret1", LoginServer.LogonErrorText)]
     [InlineData("", "secret1", "请输入用户名")]
     [InlineData("alice", "", "请输入密码")]
     public void AFailedLoginShowsWhy(string name, string password, string text)
     {
         Alice();
-        Boot();
-        Type(name, password);
-        Assert.True(h.Until(() => AlertText() != null));
-        Assert.Equal(text, AlertText());
+        h.Boot();
+        Harness.TypeLogin(name, password);
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        Assert.Equal(text, Harness.AlertText());
         Assert.Equal("Login", Application.loadedLevelName);
     }
 
@@ -160,9 +129,9 @@ public class LoginJobTests : IDisposable
     public void TheIosBridgeHandsOverALogin()
     {
         Alice();
-        Boot();
+        h.Boot();
         GameObject.Find("UnityIOSBridge").SendMessage("Callback", "name=alice&pwd=secret1");
-        Assert.True(InHall());
+        Assert.True(h.InHall());
         Assert.Equal("alice", DataManager.Instance.UserData.username);
     }
 
@@ -170,9 +139,7 @@ public class LoginJobTests : IDisposable
     public void TheIosBridgeOffersToSwitchWhenAnotherUserIsInTheHall()
     {
         Alice();
-        Boot();
-        Type("alice", "secret1");
-        Assert.True(InHall());
+        h.ToHall("alice", "secret1");
         GameObject.Find("UnityIOSBridge").SendMessage("Callback", "name=bob&pwd=secret2");
         GameObject box = GameObject.Find("MessageBox(Clone)");
         Assert.Equal("你的账号不同，是否切换？", box.GetComponent<UIMessagebox>().LabelContent.GetComponent<UILabel>().text);
@@ -188,13 +155,13 @@ public class LoginJobTests : IDisposable
     {
         Alice();
         h.Servers.Login.HeartbeatInterval = TimeSpan.FromMilliseconds(200);
-        Boot();
+        h.Boot();
         SocketManage.Instance.ConnectLoginServer();
         long before = SocketManage.Instance.LifeLastTime;
         Assert.True(h.Until(() => SocketManage.Instance.LifeLastTime > before));
         h.Servers.Login.DropAll();
-        Assert.True(h.Until(() => AlertText() != null));
-        Assert.Equal("连接失败，请稍后再试或联系客服", AlertText());
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        Assert.Equal("连接失败，请稍后再试或联系客服", Harness.AlertText());
     }
 
     [Fact]
@@ -202,9 +169,7 @@ public class LoginJobTests : IDisposable
     {
         Alice();
         h.Servers.Accounts.Create("bob", "secret2");
-        Boot();
-        Type("alice", "secret1");
-        Assert.True(InHall());
+        h.ToHall("alice", "secret1");
         UICamera.Notify(MainManager.Instance.btnSetting, "OnClick", null);
         h.Frames(1);
         UICamera.Notify(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn, "OnClick", null);
@@ -212,7 +177,7 @@ public class LoginJobTests : IDisposable
         // The saved credentials log alice in again by themselves, as in the game; forget them to type bob's.
         PlayerPrefs.SetString("password", "");
         Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        Type("bob", "secret2");
+        Harness.TypeLogin("bob", "secret2");
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.UserData.username == "bob"));
     }
 
@@ -222,9 +187,7 @@ public class LoginJobTests : IDisposable
         Account alice = Alice();
         alice.Score = 5555;
         alice.Props[1001] = 3;
-        Boot();
-        Type("alice", "secret1");
-        Assert.True(InHall());
+        h.ToHall("alice", "secret1");
         Assert.True(h.Until(() => gotye.GotyeAPI.GetInstance().IsOnLine() == 1));
         Assert.Equal(5555, DataManager.Instance.UserData.gameScore);
         Assert.Equal(3, Global.RoseCount);

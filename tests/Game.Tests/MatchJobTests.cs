@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -31,14 +30,7 @@ public class MatchJobTests : IDisposable
         alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Score = score;
         alice.BankGold = bank;
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = "alice";
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
-        UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
+        h.ToHall("alice", "secret1");
     }
 
     static void Click(string name)
@@ -78,33 +70,20 @@ public class MatchJobTests : IDisposable
         return h.Until(() => Application.loadedLevelName == "GameMatch" && GameMatchManager.Instance != null);
     }
 
-    /// <summary>Runs frames of 1/30 s, pausing now and then for the links, until done() or the seconds run out.</summary>
-    bool Play(Func<bool> done, float seconds = 60)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        for (int i = 0; !done(); i++)
-        {
-            if (DateTime.UtcNow > end)
-            {
-                return false;
-            }
-            EngineLoop.RunFrame(1f / 30);
-            if (i % 4 == 0)
-            {
-                Thread.Sleep(1);
-            }
-        }
-        return true;
-    }
-
-    /// <summary>From the match group through the timed match's sign-up to its table.</summary>
-    void ToTimedMatchTable()
+    /// <summary>From the match group to the timed match's list, its row tapped.</summary>
+    void TimedMatchRow()
     {
         MatchGroup();
         Click("TimedMatch");
         Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
         h.Frames(1);
         Click("MatchListItem(Clone)");
+    }
+
+    /// <summary>From the match group through the timed match's sign-up to its table.</summary>
+    void ToTimedMatchTable()
+    {
+        TimedMatchRow();
         ConfirmFee();
         Assert.True(AtTheMatchTable());
         h.Frames(2);
@@ -115,7 +94,7 @@ public class MatchJobTests : IDisposable
     {
         GameMatchManager game = GameMatchManager.Instance;
         UICamera.Notify(game.mUIBtnReady, "OnClick", null);
-        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        Assert.True(h.Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌", 60), "the user's turn");
         List<GameObject> hand = new List<GameObject>();
         for (int i = 1; i <= 8; i++)
         {
@@ -126,14 +105,14 @@ public class MatchJobTests : IDisposable
         }
         UICamera.Notify(hand[0], "OnClick", null);
         UICamera.Notify(game.mUIBtnOutCard, "OnClick", null);
-        Assert.True(Play(() => hand[0] == null), "the card played");
-        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null), "settled");
+        Assert.True(h.Play(() => hand[0] == null, 60), "the card played");
+        Assert.True(h.Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
     }
 
     /// <summary>After the round: the match's result, back to the waiting scene, where the ribbon shows.</summary>
     RibbonManger Ribbon()
     {
-        Assert.True(Play(() => Application.loadedLevelName == "MatchWait" && RibbonManger.Instance != null));
+        Assert.True(h.Play(() => Application.loadedLevelName == "MatchWait" && RibbonManger.Instance != null, 60));
         h.Frames(1);
         return RibbonManger.Instance;
     }
@@ -196,11 +175,7 @@ public class MatchJobTests : IDisposable
     {
         Hall();
         h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(60);
-        MatchGroup();
-        Click("TimedMatch");
-        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
-        h.Frames(1);
-        Click("MatchListItem(Clone)");
+        TimedMatchRow();
         ConfirmFee();
         Assert.True(h.Until(() => MatchWaitManager.Instance != null));
         h.Frames(1);
@@ -217,11 +192,7 @@ public class MatchJobTests : IDisposable
     {
         Hall();
         h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromSeconds(2);
-        MatchGroup();
-        Click("TimedMatch");
-        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
-        h.Frames(1);
-        Click("MatchListItem(Clone)");
+        TimedMatchRow();
         ConfirmFee();
         Assert.True(h.Until(() => GameObject.Find("MatchWaitPanel(Clone)") != null));
         Assert.Equal(9900, alice.Score);
@@ -253,11 +224,7 @@ public class MatchJobTests : IDisposable
     public void TooFewCoinsForTheFeeAreRefusedByTheClient()
     {
         Hall(50, 500);
-        MatchGroup();
-        Click("TimedMatch");
-        Assert.True(h.Until(() => GameObject.Find("MatchListItem(Clone)") != null));
-        h.Frames(1);
-        Click("MatchListItem(Clone)");
+        TimedMatchRow();
         // the coins are checked against the fee the room asks: the safe box is offered, the fee not
         Assert.True(h.Until(() => MessageBoxText() != null));
         Assert.Contains("您的金币少于100", MessageBoxText());

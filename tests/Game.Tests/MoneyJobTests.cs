@@ -28,19 +28,7 @@ public class MoneyJobTests : IDisposable
         {
             more(alice);
         }
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = "alice";
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
-        Click(LoginManager.Instance.btnLogin);
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
-    }
-
-    static void Click(GameObject go)
-    {
-        UICamera.Notify(go, "OnClick", null);
+        h.ToHall("alice", "secret1");
     }
 
     static T Find<T>() where T : Component
@@ -85,13 +73,13 @@ public class MoneyJobTests : IDisposable
     /// <summary>Opens the shop from the hall and waits for the named rows its tab fills.</summary>
     GameObject[] Shop(Func<PayManager, GameObject> tab, string rows, int count)
     {
-        Click(MainManager.Instance.iconBtnShop);
+        Harness.Click(MainManager.Instance.iconBtnShop);
         PayManager pay = null;
         Assert.True(h.Until(() => (pay = Find<PayManager>()) != null));
         h.Frames(1);
         if (tab != null)
         {
-            Click(tab(pay));
+            Harness.Click(tab(pay));
         }
         return Rows(rows, count);
     }
@@ -109,8 +97,8 @@ public class MoneyJobTests : IDisposable
     public void J40SafeBoxIsBoughtWithIngotsAndTakesAndGivesBackTheCoins()
     {
         Hall(10000, 25);
-        Click(MainManager.Instance.btnSafeBox);
-        Click(MessageBox("是否花费" + WebService.SafeBoxPrice + "元宝购买保险箱").BtnOk);
+        Harness.Click(MainManager.Instance.btnSafeBox);
+        Harness.Click(MessageBox("是否花费" + WebService.SafeBoxPrice + "元宝购买保险箱").BtnOk);
         Assert.True(Alert("购买成功！"));
         SafeBoxManager safe = null;
         Assert.True(h.Until(() => (safe = Find<SafeBoxManager>()) != null && DataManager.Instance.UserData.gameGold == 15));
@@ -118,13 +106,13 @@ public class MoneyJobTests : IDisposable
 
         DragKnobHalfway(safe);
         Assert.Equal("5000", safe.lb_SafeCoin.text);
-        Click(safe.btn_OK);
+        Harness.Click(safe.btn_OK);
         Assert.True(Alert("存款成功"));
         Assert.True(h.Until(() => HallCoins() == "5000" && DataManager.Instance.UserData.BankGold == 5000));
         Assert.Equal(5000, alice.BankGold);
 
-        Click(safe.btn_Reset);
-        Click(safe.btn_OK);
+        Harness.Click(safe.btn_Reset);
+        Harness.Click(safe.btn_OK);
         Assert.True(Alert("取款成功"));
         Assert.True(h.Until(() => HallCoins() == "10000" && DataManager.Instance.UserData.BankGold == 0));
         Assert.Equal(0, alice.BankGold);
@@ -134,14 +122,14 @@ public class MoneyJobTests : IDisposable
     public void J40AWithdrawalBeyondTheBoxIsRefused()
     {
         Hall(1000, 0, 0, a => { a.UserRight = 32; a.BankGold = 5000; });
-        Click(MainManager.Instance.btnSafeBox);
+        Harness.Click(MainManager.Instance.btnSafeBox);
         SafeBoxManager safe = null;
         Assert.True(h.Until(() => (safe = Find<SafeBoxManager>()) != null));
         h.Frames(1);
         // The box was emptied elsewhere since the login.
         alice.BankGold = 1000;
-        Click(safe.btn_Reset);
-        Click(safe.btn_OK);
+        Harness.Click(safe.btn_Reset);
+        Harness.Click(safe.btn_OK);
         Assert.True(Alert("操作失败，请重试重试：保险箱金币不足"));
         Assert.True(h.Until(() => DataManager.Instance.UserData.BankGold == 1000));
         Assert.Equal(1000, alice.Score);
@@ -152,13 +140,13 @@ public class MoneyJobTests : IDisposable
         Hall(10000, 5);
         GameObject[] rows = Shop(null, "PanelItem(Clone)", WebService.TopUps.Length);
         Assert.Equal("60", rows[0].GetComponent<PayItemManager>().GoldNumber.text);
-        Click(rows[0].GetComponent<PayItemManager>().btnPay);
+        Harness.Click(rows[0].GetComponent<PayItemManager>().btnPay);
         ChoosePayMethod choose = null;
         Assert.True(h.Until(() => (choose = Find<ChoosePayMethod>()) != null));
         h.Frames(1);
-        Click(choose.btn_AIPay);
+        Harness.Click(choose.btn_AIPay);
         Assert.True(Alert("充值失败"));
-        Click(choose.btn_IAPay);
+        Harness.Click(choose.btn_IAPay);
         Assert.True(h.Until(() => All<AlertController>().Count(a => a.alertContent.text == "充值失败") == 2));
         Assert.Contains("onPayment(", h.Log);
         Assert.Equal(2, h.Servers.Web.PayOrders("alice").Count(o => o.Item == "1" && !o.Paid));
@@ -171,20 +159,20 @@ public class MoneyJobTests : IDisposable
         Hall(10000, 5);
         h.Servers.Accounts.CreateCard("8800123", "4321", 60);
         h.Servers.Accounts.CreateReceipt("receipt-1", 300);
-        Click(Shop(null, "PanelItem(Clone)", WebService.TopUps.Length)[0].GetComponent<PayItemManager>().btnPay);
+        Harness.Click(Shop(null, "PanelItem(Clone)", WebService.TopUps.Length)[0].GetComponent<PayItemManager>().btnPay);
         ChoosePayMethod choose = null;
         Assert.True(h.Until(() => (choose = Find<ChoosePayMethod>()) != null));
         h.Frames(1);
-        Click(choose.btn_CardPay);
+        Harness.Click(choose.btn_CardPay);
         CardsPay card = null;
         Assert.True(h.Until(() => (card = Find<CardsPay>()) != null));
         h.Frames(1);
         card.label_CardID.value = "8800123";
         card.label_CardPwd.value = "4321";
-        Click(card.btn_Sure);
+        Harness.Click(card.btn_Sure);
         Assert.True(Alert("充值成功，获得60元宝"));
         Assert.True(h.Until(() => DataManager.Instance.UserData.gameGold == 65));
-        Click(card.btn_Sure);
+        Harness.Click(card.btn_Sure);
         Assert.True(Alert("卡号或密码错误"));
 
         GameObject.Find("PayObject").SendMessage("IOSIAPCallBack", "receipt-1");
@@ -199,17 +187,17 @@ public class MoneyJobTests : IDisposable
         Hall(10000, 20);
         GameObject[] packs = Shop(p => p.btnCoin, "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
         PayManager pay = Find<PayManager>();
-        Click(packs[2].GetComponent<CoinItem>().btnPay);
+        Harness.Click(packs[2].GetComponent<CoinItem>().btnPay);
         CommonTipManager tip = null;
         Assert.True(h.Until(() => (tip = Find<CommonTipManager>()) != null));
         Assert.Equal("您的元宝不足", tip.Title.text);
-        Click(tip.btn_Sure);
+        Harness.Click(tip.btn_Sure);
         Assert.True(pay.panels[0].activeSelf);
         Assert.False(pay.panels[1].activeSelf);
 
-        Click(pay.btnCoin);
-        Click(packs[1].GetComponent<CoinItem>().btnPay);
-        Click(MessageBox("你确定要用10元宝兑换25000金币吗？").BtnOk);
+        Harness.Click(pay.btnCoin);
+        Harness.Click(packs[1].GetComponent<CoinItem>().btnPay);
+        Harness.Click(MessageBox("你确定要用10元宝兑换25000金币吗？").BtnOk);
         Assert.True(Alert("兑换成功"));
         Assert.True(h.Until(() => HallCoins() == "35000" && DataManager.Instance.UserData.gameGold == 10));
         Assert.Equal(35000, alice.Score);
@@ -222,12 +210,12 @@ public class MoneyJobTests : IDisposable
         Hall(10000, 0);
         GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
         Assert.Equal("1000", props[0].GetComponent<ShopPropItem>().GoldCount.text);
-        Click(props[0].GetComponent<ShopPropItem>().btn);
+        Harness.Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
         Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
         h.Frames(1);
-        Click(count.btn_add);
-        Click(count.btn_buy);
+        Harness.Click(count.btn_add);
+        Harness.Click(count.btn_buy);
         Assert.True(Alert("恭喜你!道具购买成功"));
         Assert.True(h.Until(() => Global.RoseCount == 2 && HallCoins() == "8000"));
         Assert.Equal(2, alice.Props[1001]);
@@ -238,19 +226,19 @@ public class MoneyJobTests : IDisposable
     {
         Hall(1500, 0);
         GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
-        Click(props[0].GetComponent<ShopPropItem>().btn);
+        Harness.Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
         Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
         h.Frames(1);
         // The coins were spent elsewhere since the login: the server refuses.
         alice.Score = 500;
-        Click(count.btn_buy);
+        Harness.Click(count.btn_buy);
         Assert.True(Alert("你的道具购买失败了！"));
         Assert.False(alice.Props.ContainsKey(1001));
         // Two cost more than the client knows of: it offers the top-up tab.
-        Click(count.btn_add);
-        Click(count.btn_buy);
-        Click(MessageBox("对不起！你的金币不足快去充值吧").BtnOk);
+        Harness.Click(count.btn_add);
+        Harness.Click(count.btn_buy);
+        Harness.Click(MessageBox("对不起！你的金币不足快去充值吧").BtnOk);
         Assert.True(Find<PayManager>().panels[0].activeSelf);
         Assert.Equal(500, alice.Score);
     }
@@ -262,7 +250,7 @@ public class MoneyJobTests : IDisposable
         GameObject[] cards = Shop(p => p.btnVIP, "ShopVIPItem(Clone)", 3);
         vipitem month = cards[1].GetComponent<vipitem>();
         Assert.Equal("有效期一个月", month.VIPDes.text);
-        Click(month.btn);
+        Harness.Click(month.btn);
         Assert.True(Alert("恭喜你道具购买成功"));
         Assert.True(MainManager.Instance.VIPSprite.gameObject.activeSelf);
         Assert.True(h.Until(() => DataManager.Instance.UserData.gameGold == 10));
@@ -274,16 +262,16 @@ public class MoneyJobTests : IDisposable
     public void J46TicketsBuyAPrizeWhichTheRecordsList()
     {
         Hall(10000, 0, 300, a => a.Phone = "13800000000");
-        Click(MainManager.Instance.iconBtnConversion);
+        Harness.Click(MainManager.Instance.iconBtnConversion);
         GameObject[] prizes = Rows("ExangeObjectManager(Clone)", WebService.Prizes.Length);
-        Click(prizes[0].GetComponent<ExchangeEntryItem>().ExchangeButton);
-        Click(MessageBox("你确定要用100奖券兑换10元话费吗？").BtnOk);
+        Harness.Click(prizes[0].GetComponent<ExchangeEntryItem>().ExchangeButton);
+        Harness.Click(MessageBox("你确定要用100奖券兑换10元话费吗？").BtnOk);
         Assert.True(Alert("恭喜你兑换成功"));
         ExchangeManager exchange = Find<ExchangeManager>();
         Assert.True(h.Until(() => exchange.GoldNumber.text == "200"));
         Assert.Equal(200, alice.Tickets);
 
-        Click(exchange.btnRecord);
+        Harness.Click(exchange.btnRecord);
         GameObject record = Rows("ExchangeRecordItem(Clone)", 1)[0];
         Assert.Equal("10元话费", record.GetComponent<ExchangeRecordItem>().TitleLabel.text);
     }
@@ -292,13 +280,13 @@ public class MoneyJobTests : IDisposable
     public void J46APrizeNeedsTheTicketsAndABoundPhone()
     {
         Hall(10000, 0, 300);
-        Click(MainManager.Instance.iconBtnConversion);
+        Harness.Click(MainManager.Instance.iconBtnConversion);
         GameObject[] prizes = Rows("ExangeObjectManager(Clone)", WebService.Prizes.Length);
-        Click(prizes[2].GetComponent<ExchangeEntryItem>().ExchangeButton);
+        Harness.Click(prizes[2].GetComponent<ExchangeEntryItem>().ExchangeButton);
         CommonTipManager tip = null;
         Assert.True(h.Until(() => (tip = Find<CommonTipManager>()) != null));
         Assert.Equal("您的奖券不足", tip.Title.text);
-        Click(prizes[0].GetComponent<ExchangeEntryItem>().ExchangeButton);
+        Harness.Click(prizes[0].GetComponent<ExchangeEntryItem>().ExchangeButton);
         MessageBox("你还没有绑定手机,赶紧去绑定吧");
         Assert.Equal(300, alice.Tickets);
     }
@@ -311,15 +299,15 @@ public class MoneyJobTests : IDisposable
         // The profile panel, whose button opens the invite reward.
         InfomationManager profile = (InfomationManager)Scenes.Add(new GameObject("UserPanel"), "InfomationManager");
         h.Frames(1);
-        Click(profile.btn_InviteReward);
+        Harness.Click(profile.btn_InviteReward);
         Invatereward invite = null;
         Assert.True(h.Until(() => (invite = Find<Invatereward>()) != null));
         h.Frames(1);
         invite.lb_CardNumber.GetComponent<UIInput>().value = "INV2024";
-        Click(invite.btn_Bind);
+        Harness.Click(invite.btn_Bind);
         Assert.True(Alert("领取成功，获得5000金币"));
         Assert.True(h.Until(() => HallCoins() == "15000"));
-        Click(invite.btn_Bind);
+        Harness.Click(invite.btn_Bind);
         Assert.True(Alert("邀请码无效"));
         Assert.Equal(15000, alice.Score);
     }
@@ -329,25 +317,25 @@ public class MoneyJobTests : IDisposable
         Hall(10000, 0, 0, a => { a.UserRight = 32; a.BankGold = 5000; });
         UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
         h.Frames(2);
-        Click(All<RoomItemManager>().First(r => r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match).gameObject);
+        Harness.Click(All<RoomItemManager>().First(r => r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match).gameObject);
         Assert.True(h.Until(() => Application.loadedLevelName == "Game" && DataManager.Instance.GameData.playersByChairID.Count == 3));
         h.Frames(2);
         // The gift panel of a tablemate, then its buy button.
-        Click(GameObject.Find("PlayerGroup/Player2/Head/HeadImg/btnHeadImage"));
+        Harness.Click(GameObject.Find("PlayerGroup/Player2/Head/HeadImg/btnHeadImage"));
         PropManager gifts = null;
         Assert.True(h.Until(() => (gifts = Find<PropManager>()) != null));
         h.Frames(1);
-        Click(gifts.btn_BuyProp);
+        Harness.Click(gifts.btn_BuyProp);
         GameBuyProp shop = null;
         Assert.True(h.Until(() => (shop = Find<GameBuyProp>()) != null));
         h.Frames(1);
-        Click(shop.btn_Prop1);
+        Harness.Click(shop.btn_Prop1);
         SurePropCount count = null;
         Assert.True(h.Until(() => (count = Find<SurePropCount>()) != null));
         h.Frames(1);
         int roses = Global.RoseCount;
-        Click(count.btn_add);
-        Click(count.btn_buy);
+        Harness.Click(count.btn_add);
+        Harness.Click(count.btn_buy);
         Assert.True(Alert("恭喜你道具购买成功"));
         Assert.Equal(roses + 2, Global.RoseCount);
         Assert.Equal(2, alice.Props[1001]);

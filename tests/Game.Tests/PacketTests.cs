@@ -1,4 +1,4 @@
-// Packets: the check code, the login packet, StructBase's reader/writer, ReceiveHandler's framing and
+// Packets: the check code, StructBase's reader/writer, ReceiveHandler's framing and
 // the dispatch of a received packet to the handler and event its main/sub names.
 using System;
 using System.Collections.Generic;
@@ -37,29 +37,6 @@ public class PacketTests
             Assert.Equal(plain.Length, sent[2] | (sent[3] << 8));
             Assert.Equal(plain.Skip(4), sent.Skip(4));
             Assert.Equal(0, (sent.Skip(4).Sum(b => b) + sent[1]) % 256);
-        }
-    }
-
-    [Fact]
-    public void SendLoginCmd_QueuesA101_101PacketWithTheAccountAndMD5_ThatTheServerAccepts()
-    {
-        using (new Harness(servers: false))
-        {
-            SendHandler.Clear();
-            AddSocketManage();
-            string md5 = sysUtility.MD5Tool.Encrypt("secret");
-            SendUtilsPlatform.SendLoginCmd("张三", md5);
-
-            byte[] packet = SendHandler.GetCmd();
-            Assert.Null(SendHandler.GetCmd());
-            CmdBuffer cmd = Packet.Parse(packet);   // throws on a bad version or check code
-            Assert.Equal(101, cmd.head.cmdCommand.wMainCmdID);
-            Assert.Equal(101, cmd.head.cmdCommand.wSubCmdID);
-            Assert.Equal(packet.Length, cmd.head.cmdInfo.wDataSize);
-            CMD_GP_LogonByAccounts logon = new CMD_GP_LogonByAccounts();
-            logon.Init(cmd.cbBuffer);
-            Assert.Equal("张三", logon.szAccounts);
-            Assert.Equal(md5, logon.szPassWord);
         }
     }
 

@@ -23,27 +23,20 @@ public class ProfileJobTests : IDisposable
     /// <summary>Logs the account in from the login screen and waits for the hall.</summary>
     void LogIn(string name, string password)
     {
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = name;
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = password;
-        Click(LoginManager.Instance.btnLogin);
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
+        h.ToHall(name, password);
     }
 
     /// <summary>Clicks the hall's head; the next frame the profile's info tab has started.</summary>
     InfomationManager OpenProfile()
     {
-        Click(MainManager.Instance.HeadImg);
+        Harness.Click(MainManager.Instance.HeadImg);
         h.Frames(1);
         return InfomationManager.Instance;
     }
 
     T Open<T>(GameObject button) where T : Component
     {
-        Click(button);
+        Harness.Click(button);
         h.Frames(1);
         return One<T>();
     }
@@ -51,11 +44,6 @@ public class ProfileJobTests : IDisposable
     static T One<T>() where T : Component
     {
         return (T)UnityEngine.Object.FindObjectsOfType(typeof(T)).First();
-    }
-
-    static void Click(GameObject button)
-    {
-        UICamera.Notify(button, "OnClick", null);
     }
 
     static GameObject Find(string name)
@@ -101,7 +89,7 @@ public class ProfileJobTests : IDisposable
         Assert.Equal("2030/5/6", info.VIPOverData.transform.FindChild("Lable").GetComponent<UILabel>().text);
         Assert.Equal("MT01", info.btn_HeadImge.GetComponent<UITexture>().mainTexture.name);
         // the tabs: the game record opens, the info closes
-        Click(Find("VsLog"));
+        Harness.Click(Find("VsLog"));
         h.Frames(1);
         Assert.True(Find("UserPanel(Clone)").transform.FindChild("VsLogPanel").gameObject.activeSelf);
         Assert.False(info.gameObject.activeSelf);
@@ -115,7 +103,7 @@ public class ProfileJobTests : IDisposable
         InfomationManager info = OpenProfile();
         ChangeHeadImage panel = Open<ChangeHeadImage>(info.btn_HeadImge);
         Assert.True(panel.MHead.activeSelf);
-        Click(panel.mhead3);
+        Harness.Click(panel.mhead3);
         Assert.True(h.Until(() => DataManager.Instance.UserData.faceID == 3));
         Assert.Equal(3, alice.FaceID);
         Assert.Equal("MT03", MainManager.Instance.HeadImg.GetComponent<UITexture>().mainTexture.name);
@@ -128,8 +116,8 @@ public class ProfileJobTests : IDisposable
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
         ChangeHeadImage panel = Open<ChangeHeadImage>(OpenProfile().btn_HeadImge);
-        Click(panel.btn_Choose);
-        Click(panel.btn_Camera);
+        Harness.Click(panel.btn_Choose);
+        Harness.Click(panel.btn_Camera);
         Assert.True(h.Until(() => DataManager.Instance.UserData.faceID == 10));
         byte[] photo = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "image.jpg"));
         Assert.Equal(photo, alice.Face);
@@ -150,10 +138,10 @@ public class ProfileJobTests : IDisposable
         InfomationManager info = OpenProfile();
         Changename panel = Open<Changename>(info.btn_ExchangeName);
         panel.inputName.value = "";
-        Click(panel.btn_Sure);
+        Harness.Click(panel.btn_Sure);
         Assert.True(Alerted("昵称不能为空"));
         panel.inputName.value = "小明";
-        Click(panel.btn_Sure);
+        Harness.Click(panel.btn_Sure);
         Assert.True(h.Until(() => info.lb_Name.text == "小明"));
         Assert.Equal("小明", alice.NickName);
         Assert.Equal("小明", MainManager.Instance.uiPlayerName.GetComponent<UILabel>().text);
@@ -166,7 +154,7 @@ public class ProfileJobTests : IDisposable
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
         InfomationManager info = OpenProfile();
-        Click(info.btn_SexWomen);
+        Harness.Click(info.btn_SexWomen);
         Assert.True(h.Until(() => DataManager.Instance.UserData.gender == GameGender.GAME_GENDER_GIRL));
         Assert.Equal(1, alice.Gender);
         Assert.Equal("Userinfo_Checked", info.btn_SexWomen.GetComponent<UISprite>().spriteName);
@@ -182,10 +170,10 @@ public class ProfileJobTests : IDisposable
         LogIn("guest123456", "654321");
         BindPhone panel = Open<BindPhone>(OpenProfile().btn_BindPhone);
         panel.lb_Tel.value = Tel;
-        Click(panel.btn_Send);
+        Harness.Click(panel.btn_Send);
         Assert.True(Alerted("验证码已发送"));
         panel.lb_Iden.value = h.Servers.Web.LastSms(Tel);
-        Click(panel.btn_OK);
+        Harness.Click(panel.btn_OK);
         Assert.True(Alerted("绑定成功"));
         Assert.Equal(Tel, guest.Phone);
         Assert.Equal(Tel, DataManager.Instance.UserData.dtp_user_tel);
@@ -196,7 +184,7 @@ public class ProfileJobTests : IDisposable
         Assert.Null(Find("MessageBox(Clone)"));
         set.iptNewpassword.value = "newpw1";
         set.iptOkpassword.value = "newpw1";
-        Click(set.btnok);
+        Harness.Click(set.btnok);
         Assert.True(h.Until(() => DataManager.Instance.UserData.tourist == 1));
         Assert.Equal(MD5Tool.Encrypt("newpw1"), guest.PasswordMD5);
         Assert.Equal(1, guest.AccountType);
@@ -209,10 +197,10 @@ public class ProfileJobTests : IDisposable
         LogIn("alice", "secret1");
         BindPhone panel = Open<BindPhone>(OpenProfile().btn_BindPhone);
         panel.lb_Tel.value = Tel;
-        Click(panel.btn_Send);
+        Harness.Click(panel.btn_Send);
         Assert.True(Alerted("验证码已发送"));
         panel.lb_Iden.value = ((int.Parse(h.Servers.Web.LastSms(Tel)) + 1) % 1000000).ToString("D6");
-        Click(panel.btn_OK);
+        Harness.Click(panel.btn_OK);
         Assert.True(Alerted("验证码错误"));
         Assert.Equal("", alice.Phone);
         Assert.Equal("", DataManager.Instance.UserData.dtp_user_tel);
@@ -221,7 +209,7 @@ public class ProfileJobTests : IDisposable
     RealName OpenRealName()
     {
         OpenProfile();
-        Click(Find("IDManage"));
+        Harness.Click(Find("IDManage"));
         h.Frames(1);
         return Open<RealName>(IDManager.Instance.btn_RealName);
     }
@@ -235,7 +223,7 @@ public class ProfileJobTests : IDisposable
         Assert.False(IDManager.Instance.logo.activeSelf);
         panel.input_ID.value = "110101199001011234";
         panel.input_name.value = "张三";
-        Click(panel.btn_Ok);
+        Harness.Click(panel.btn_Ok);
         Assert.True(Alerted("实名认证成功"));
         Assert.Equal("张三", alice.RealName);
         Assert.Equal("110101199001011234", alice.IDCard);
@@ -253,7 +241,7 @@ public class ProfileJobTests : IDisposable
         RealName panel = OpenRealName();
         panel.input_ID.value = "110101199001011234";
         panel.input_name.value = "张三";
-        Click(panel.btn_Ok);
+        Harness.Click(panel.btn_Ok);
         Assert.True(Alerted("密码错误，认证失败"));
         Assert.Null(alice.RealName);
         Assert.Equal(0, DataManager.Instance.UserData.realname);
@@ -262,7 +250,7 @@ public class ProfileJobTests : IDisposable
     UpdatePasswordManager OpenChangePassword()
     {
         OpenProfile();
-        Click(Find("IDManage"));
+        Harness.Click(Find("IDManage"));
         h.Frames(1);
         return Open<UpdatePasswordManager>(IDManager.Instance.btn_PassWord);
     }
@@ -278,7 +266,7 @@ public class ProfileJobTests : IDisposable
         panel.iptOldpassword.value = old;
         panel.iptNewpassword.value = "secret2";
         panel.iptOkpassword.value = "secret2";
-        Click(panel.btnok);
+        Harness.Click(panel.btnok);
         Assert.True(Alerted(alert));
         bool changed = old == "secret1";
         Assert.Equal(MD5Tool.Encrypt(changed ? "secret2" : "secret1"), alice.PasswordMD5);
@@ -296,7 +284,7 @@ public class ProfileJobTests : IDisposable
         alice.RoundsPlayed.Add(new PlayedRound { Time = now.Date.AddSeconds(3), KindID = 1, ServerID = 1, Score = 200, Won = true });
         LogIn("alice", "secret1");
         OpenProfile();
-        Click(Find("VsLog"));
+        Harness.Click(Find("VsLog"));
         h.Frames(1);
         VsLog log = One<VsLog>();
         Assert.True(h.Until(() => log.lb_count.text == "3"));
@@ -316,12 +304,12 @@ public class ProfileJobTests : IDisposable
         LogIn("alice", "secret1");
         Assert.True(h.Until(() => Global.RoseCount == 4));
         OpenProfile();
-        Click(Find("MyProp"));
+        Harness.Click(Find("MyProp"));
         h.Frames(1);
         MyTeQuanManager props = One<MyTeQuanManager>();
         Assert.Equal("x 4", props.Prop1Count.text);
         Assert.Equal("x 2", props.Prop5Count.text);
-        Click(props.addProp);
+        Harness.Click(props.addProp);
         h.Frames(1);
         Assert.NotNull(PayManager.Instance);
         Assert.True(PayManager.Instance.panels[2].activeSelf);

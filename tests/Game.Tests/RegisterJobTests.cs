@@ -18,26 +18,6 @@ public class RegisterJobTests : IDisposable
         h.Dispose();
     }
 
-    /// <summary>Boots the Login scene until the version check has taken LoadRes away.</summary>
-    void Boot()
-    {
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null), "the boot checks and the version check end");
-    }
-
-    static void Click(GameObject button)
-    {
-        UICamera.Notify(button, "OnClick", null);
-    }
-
-    bool InHall()
-    {
-        bool inHall = h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0);
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
-        return inHall;
-    }
-
     static List<string> Alerts()
     {
         return UnityEngine.Object.FindObjectsOfType(typeof(AlertController)).Select(a => ((AlertController)a).alertContent.text).ToList();
@@ -51,7 +31,7 @@ public class RegisterJobTests : IDisposable
     /// <summary>Opens a panel of the login screen with its button; the next frame its Start wires its buttons.</summary>
     T OpenPanel<T>(GameObject button, string name) where T : Component
     {
-        Click(button);
+        Harness.Click(button);
         h.Frames(1);
         return GameObject.Find(name + "(Clone)").GetComponent<T>();
     }
@@ -65,19 +45,19 @@ public class RegisterJobTests : IDisposable
     [Fact]
     public void J8_RegisterByPhoneAndLogIn()
     {
-        Boot();
+        h.Boot();
         PhoneRegPanel panel = OpenPanel<PhoneRegPanel>(LoginManager.Instance.btnSwitchRegLogin, "PhoneRegPanel");
         panel.Ip_Account.value = Tel;
-        Click(panel.btn_GetIdentify);
+        Harness.Click(panel.btn_GetIdentify);
         Assert.True(Alerted("验证码已发送"));
         Assert.Contains("[web] SMS to " + Tel + ": " + h.Servers.Web.LastSms(Tel), h.Log);
         panel.Ip_Iden.value = h.Servers.Web.LastSms(Tel);
-        Click(panel.btn_Ok);
+        Harness.Click(panel.btn_Ok);
         Assert.True(h.Until(() => !panel.IdentifyPanel.activeSelf && panel.ChangePassPanel.activeSelf));
         panel.Ip_Pwd.value = "phonepw";
         panel.Ip_NewPwd.value = "phonepw";
-        Click(panel.btn_Ok);
-        Assert.True(InHall());
+        Harness.Click(panel.btn_Ok);
+        Assert.True(h.InHall());
         Account account = h.Servers.Accounts.Find(Tel);
         Assert.Equal(MD5Tool.Encrypt("phonepw"), account.PasswordMD5);
         Assert.Equal(Tel, DataManager.Instance.UserData.dtp_user_tel);
@@ -88,13 +68,13 @@ public class RegisterJobTests : IDisposable
     [Fact]
     public void J8_AWrongSmsCodeIsRefused()
     {
-        Boot();
+        h.Boot();
         PhoneRegPanel panel = OpenPanel<PhoneRegPanel>(LoginManager.Instance.btnSwitchRegLogin, "PhoneRegPanel");
         panel.Ip_Account.value = Tel;
-        Click(panel.btn_GetIdentify);
+        Harness.Click(panel.btn_GetIdentify);
         Assert.True(Alerted("验证码已发送"));
         panel.Ip_Iden.value = ((int.Parse(h.Servers.Web.LastSms(Tel)) + 1) % 1000000).ToString("D6");
-        Click(panel.btn_Ok);
+        Harness.Click(panel.btn_Ok);
         Assert.True(Alerted("验证码错误"));
         Assert.True(panel.IdentifyPanel.activeSelf);
         Assert.Null(h.Servers.Accounts.Find(Tel));
@@ -104,16 +84,16 @@ public class RegisterJobTests : IDisposable
     [Fact]
     public void J9_RegisterByNameAndLogIn()
     {
-        Boot();
-        Click(LoginManager.Instance.btnReg);
+        h.Boot();
+        Harness.Click(LoginManager.Instance.btnReg);
         Assert.True(LoginManager.Instance.PCregPanel.activeSelf && !LoginManager.Instance.loginPanel.activeSelf);
         h.Frames(1);
         PCRegPanelManager panel = LoginManager.Instance.PCregPanel.GetComponent<PCRegPanelManager>();
         Fill(panel.iptUsername, "carol");
         Fill(panel.iptPassword, "carolpw");
         Fill(panel.iptConfirmPassword, "carolpw");
-        Click(panel.btnReg);
-        Assert.True(InHall());
+        Harness.Click(panel.btnReg);
+        Assert.True(h.InHall());
         Assert.Equal(MD5Tool.Encrypt("carolpw"), h.Servers.Accounts.Find("carol").PasswordMD5);
         Assert.Equal("carol", DataManager.Instance.UserData.username);
     }
@@ -122,15 +102,15 @@ public class RegisterJobTests : IDisposable
     [Fact]
     public void J9_RegisterWithIdAndRealNameAndLogIn()
     {
-        Boot();
+        h.Boot();
         RegPanelManager panel = LoginManager.Instance.regPanel.GetComponent<RegPanelManager>();
         Fill(panel.iptUsername, "dave");
         Fill(panel.iptPassword, "davepw");
         Fill(panel.iptConfirmPassword, "davepw");
         panel.input_ID.value = "110101199001011234";
         panel.input_name.value = "张三";
-        Click(panel.btnReg);
-        Assert.True(InHall());
+        Harness.Click(panel.btnReg);
+        Assert.True(h.InHall());
         Account account = h.Servers.Accounts.Find("dave");
         Assert.Equal("110101199001011234", account.IDCard);
         Assert.Equal("张三", account.RealName);
@@ -141,12 +121,12 @@ public class RegisterJobTests : IDisposable
     public void J9_ATakenNameIsRefused()
     {
         h.Servers.Accounts.Create("alice", "secret1");
-        Boot();
+        h.Boot();
         PCRegPanelManager panel = LoginManager.Instance.PCregPanel.GetComponent<PCRegPanelManager>();
         Fill(panel.iptUsername, "alice");
         Fill(panel.iptPassword, "other");
         Fill(panel.iptConfirmPassword, "other");
-        Click(panel.btnReg);
+        Harness.Click(panel.btnReg);
         Assert.True(Alerted("该账号已被注册"));
         h.Frames(5);
         Assert.Equal("Login", Application.loadedLevelName);
@@ -157,9 +137,9 @@ public class RegisterJobTests : IDisposable
     [Fact]
     public void J5_GuestLogin()
     {
-        Boot();
-        Click(LoginManager.Instance.btnTry);
-        Assert.True(InHall());
+        h.Boot();
+        Harness.Click(LoginManager.Instance.btnTry);
+        Assert.True(h.InHall());
         Assert.Equal(10, DataManager.Instance.UserData.tourist);
         Account guest = h.Servers.Accounts.Find(DataManager.Instance.UserData.username);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, guest.MachineSerial);
@@ -169,20 +149,20 @@ public class RegisterJobTests : IDisposable
     [Fact]
     public void J5_TheGuestAskedTwiceFromOneDeviceIsOneAccount()
     {
-        Boot();
-        Click(LoginManager.Instance.btnTry);
-        Assert.True(InHall());
+        h.Boot();
+        Harness.Click(LoginManager.Instance.btnTry);
+        Assert.True(h.InHall());
         string first = DataManager.Instance.UserData.username;
-        Click(MainManager.Instance.btnSetting);
+        Harness.Click(MainManager.Instance.btnSetting);
         h.Frames(1);
-        Click(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn);
+        Harness.Click(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn);
         Assert.True(h.Until(() => Application.loadedLevelName == "Login" && LoginManager.Instance != null));
         // forget the saved credentials, which would log the guest in by themselves
         PlayerPrefs.SetString("password", "");
         Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        Click(LoginManager.Instance.btnTry);
+        Harness.Click(LoginManager.Instance.btnTry);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && h.Log.Split("/webservice/RegGuest.aspx").Length == 3));
-        Assert.True(InHall());
+        Assert.True(h.InHall());
         Assert.Equal(first, DataManager.Instance.UserData.username);
         Assert.Equal(1, h.Log.Split("[store] account guest").Length - 1);
     }
@@ -192,17 +172,17 @@ public class RegisterJobTests : IDisposable
     public void J10_FindPasswordThenLogInWithTheNewOne()
     {
         h.Servers.Accounts.Create("alice", "secret1").Phone = "13800000000";
-        Boot();
+        h.Boot();
         FindPasswordManager panel = OpenPanel<FindPasswordManager>(LoginManager.Instance.btn_ForgetPass, "FindPassword");
         panel.Ip_Account.value = "alice";
-        Click(panel.btn_GetIdentify);
+        Harness.Click(panel.btn_GetIdentify);
         Assert.True(Alerted("验证码已发送到绑定的手机"));
         panel.Ip_Iden.value = h.Servers.Web.LastSms("13800000000");
-        Click(panel.btn_Ok);
+        Harness.Click(panel.btn_Ok);
         Assert.False(panel.IdentifyPanel.activeSelf);
         panel.Ip_Pwd.value = "newpass2";
         panel.Ip_NewPwd.value = "newpass2";
-        Click(panel.btn_Ok);
+        Harness.Click(panel.btn_Ok);
         Assert.True(Alerted("密码修改成功"));
         h.Frames(1);
         Assert.Null(GameObject.Find("FindPassword(Clone)"));
@@ -210,11 +190,11 @@ public class RegisterJobTests : IDisposable
         LoginManager screen = LoginManager.Instance;
         Fill(screen.iptLoginUsername, "alice");
         Fill(screen.iptLoginPassword, "secret1");
-        Click(screen.btnLogin);
+        Harness.Click(screen.btnLogin);
         Assert.True(Alerted(LoginServer.LogonErrorText));
         Fill(screen.iptLoginPassword, "newpass2");
-        Click(screen.btnLogin);
-        Assert.True(InHall());
+        Harness.Click(screen.btnLogin);
+        Assert.True(h.InHall());
         Assert.Equal("alice", DataManager.Instance.UserData.username);
     }
 }

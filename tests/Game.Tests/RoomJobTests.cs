@@ -33,21 +33,7 @@ public class RoomJobTests : IDisposable
     /// <summary>Logs alice in from the login screen and waits for the hall's game list.</summary>
     void ToHall()
     {
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = "alice";
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
-        UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
-            && DataManager.Instance.UserData.gameScore > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
-    }
-
-    static string AlertText()
-    {
-        GameObject alert = GameObject.Find("AlertPrefab(Clone)");
-        return alert == null ? null : alert.GetComponent<AlertController>().alertContent.text;
+        h.ToHall("alice", "secret1", () => DataManager.Instance.UserData.gameScore > 0);
     }
 
     /// <summary>The room row of a kind, as RoomGroup lists it from room.json.</summary>
@@ -145,8 +131,8 @@ public class RoomJobTests : IDisposable
         // the password changed at another device since this one logged in
         alice.PasswordMD5 = sysUtility.MD5Tool.Encrypt("changed");
         UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
-        Assert.True(h.Until(() => AlertText() != null));
-        Assert.Equal(GameRoomServer.LogonErrorText, AlertText());
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        Assert.Equal(GameRoomServer.LogonErrorText, Harness.AlertText());
         Assert.Empty(h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).Users);
     }
 
@@ -169,8 +155,8 @@ public class RoomJobTests : IDisposable
         ToHall();
         UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
         Assert.Equal("您的金币少于1000无法进入房间,是否领取低保？", ConfirmMessageBox());
-        Assert.True(h.Until(() => AlertText() != null && MainManager.Instance.uiPlayerCoin.GetComponent<UILabel>().text == "2100"));
-        Assert.Equal("领取成功", AlertText());
+        Assert.True(h.Until(() => Harness.AlertText() != null && MainManager.Instance.uiPlayerCoin.GetComponent<UILabel>().text == "2100"));
+        Assert.Equal("领取成功", Harness.AlertText());
         Assert.Equal(2100, alice.Score);
         Assert.Equal(1, alice.ReliefsTaken);
     }
@@ -200,8 +186,8 @@ public class RoomJobTests : IDisposable
         ToHall();
         UICamera.Notify(RoomRow(GameLogic3A.KIND_ID), "OnClick", null);
         ConfirmMessageBox();
-        Assert.True(h.Until(() => AlertText() != null));
-        Assert.Equal(LoginServer.ReliefUsedUpText, AlertText());
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        Assert.Equal(LoginServer.ReliefUsedUpText, Harness.AlertText());
         Assert.Equal(100, alice.Score);
     }
 
@@ -309,8 +295,8 @@ public class RoomJobTests : IDisposable
             }
             else
             {
-                Assert.True(h.Until(() => AlertText() != null));
-                Assert.Equal(refusal, AlertText());
+                Assert.True(h.Until(() => Harness.AlertText() != null));
+                Assert.Equal(refusal, Harness.AlertText());
                 Assert.Equal(1, room.Tables[3].SeatedCount);
             }
         }

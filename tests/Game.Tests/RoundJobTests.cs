@@ -32,37 +32,10 @@ public class RoundJobTests : IDisposable
         h.Dispose();
     }
 
-    /// <summary>Runs frames of 1/30 s, pausing now and then for the links, until done() or the seconds run out.</summary>
-    bool Play(Func<bool> done, float seconds = 30)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        for (int i = 0; !done(); i++)
-        {
-            if (DateTime.UtcNow > end)
-            {
-                return false;
-            }
-            EngineLoop.RunFrame(1f / 30);
-            if (i % 4 == 0)
-            {
-                Thread.Sleep(1);
-            }
-        }
-        return true;
-    }
-
     /// <summary>From the login screen to a gold room of the kind, seated at a table of its scene.</summary>
     void ToTable(int kindID, string scene)
     {
-        h.Load("Login");
-        Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
-        LoginManager.Instance.iptLoginUsername.GetComponent<UIInput>().value = "alice";
-        LoginManager.Instance.iptLoginPassword.GetComponent<UIInput>().value = "secret1";
-        UICamera.Notify(LoginManager.Instance.btnLogin, "OnClick", null);
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
-            && DataManager.Instance.UserData.gameScore > 0));
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
+        h.ToHall("alice", "secret1", () => DataManager.Instance.UserData.gameScore > 0);
         UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);
         h.Frames(2);
         GameObject row = UnityEngine.Object.FindObjectsOfType(typeof(RoomItemManager)).Cast<RoomItemManager>()
@@ -93,7 +66,7 @@ public class RoundJobTests : IDisposable
         UICamera.Notify(card, "OnClick", null);
         Assert.True(outButton.activeSelf, "Out shows with a card selected");
         UICamera.Notify(outButton, "OnClick", null);
-        return Play(() => card == null);
+        return h.Play(() => card == null);
     }
 
     GameTable Table(int kindID)
@@ -115,9 +88,9 @@ public class RoundJobTests : IDisposable
     {
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
-        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        Assert.True(h.Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
         Assert.True(PlayByHand(game.mUIBtnOutCard), "the card played");
-        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
+        Assert.True(h.Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
         Settled(GameLogic3A.KIND_ID);
     }
 
@@ -127,9 +100,9 @@ public class RoundJobTests : IDisposable
         ToTable((int)GameType.SDRSDZ, "GameMulti");
         GameMultiManager game = GameMultiManager.Instance;
         UICamera.Notify(game.mUIBtnReady, "OnClick", null);
-        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        Assert.True(h.Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
         Assert.True(PlayByHand(game.mUIBtnOutCard), "the card played");
-        Assert.True(Play(() => GameObject.Find("MultiGameSettlementPanel(Clone)") != null, 60), "settled");
+        Assert.True(h.Play(() => GameObject.Find("MultiGameSettlementPanel(Clone)") != null, 60), "settled");
         Settled((int)GameType.SDRSDZ);
     }
 
@@ -138,9 +111,9 @@ public class RoundJobTests : IDisposable
     {
         ToTable((int)GameType.SDRSBG, "GameSBG");
         GameSBGManager game = GameSBGManager.Instance;
-        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        Assert.True(h.Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
         Assert.True(PlayByHand(game.mUIBtnOutCard), "the card played");
-        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
+        Assert.True(h.Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
         Settled((int)GameType.SDRSBG);
     }
 
@@ -164,7 +137,7 @@ public class RoundJobTests : IDisposable
     GameMELRATORManager RoundTo3ASettlement()
     {
         ToTable(GameLogic3A.KIND_ID, "Game");
-        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
+        Assert.True(h.Play(() => GameObject.Find("SettlementPanel(Clone)") != null, 60), "settled");
         h.Frames(1);
         return GameMELRATORManager.Instance;
     }
@@ -175,7 +148,7 @@ public class RoundJobTests : IDisposable
         RoundTo3ASettlement();
         TableRound first = Table(GameLogic3A.KIND_ID).Round;
         UICamera.Notify(GameObject.Find("SettlementPanel(Clone)").GetComponent<SettlementPanelManager>().btnReady, "OnClick", null);
-        Assert.True(Play(() => Table(GameLogic3A.KIND_ID).Round != first && Hand().Count > 0), "a new round dealt");
+        Assert.True(h.Play(() => Table(GameLogic3A.KIND_ID).Round != first && Hand().Count > 0), "a new round dealt");
         Assert.Null(GameObject.Find("SettlementPanel(Clone)"));
     }
 
@@ -185,7 +158,7 @@ public class RoundJobTests : IDisposable
         RoundTo3ASettlement();
         scenes.Clear();
         UICamera.Notify(GameObject.Find("SettlementPanel(Clone)").GetComponent<SettlementPanelManager>().btnReturn, "OnClick", null);
-        Assert.True(Play(() => scenes.Count > 0 && Application.loadedLevelName == "Game"), "back at a table");
+        Assert.True(h.Play(() => scenes.Count > 0 && Application.loadedLevelName == "Game"), "back at a table");
         Assert.Equal(new[] { "Loading", "Main", "Loading", "Game" }, scenes);
         Assert.Equal(1, Global.changeTableCount);
         RoomUser me = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID);
@@ -198,8 +171,12 @@ public class RoundJobTests : IDisposable
         GameMELRATORManager game = RoundTo3ASettlement();
         UICamera.Notify(game.mUIBtnExit, "OnClick", null);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
-        RoomUser me = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID);
-        Assert.True(me == null || me.Table == null, "up from the table");
+        // the stand-in may take the stand-up after the hall has loaded
+        Assert.True(h.Until(() =>
+        {
+            RoomUser me = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID);
+            return me == null || me.Table == null;
+        }), "up from the table");
     }
 
     [Fact]
@@ -207,12 +184,12 @@ public class RoundJobTests : IDisposable
     {
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
-        Assert.True(Play(() => Hand().Count > 0), "dealt");
+        Assert.True(h.Play(() => Hand().Count > 0), "dealt");
         UICamera.Notify(game.mUIBtnExit, "OnClick", null);
         GameObject box = GameObject.Find("MessageBox(Clone)");
         Assert.Equal("正在游戏中，退出将扣分，确定退出吗？", box.GetComponent<UIMessagebox>().LabelContent.GetComponent<UILabel>().text);
         UICamera.Notify(box.GetComponent<UIMessagebox>().BtnOk, "OnClick", null);
-        Assert.True(Play(() => Application.loadedLevelName == "Main"), "in the hall");
+        Assert.True(h.Play(() => Application.loadedLevelName == "Main"), "in the hall");
         PlayedRound round = alice.RoundsPlayed.Single();
         Assert.True(round.Score < 0, "the leaver pays");
         Assert.Equal(10000 + round.Score, alice.Score);
@@ -251,12 +228,12 @@ public class RoundJobTests : IDisposable
         int me = DataManager.Instance.GameData.meChairID;
         Func<TableRound> round = () => Table(GameLogic3A.KIND_ID).Round;
         // the hand is back at 25 once the drawn card is played, or the next draw shows it was
-        Assert.True(Play(() => round() != null && round().Draws(me) >= 1), "the user's first draw");
+        Assert.True(h.Play(() => round() != null && round().Draws(me) >= 1), "the user's first draw");
         Assert.True(Within(5, () => round().Draws(me) >= 2 || round().Hand(me).Count == 25), "the drawn card played at once");
         UICamera.Notify(game.mUIBtnTuoGuanCancel, "OnClick", null);
         Assert.False(game.mUITuoGuanPanel.activeSelf);
         int drawn = round().Draws(me);
-        Assert.True(Play(() => round().Draws(me) > drawn), "the next draw");
+        Assert.True(h.Play(() => round().Draws(me) > drawn), "the next draw");
         Assert.False(Within(5, () => round().Hand(me).Count == 25), "the user's turn waits for the user");
     }
 
@@ -269,10 +246,10 @@ public class RoundJobTests : IDisposable
         GameSBGManager game = GameSBGManager.Instance;
         int me = DataManager.Instance.GameData.meChairID;
         Func<TableRound> round = () => Table((int)GameType.SDRSBG).Round;
-        Assert.True(Play(() => round() != null && Hand().Count > 0), "dealt");
+        Assert.True(h.Play(() => round() != null && Hand().Count > 0), "dealt");
         UICamera.Notify(game.mUIBtnTuoGuan, "OnClick", null);
         Assert.True(Within(5, () => round().TuoGuan(me)), "托管 at the server");
-        Assert.True(Play(() => round().Draws(me) >= 1), "the user's first draw");
+        Assert.True(h.Play(() => round().Draws(me) >= 1), "the user's first draw");
         Assert.True(Within(5, () => round().Draws(me) >= 2 || round().Hand(me).Count == 25), "played by the server");
         UICamera.Notify(game.mUIBtnTuoGuanCancel, "OnClick", null);
         Assert.True(Within(5, () => !round().TuoGuan(me)), "托管 cancelled at the server");
@@ -288,15 +265,15 @@ public class RoundJobTests : IDisposable
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
         UILabel tips = game.mUIWaitTips.GetComponent<UILabel>();
-        Assert.True(Play(() => tips.text == "请选择要操作的牌"), "the user's turn");
+        Assert.True(h.Play(() => tips.text == "请选择要操作的牌"), "the user's turn");
         GameObject ten = Hand().First(c => c.GetComponent<ColliderCard>().Value == 0x0A);
         UICamera.Notify(ten, "OnClick", null);
         UICamera.Notify(game.mUIBtnOutCard, "OnClick", null);
-        Assert.True(Play(() => GameObject.Find("OperateGroup(Clone)") != null), "对 offered");
+        Assert.True(h.Play(() => GameObject.Find("OperateGroup(Clone)") != null), "对 offered");
         h.Frames(1);
         Assert.Equal("请稍等。。。", tips.text);
         UICamera.Notify(GameObject.Find("OperateGroup(Clone)"), "OnClick", null);
-        Assert.True(Play(() => tips.text == "请选择要操作的牌"), "the claimer's turn");
+        Assert.True(h.Play(() => tips.text == "请选择要操作的牌"), "the claimer's turn");
         Assert.Equal(1, Table(GameLogic3A.KIND_ID).Round.Claims(0));
     }
 
@@ -308,13 +285,13 @@ public class RoundJobTests : IDisposable
             .Concat(new[] { 0x02, 0x0A, 0x02 }).Concat(Pairs(0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x21, 0x22, 0x23, 0x24, 0x25, 0x26)).ToArray());
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
-        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
+        Assert.True(h.Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the user's turn");
         UICamera.Notify(Hand().First(c => c.GetComponent<ColliderCard>().Value == 0x0A), "OnClick", null);
         UICamera.Notify(game.mUIBtnOutCard, "OnClick", null);
-        Assert.True(Play(() => GameObject.Find("HuOperatePanel(Clone)") != null), "胡 offered");
+        Assert.True(h.Play(() => GameObject.Find("HuOperatePanel(Clone)") != null), "胡 offered");
         h.Frames(1);
         UICamera.Notify(GameObject.Find("HuOperatePanel(Clone)").GetComponent<HuOperatePanelManager>().mBtnHu, "OnClick", null);
-        Assert.True(Play(() => GameObject.Find("SettlementPanel(Clone)") != null), "settled");
+        Assert.True(h.Play(() => GameObject.Find("SettlementPanel(Clone)") != null), "settled");
         SettlementPanelManager panel = GameObject.Find("SettlementPanel(Clone)").GetComponent<SettlementPanelManager>();
         Assert.Equal("alice", panel.labelHuPlayerName.GetComponent<UILabel>().text);
         long[] scores = Table(GameLogic3A.KIND_ID).Round.Scores;
@@ -337,13 +314,13 @@ public class RoundJobTests : IDisposable
         RoundPart.NextDeck = Deck(0x03, 0x03, 0x03, 0x13);
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
-        Assert.True(Play(() => GameObject.Find("CangPanel(Clone)") != null), "四藏 offered");
+        Assert.True(h.Play(() => GameObject.Find("CangPanel(Clone)") != null), "四藏 offered");
         h.Frames(1);
         Assert.Equal((int)GameStatus.GS_CANG, game.mGameStatus);
         UICamera.Notify(GameObject.Find("OperateGroup(Clone)"), "OnClick", null);
-        Assert.True(Play(() => game.mGameStatus == (int)GameStatus.GS_PLAYING), "play begins");
+        Assert.True(h.Play(() => game.mGameStatus == (int)GameStatus.GS_PLAYING), "play begins");
         Assert.Equal(1, Table(GameLogic3A.KIND_ID).Round.Cangs(0));
-        Assert.True(Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the banker discards first");
+        Assert.True(h.Play(() => game.mUIWaitTips.GetComponent<UILabel>().text == "请选择要操作的牌"), "the banker discards first");
     }
 
     [Fact]
@@ -354,14 +331,8 @@ public class RoundJobTests : IDisposable
         Global.changeTableCount = 5;
         UICamera.Notify(game.mUIBtnChangeTableOnTable, "OnClick", null);
         h.Frames(60);
-        Assert.Equal("已连续换桌5次，请完成一盘后再换桌", AlertText());
+        Assert.Equal("已连续换桌5次，请完成一盘后再换桌", Harness.AlertText());
         Assert.Equal("Game", Application.loadedLevelName);
         Assert.NotNull(h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 0).FindUser(alice.UserID).Table);
-    }
-
-    static string AlertText()
-    {
-        GameObject alert = GameObject.Find("AlertPrefab(Clone)");
-        return alert == null ? null : alert.GetComponent<AlertController>().alertContent.text;
     }
 }

@@ -28,10 +28,7 @@ public class TableJobTests : IDisposable
         PlayerPrefs.SetString("username", name);
         PlayerPrefs.SetString("password", "secret1");
         h.Load("Login");
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.listGameServer.Count > 0
-            && DataManager.Instance.UserData.UserPropBox != null), "in the hall, the prop box counted");
-        // the hall's pages have started (wired their buttons)
-        h.Frames(1);
+        Assert.True(h.InHall(() => DataManager.Instance.UserData.UserPropBox != null), "in the hall, the prop box counted");
         return account;
     }
 

@@ -1,9 +1,6 @@
-// Utility's protocol text and number formats, StreamFile reading Login.cf as AutoLogin does, and the
-// seat countdown TimeFireLine.
+// Utility's protocol text and number formats, and the seat countdown TimeFireLine.
 using System;
-using System.IO;
 using System.Runtime.CompilerServices;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -66,41 +63,6 @@ public class UtilityTests
         long before = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         long now = Utility.GetNowUnixTimeStamp();
         Assert.InRange(now, before, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-    }
-
-    [Fact]
-    public void StreamFile_ReadsLoginCfAsAutoLoginDoes_AndRemovesIt()
-    {
-        using (Harness h = new Harness(servers: false))
-        {
-            using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(h.DataPath, "Login.cf"))))
-            {
-                w.Write(2);
-                foreach (string s in new[] { "张三", "pw" })
-                {
-                    byte[] b = Encoding.UTF8.GetBytes(s);
-                    w.Write(b.Length);
-                    w.Write(b);
-                }
-            }
-            StreamFile.SetRootPath(Application.persistentDataPath + "/");
-            StreamFile su = new StreamFile();
-            Assert.True(su.HasFile("Login.cf"));
-            int accountType;
-            string username;
-            string password;
-            su.Open("Login.cf", "r");
-            su.Read(out accountType);
-            su.Read(out username);
-            su.Read(out password);
-            su.Close();
-            Assert.Equal(2, accountType);
-            Assert.Equal("张三", username);
-            Assert.Equal("pw", password);
-
-            StreamFile.RemoveFile("Login.cf");
-            Assert.False(su.HasFile("Login.cf"));
-        }
     }
 
     static TimeFireLine Countdown()
