@@ -1,5 +1,5 @@
-// Stand-in for the match prefabs and scenes, which are not in the project: the parts that are more than one
-// script on a root (the match group's two room buttons, the match table's arrays of seats).
+// Stand-in for the match prefabs, which are not in the project: the parts that are more than one script on a
+// root (the match group's two room buttons).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,13 +10,5 @@ public static class MatchPrefabs
     {
         Scenes.Add(Scenes.Child(group, "TimedMatch", null), "MatchRoomItemManager", new Dictionary<string, object> { { "serverType", 4 } });
         Scenes.Add(Scenes.Child(group, "KnockoutMatch", null), "MatchRoomItemManager", new Dictionary<string, object> { { "serverType", 16 } });
-    }
-
-    /// <summary>The MatchWait scene: the match loading screen, which waits for the next table and shows the ribbon.</summary>
-    public static void BuildMatchWait()
-    {
-        GameObject wait = Scenes.Root("MatchWait");
-        Scenes.Add(wait, "MatchLoadingManager");
-        Scenes.Activate(Scenes.Root("UI Root"), wait);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's EventDelegate (Unity UI plug-in): a callback set in the inspector, either a
-// method name on a target script or a code delegate, run in lists (tween onFinished, button onClick...).
+// Stand-in for NGUI's EventDelegate (Unity UI plug-in): a callback set in the inspector, a method name on a
+// target script, run in lists (a button's onClick).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,27 +12,9 @@ public class EventDelegate
     public MonoBehaviour target;
     public string methodName;
 
-    Callback mCallback;
-
-    public EventDelegate(Callback call)
-    {
-        mCallback = call;
-    }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     // Calls the delegate; returns false when it has nothing to call.
     public bool Execute()
     {
-        if (mCallback != null)
-        {
-            mCallback();
-            return true;
-        }
         if (target == null || string.IsNullOrEmpty(methodName))
         {
             return false;

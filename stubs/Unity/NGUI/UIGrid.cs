@@ -1,20 +1,10 @@
-// Stand-in for NGUI's UIGrid (Unity UI plug-in): lays its children out in rows/columns of fixed-size cells.
+// Stand-in for NGUI's UIGrid (Unity UI plug-in): lays its active children out in one row of fixed-size cells.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
+    const float CellWidth = 200f;
 
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    // Cells per row (Horizontal) or per column (Vertical); 0 puts every child on one line.
-    public int maxPerLine;
-    public bool hideInactive = true;
     // Set to lay the children out on the next Update.
     public bool repositionNow;
 
@@ -32,7 +22,7 @@ public class UIGrid : MonoBehaviour
         }
     }
 
-    // Places the children in child order: x grows right, y grows down (negative), z is kept.
+    // Places the children in child order: x grows right, y is 0, z is kept.
     public void Reposition()
     {
         repositionNow = false;
@@ -41,21 +31,11 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            if (hideInactive && !child.gameObject.activeSelf)
+            if (!child.gameObject.activeSelf)
             {
                 continue;
             }
-            int line = maxPerLine > 0 ? index / maxPerLine : 0;
-            int cell = maxPerLine > 0 ? index % maxPerLine : index;
-            float z = child.localPosition.z;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                child.localPosition = new Vector3(cellWidth * cell, -cellHeight * line, z);
-            }
-            else
-            {
-                child.localPosition = new Vector3(cellWidth * line, -cellHeight * cell, z);
-            }
+            child.localPosition = new Vector3(CellWidth * index, 0f, child.localPosition.z);
             index++;
         }
     }

@@ -1,20 +1,15 @@
 // Stand-in for NGUI's UITweener (Unity UI plug-in): base of the tweens. While enabled it moves its factor
-// from 0 to 1 (forward) or 1 to 0 (reverse) over `duration` seconds of frames, after `delay`; at the end it
-// applies the end value, disables itself and runs onFinished.
-using System.Collections.Generic;
+// from 0 to 1 (forward) or 1 to 0 (reverse) over `duration` seconds of frames; at the end it applies the end
+// value and disables itself.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public float delay;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     // +1 forward, -1 reverse.
     float mDirection = 1f;
-    bool mStarted;
-    float mDelayLeft;
 
     public void PlayForward()
     {
@@ -26,7 +21,7 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    public void Play(bool forward)
+    void Play(bool forward)
     {
         mDirection = forward ? 1f : -1f;
         enabled = true;
@@ -34,30 +29,13 @@ public abstract class UITweener : MonoBehaviour
 
     protected virtual void Update()
     {
-        float dt = Time.deltaTime;
-        if (!mStarted)
-        {
-            mStarted = true;
-            mDelayLeft = delay;
-        }
-        if (mDelayLeft > 0f)
-        {
-            mDelayLeft -= dt;
-            if (mDelayLeft > 0f)
-            {
-                return;
-            }
-            dt = -mDelayLeft;
-        }
-        float step = duration > 0f ? dt / duration : 1f;
+        float step = duration > 0f ? Time.deltaTime / duration : 1f;
         mFactor = System.Math.Clamp(mFactor + step * mDirection, 0f, 1f);
         Sample(mFactor);
         bool finished = mDirection > 0f ? mFactor >= 1f : mFactor <= 0f;
         if (finished)
         {
-            mStarted = false;
             enabled = false;
-            EventDelegate.Execute(onFinished);
         }
     }
 

@@ -8,10 +8,4 @@ public class UIWidget : MonoBehaviour
     public int height = 100;
     public Color color = new Color(1f, 1f, 1f, 1f);
     public int depth;
-
-    public float alpha
-    {
-        get { return color.a; }
-        set { color.a = value; }
-    }
 }

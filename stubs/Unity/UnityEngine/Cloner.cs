@@ -73,7 +73,6 @@ namespace UnityEngine
             GameObject dst = new GameObject(src.name);
             made.Add(dst);
             dst.tag = src.tag;
-            dst.layer = src.layer;
             dst._activeSelf = src._activeSelf;
             dst._transform.CopyLocal(src._transform);
             map[src] = dst;

@@ -232,9 +232,7 @@ namespace UnityEngine
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb != null)
                     {
-                        Scheduler.StopAll(mb);
-                        Scheduler.CancelInvoke(mb, null);
-                        _behaviours.Remove(mb);
+                        Forget(mb);
                     }
                 }
             }
@@ -301,6 +299,14 @@ namespace UnityEngine
                 Messages.CallMessage(mb, "OnDisable");
             }
             Scheduler.StopAll(mb);
+        }
+
+        // The behaviour stops running: its coroutines and invokes end, Update no longer reaches it.
+        static void Forget(MonoBehaviour mb)
+        {
+            Scheduler.StopAll(mb);
+            Scheduler.CancelInvoke(mb, null);
+            _behaviours.Remove(mb);
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -396,9 +402,7 @@ namespace UnityEngine
                 {
                     Messages.CallMessage(mb, "OnDestroy");
                 }
-                Scheduler.StopAll(mb);
-                Scheduler.CancelInvoke(mb, null);
-                _behaviours.Remove(mb);
+                Forget(mb);
             }
             if (c._gameObject != null)
             {
@@ -452,9 +456,7 @@ namespace UnityEngine
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb != null)
                     {
-                        Scheduler.StopAll(mb);
-                        Scheduler.CancelInvoke(mb, null);
-                        _behaviours.Remove(mb);
+                        Forget(mb);
                     }
                     c._destroyed = true;
                 }

@@ -61,8 +61,6 @@ namespace UnityEngine
             set { _tag = value; }
         }
 
-        public int layer { get; set; }
-
         public bool activeSelf
         {
             get { return _activeSelf; }
@@ -165,18 +163,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-            {
-                if (c.GetType().Name == type && !c._destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -207,64 +193,14 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        public void SendMessage(string methodName)
-        {
-            Messages.Send(this, methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.Send(this, methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Messages.Send(this, methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            Messages.Broadcast(this, methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            Messages.Broadcast(this, methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, parameter, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            Messages.Upwards(this, methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            Messages.Upwards(this, methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            Messages.Upwards(this, methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            Messages.Upwards(this, methodName, value, options);
         }
 
         // ---- lookup ----
@@ -277,13 +213,6 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return EngineLoop.FindWithTag(tag);
-        }
-
-        // ---- shortcuts (Unity 4) ----
-
-        public Camera camera
-        {
-            get { return GetComponent<Camera>(); }
         }
     }
 

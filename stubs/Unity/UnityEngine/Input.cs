@@ -32,7 +32,6 @@ namespace UnityEngine
     public static class Input
     {
         static readonly object _lock = new object();
-        static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
         static readonly bool[] _mouseDown = new bool[3];
         static readonly bool[] _mouseUp = new bool[3];
@@ -106,25 +105,6 @@ namespace UnityEngine
             }
         }
 
-        // The key is held (true; GetKeyDown is true during the next frame) or released (false).
-        public static void SetKey(KeyCode key, bool held)
-        {
-            lock (_lock)
-            {
-                if (held)
-                {
-                    if (_held.Add(key))
-                    {
-                        _down.Add(key);
-                    }
-                }
-                else
-                {
-                    _held.Remove(key);
-                }
-            }
-        }
-
         // The mouse button goes down; GetMouseButtonDown is true during the next frame.
         public static void SetMouseButtonDown(int button)
         {
@@ -140,14 +120,6 @@ namespace UnityEngine
             lock (_lock)
             {
                 _mouseUp[button] = true;
-            }
-        }
-
-        public static void SetMousePosition(Vector3 position)
-        {
-            lock (_lock)
-            {
-                _mousePosition = position;
             }
         }
 
@@ -181,7 +153,6 @@ namespace UnityEngine
             lock (_lock)
             {
                 EndFrame();
-                _held.Clear();
                 _mousePosition = Vector3.zero;
             }
         }

@@ -159,34 +159,5 @@ namespace UnityEngine
         {
             Require(Deliver(go, name, value), name, options);
         }
-
-        internal static void Broadcast(GameObject go, string name, object value, SendMessageOptions options)
-        {
-            Require(BroadcastTree(go, name, value), name, options);
-        }
-
-        static int BroadcastTree(GameObject go, string name, object value)
-        {
-            if (go == null || !go.activeInHierarchy)
-            {
-                return 0;
-            }
-            int count = Deliver(go, name, value);
-            foreach (Transform child in go._transform._children.ToArray())
-            {
-                count += BroadcastTree(child.gameObject, name, value);
-            }
-            return count;
-        }
-
-        internal static void Upwards(GameObject go, string name, object value, SendMessageOptions options)
-        {
-            int count = 0;
-            for (Transform t = go._transform; t != null; t = t._parent)
-            {
-                count += Deliver(t.gameObject, name, value);
-            }
-            Require(count, name, options);
-        }
     }
 }

@@ -80,19 +80,14 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        // Destroy: takes effect at the end of the frame (or t seconds later), then OnDestroy runs.
+        // Destroy: takes effect at the end of the frame, then OnDestroy runs.
         public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj))
             {
                 return;
             }
-            EngineLoop.ScheduleDestroy(obj, t);
+            EngineLoop.ScheduleDestroy(obj, 0f);
         }
 
         public static void DestroyImmediate(Object obj)

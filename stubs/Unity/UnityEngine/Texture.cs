@@ -51,15 +51,10 @@ namespace UnityEngine
             return true;
         }
 
-        public byte[] EncodeToPNG()
-        {
-            return _bytes != null ? (byte[])_bytes.Clone() : BlankPng(width, height);
-        }
-
         // The loaded bytes; a blank texture gives a blank PNG (LoadImage reads either).
         public byte[] EncodeToJPG()
         {
-            return EncodeToPNG();
+            return _bytes != null ? (byte[])_bytes.Clone() : BlankPng(width, height);
         }
 
         // There is no screen to read from: the texture stays blank.

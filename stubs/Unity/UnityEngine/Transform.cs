@@ -25,11 +25,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent || p == this)
@@ -217,11 +212,6 @@ namespace UnityEngine
         }
 
         // ---- moves ----
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(xAngle, yAngle, zAngle, Space.Self);
-        }
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
         {

@@ -34,18 +34,6 @@ namespace UnityEngine
             Start(form.data, form.headers);
         }
 
-        public WWW(string url, byte[] postData)
-        {
-            _url = url;
-            Start(postData ?? new byte[0], null);
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            _url = url;
-            Start(postData ?? new byte[0], headers);
-        }
-
         public bool isDone
         {
             get { return _done; }
