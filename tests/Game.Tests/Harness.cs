@@ -19,6 +19,8 @@ public sealed class Harness : IDisposable
     public Harness(bool servers = true)
     {
         EngineLoop.Reset();
+        // A fresh process: a test that left a table before the hall came up left this set, and the hall would open on the rooms.
+        Global.isExitRoom = false;
         DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataPath);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
