@@ -45,6 +45,8 @@ public class IOSBridge : MonoBehaviour   //互相调用
             {
                 string str1 = "name=" + username;
                 Debug.Log("---互相调用---" + str1);
+                LoginManager.Instance.username = username;
+                LoginManager.Instance.password = userpwd;
                 SocketManage.Instance.ConnectLoginServer();
                 SendUtilsPlatform.SendLoginCmd(this.username, MD5Tool.Encrypt(userpwd).ToString());
             }

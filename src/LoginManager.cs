@@ -67,13 +67,6 @@ public class LoginManager : MonoBehaviour {
             }
 
         }
-        if (Global.isLogin == true)
-        {
-            Debug.Log("---互相调用-----");
-            Global.isLogin = false;
-            SocketManage.Instance.ConnectLoginServer();
-            SendUtilsPlatform.SendLoginCmd(Global.ExchangeName, MD5Tool.Encrypt(Global.ExchangePwd).ToString());
-        }
     }
     public void CheckVersion()
     {
@@ -341,6 +334,12 @@ public class LoginManager : MonoBehaviour {
         {
             username = PlayerPrefs.GetString("username");
             password = PlayerPrefs.GetString("password");
+        }
+        if (Global.isLogin == true)  //互相调用: the account handed over, once the new managers are up
+        {
+            Global.isLogin = false;
+            username = Global.ExchangeName;
+            password = Global.ExchangePwd;
         }
         Debug.Log("username:" + username);
 

@@ -31,6 +31,13 @@ public class LoginJobTests : IDisposable
         return h.Servers.Accounts.Create("alice", "secret1");
     }
 
+    /// <summary>Waits until the hall is up as this user, with its score request answered.</summary>
+    void InHallAs(string name)
+    {
+        Assert.True(h.InHall(() => DataManager.Instance.UserData.username == name
+            && h.Log.Contains("[login] user score of " + name + ": score")));
+    }
+
     [Fact]
     public void BootRunsTheManagerChecksAndTheVersionCheck()
     {
@@ -131,23 +138,24 @@ public class LoginJobTests : IDisposable
         Alice();
         h.Boot();
         GameObject.Find("UnityIOSBridge").SendMessage("Callback", "name=alice&pwd=secret1");
-        Assert.True(h.InHall());
-        Assert.Equal("alice", DataManager.Instance.UserData.username);
+        InHallAs("alice");
+        // kept for the next start to log in by itself
+        Assert.Equal("secret1", PlayerPrefs.GetString("password"));
     }
 
     [Fact]
     public void TheIosBridgeOffersToSwitchWhenAnotherUserIsInTheHall()
     {
         Alice();
+        h.Servers.Accounts.Create("bob", "secret2");
         h.ToHall("alice", "secret1");
         GameObject.Find("UnityIOSBridge").SendMessage("Callback", "name=bob&pwd=secret2");
         GameObject box = GameObject.Find("MessageBox(Clone)");
         Assert.Equal("你的账号不同，是否切换？", box.GetComponent<UIMessagebox>().LabelContent.GetComponent<UILabel>().text);
         h.Frames(1);
         UICamera.Notify(box.GetComponent<UIMessagebox>().BtnOk, "OnClick", null);
-        // The new login screen logs in with the name the bridge handed over.
-        Assert.True(h.Until(() => Application.loadedLevelName == "Login" && !Global.isLogin));
-        Assert.Equal("bob", Global.ExchangeName);
+        // The new login screen logs in with the account the bridge handed over.
+        InHallAs("bob");
     }
 
     [Fact]
