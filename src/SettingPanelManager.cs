@@ -39,6 +39,7 @@ public class SettingPanelManager : MonoBehaviour
     private void SelectBtn(GameObject go)
     {
         SocketManage.Instance.CloseSoket();  //关闭socket连接
+        PlayerPrefs.SetString("password", "");  //忘记密码，由下一个用户输入
         NGUITools.Destroy(GameObject.Find("Manager"));     //清除数据管理对象
         NGUITools.Destroy(GameObject.Find("MsgPanel"));      //清除聊天面板
         // LoadLevel is called before the Global flags are reset, so the resets still run within

@@ -182,11 +182,10 @@ public class LoginJobTests : IDisposable
         h.Frames(1);
         UICamera.Notify(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn, "OnClick", null);
         Assert.True(h.Until(() => Application.loadedLevelName == "Login" && LoginManager.Instance != null));
-        // The saved credentials log alice in again by themselves, as in the game; forget them to type bob's.
-        PlayerPrefs.SetString("password", "");
         Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
+        Assert.False(LoginManager.Instance.loadingPanel.activeSelf, "alice is not logged in again by herself");
         Harness.TypeLogin("bob", "secret2");
-        Assert.True(h.Until(() => Application.loadedLevelName == "Main" && DataManager.Instance.UserData.username == "bob"));
+        InHallAs("bob");
     }
 
     [Fact]

@@ -157,8 +157,6 @@ public class RegisterJobTests : IDisposable
         h.Frames(1);
         Harness.Click(GameObject.Find("SettingPanel(Clone)").GetComponent<SettingPanelManager>().selectbtn);
         Assert.True(h.Until(() => Application.loadedLevelName == "Login" && LoginManager.Instance != null));
-        // forget the saved credentials, which would log the guest in by themselves
-        PlayerPrefs.SetString("password", "");
         Assert.True(h.Until(() => GameObject.Find("LoadRes") == null));
         Harness.Click(LoginManager.Instance.btnTry);
         Assert.True(h.Until(() => Application.loadedLevelName == "Main" && h.Log.Split("/webservice/RegGuest.aspx").Length == 3));
