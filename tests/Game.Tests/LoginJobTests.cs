@@ -159,6 +159,15 @@ public class LoginJobTests : IDisposable
     }
 
     [Fact]
+    public void WechatSignInRefusedShowsTheAlert()
+    {
+        h.Boot();
+        Harness.Click(LoginManager.Instance.btnWechat);
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        Assert.Equal("微信登录失败", Harness.AlertText());
+    }
+
+    [Fact]
     public void TheServersHeartbeatKeepsTheLinkAliveAndItsCloseEndsInAnAlert()
     {
         Alice();

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.AndroidJavaClass/AndroidJavaObject (Unity's bridge to the Android activity).
 // This machine has no Android activity: each call the scripts make is answered plainly, and where
 // native code would answer through UnitySendMessage, the answer goes (on the next frame) to the
-// object carrying AndroidCallback: payments come back unpaid, WeChat sign-in is refused, TakePhoto
-// gives a blank picture, installedAPK is false.
+// object carrying AndroidCallback: payments come back unpaid, WeChat sign-in is refused (ShowAlert),
+// TakePhoto gives a blank picture, installedAPK is false.
 using System;
 using System.IO;
 
@@ -74,8 +74,9 @@ namespace UnityEngine
                     Answer("onPaymentCallBack", "充值失败");
                     return null;
                 case "WechatCall":
-                    // No WeChat app: sign-in refused; the scripts listen for no answer.
+                    // No WeChat app: sign-in refused, told to the user through AndroidCallback.ShowAlert.
                     Debug.Log("Android call " + shown + ": no WeChat here, sign-in refused");
+                    Answer("ShowAlert", "微信登录失败");
                     return null;
                 case "TakePhoto":
                     // No camera or gallery: a blank picture is saved where the native side saves one.
