@@ -72,6 +72,8 @@ public class SetPassword : MonoBehaviour
             {
                 DataManager.Instance.UserData.tourist = 1;
             }
+            DataManager.Instance.UserData.password = iptOkpassword.value;
+            PlayerPrefs.SetString("password", iptOkpassword.value);
             UIManage.Instance.ShowAlert(string.Empty, "修改成功!", true, "确定", null);
             UIManage.Instance.HidePanel(this.gameObject);
         }

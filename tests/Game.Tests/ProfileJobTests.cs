@@ -188,6 +188,11 @@ public class ProfileJobTests : IDisposable
         Assert.True(h.Until(() => DataManager.Instance.UserData.tourist == 1));
         Assert.Equal(MD5Tool.Encrypt("newpw1"), guest.PasswordMD5);
         Assert.Equal(1, guest.AccountType);
+        Assert.Equal("newpw1", PlayerPrefs.GetString("password"));
+        // later requests carry the new password: the head's wealth refresh is answered
+        guest.Score = 6000;
+        OpenProfile();
+        Assert.True(h.Until(() => DataManager.Instance.UserData.gameScore == 6000));
     }
 
     [Fact]
