@@ -119,7 +119,7 @@ public class SRRoomManager : MonoBehaviour
     //更新按钮回调
     void Callback_btn_Update(GameObject bt)
     {
-
+        ShowTableList();
     }
 
 

@@ -246,11 +246,13 @@ public class RoomJobTests : IDisposable
     {
         GameRoom room = h.Servers.GameRoom.FindRoom(GameLogic3A.KIND_ID, 1);
         Account bob = h.Servers.Accounts.Create("bob", "secret2");
+        Account carol = h.Servers.Accounts.Create("carol", "secret3");
         using (SitElsewhere(room, bob, "secret2", 3, "pw1"))
+        using (SitElsewhere(room, carol, "secret3", 5, ""))
         {
-            Assert.True(h.Until(() => room.Tables[3].Locked));
+            Assert.True(h.Until(() => room.Tables[3].Locked && room.Tables[5].SeatedCount == 1));
             ToPrivateRoom();
-            SRRoomItem row = Assert.Single(TableRows());
+            SRRoomItem row = TableRows().Single(r => r.tableData.Number == 3);
             Assert.Equal("4", row.TableID.GetComponent<UILabel>().text);
             Assert.Equal("room_lock_logo", row.LockLogo.GetComponent<UISprite>().spriteName);
 
@@ -258,6 +260,9 @@ public class RoomJobTests : IDisposable
             UICamera.Notify(SRRoomManager.Instance.btn_Search, "OnClick", null);
             h.Frames(1);
             Assert.Equal(3, Assert.Single(TableRows()).tableData.Number);
+            // the refresh button lists the tables again
+            UICamera.Notify(SRRoomManager.Instance.btn_Update, "OnClick", null);
+            Assert.Equal(2, TableRows().Length);
 
             UICamera.Notify(SRRoomManager.Instance.btn_Create, "OnClick", null);
             h.Frames(1);
