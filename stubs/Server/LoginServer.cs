@@ -20,15 +20,16 @@ namespace Server
         /// <summary>Text of the logon error (unknown account or wrong password).</summary>
         public const string LogonErrorText = "帐号不存在或密码错误，请重新输入！";
 
-        /// <summary>The shop list 130/1: props 1001-1005 priced in coins, VIP cards 1100-1102 in ingots.</summary>
+        /// <summary>The shop list 130/1: props 1001-1005 priced in coins, with the client's own prices and charm
+        /// (SurePropCount.Update, charmAnim.SetInfo); VIP cards 1100-1102 in ingots.</summary>
         public static readonly int[][] ShopProps =
         {
             // wPropID, gold, nIngot, nCharm
-            new int[] { 1001, 1000, 0, 1 },
-            new int[] { 1002, 1000, 0, 1 },
-            new int[] { 1003, 1000, 0, -1 },
-            new int[] { 1004, 2000, 0, -2 },
-            new int[] { 1005, 5000, 0, 0 },
+            new int[] { 1001, 500, 0, 1 },
+            new int[] { 1002, 1000, 0, 3 },
+            new int[] { 1003, 500, 0, -1 },
+            new int[] { 1004, 1000, 0, -3 },
+            new int[] { 1005, 20000, 0, 0 },
             new int[] { 1100, 0, 10, 0 },
             new int[] { 1101, 0, 30, 0 },
             new int[] { 1102, 0, 300, 0 },

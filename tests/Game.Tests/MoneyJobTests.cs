@@ -209,7 +209,7 @@ public class MoneyJobTests : IDisposable
     {
         Hall(10000, 0);
         GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
-        Assert.Equal("1000", props[0].GetComponent<ShopPropItem>().GoldCount.text);
+        Assert.Equal("500", props[0].GetComponent<ShopPropItem>().GoldCount.text);
         Harness.Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
         Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
@@ -217,21 +217,21 @@ public class MoneyJobTests : IDisposable
         Harness.Click(count.btn_add);
         Harness.Click(count.btn_buy);
         Assert.True(Alert("恭喜你!道具购买成功"));
-        Assert.True(h.Until(() => Global.RoseCount == 2 && HallCoins() == "8000"));
+        Assert.True(h.Until(() => Global.RoseCount == 2 && HallCoins() == "9000"));
         Assert.Equal(2, alice.Props[1001]);
     }
 
     [Fact]
     public void J43APurchaseWithTooFewCoinsIsRefused()
     {
-        Hall(1500, 0);
+        Hall(700, 0);
         GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
         Harness.Click(props[0].GetComponent<ShopPropItem>().btn);
         PropCount count = null;
         Assert.True(h.Until(() => (count = Find<PropCount>()) != null));
         h.Frames(1);
         // The coins were spent elsewhere since the login: the server refuses.
-        alice.Score = 500;
+        alice.Score = 400;
         Harness.Click(count.btn_buy);
         Assert.True(Alert("你的道具购买失败了！"));
         Assert.False(alice.Props.ContainsKey(1001));
@@ -240,7 +240,7 @@ public class MoneyJobTests : IDisposable
         Harness.Click(count.btn_buy);
         Harness.Click(MessageBox("对不起！你的金币不足快去充值吧").BtnOk);
         Assert.True(Find<PayManager>().panels[0].activeSelf);
-        Assert.Equal(500, alice.Score);
+        Assert.Equal(400, alice.Score);
     }
 
     [Fact]
@@ -320,25 +320,37 @@ public class MoneyJobTests : IDisposable
         Harness.Click(All<RoomItemManager>().First(r => r.vo.kindID == GameLogic3A.KIND_ID && r.serverType == 2 && !r.tailor && !r.match).gameObject);
         Assert.True(h.Until(() => Application.loadedLevelName == "Game" && DataManager.Instance.GameData.playersByChairID.Count == 3));
         h.Frames(2);
-        // The gift panel of a tablemate, then its buy button.
-        Harness.Click(GameObject.Find("PlayerGroup/Player2/Head/HeadImg/btnHeadImage"));
-        PropManager gifts = null;
-        Assert.True(h.Until(() => (gifts = Find<PropManager>()) != null));
-        h.Frames(1);
-        Harness.Click(gifts.btn_BuyProp);
-        GameBuyProp shop = null;
-        Assert.True(h.Until(() => (shop = Find<GameBuyProp>()) != null));
-        h.Frames(1);
-        Harness.Click(shop.btn_Prop1);
-        SurePropCount count = null;
-        Assert.True(h.Until(() => (count = Find<SurePropCount>()) != null));
-        h.Frames(1);
         int roses = Global.RoseCount;
-        Harness.Click(count.btn_add);
-        Harness.Click(count.btn_buy);
-        Assert.True(Alert("恭喜你道具购买成功"));
+        int bombs = Global.BombCount;
+        // Two roses, then a bomb: each from a tablemate's gift panel, its buy button and the prop's slot.
+        foreach (bool rose in new[] { true, false })
+        {
+            Harness.Click(GameObject.Find("PlayerGroup/Player2/Head/HeadImg/btnHeadImage"));
+            PropManager gifts = null;
+            Assert.True(h.Until(() => (gifts = Find<PropManager>()) != null));
+            h.Frames(1);
+            Harness.Click(gifts.btn_BuyProp);
+            GameBuyProp shop = null;
+            Assert.True(h.Until(() => (shop = Find<GameBuyProp>()) != null));
+            h.Frames(1);
+            Harness.Click(rose ? shop.btn_Prop1 : shop.btn_Prop4);
+            SurePropCount count = null;
+            Assert.True(h.Until(() => (count = Find<SurePropCount>()) != null));
+            h.Frames(1);
+            if (rose)
+            {
+                Harness.Click(count.btn_add);
+            }
+            Harness.Click(count.btn_buy);
+            Assert.True(h.Until(() => count == null));
+        }
+        Assert.Equal("恭喜你道具购买成功", Harness.AlertText());
         Assert.Equal(roses + 2, Global.RoseCount);
+        Assert.Equal(bombs + 1, Global.BombCount);
         Assert.Equal(2, alice.Props[1001]);
+        Assert.Equal(1, alice.Props[1004]);
+        // the box shown is the box in the store
         Assert.Equal(3000, alice.BankGold);
+        Assert.Equal(alice.BankGold, DataManager.Instance.UserData.BankGold);
     }
 }
