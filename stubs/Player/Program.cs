@@ -79,6 +79,8 @@ public static class Program
             float step = 1f / Math.Max(1, Application.targetFrameRate);
             TimeSpan start = clock.Elapsed;
             EngineLoop.RunFrame(step);
+            // what the frame made starts before the taps reach it
+            EngineLoop.RunStarts();
             if (login != null && Scenes.TypeLogin(login[0], login[1]))
             {
                 login = null;

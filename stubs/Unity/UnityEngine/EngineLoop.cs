@@ -77,19 +77,7 @@ namespace UnityEngine
                         RefreshActive(go);
                     }
                 }
-                foreach (MonoBehaviour mb in _behaviours.ToArray())
-                {
-                    if (!mb._started && Runnable(mb))
-                    {
-                        mb._started = true;
-                        object r = Messages.CallMessage(mb, "Start");
-                        IEnumerator routine = r as IEnumerator;
-                        if (routine != null && !mb._destroyed)
-                        {
-                            Scheduler.StartCoroutine(mb, routine);
-                        }
-                    }
-                }
+                RunStarts();
                 RunMessage("Update");
                 Scheduler.RunInvokes();
                 Scheduler.RunCoroutines(false);
@@ -103,6 +91,25 @@ namespace UnityEngine
             finally
             {
                 _inFrame = false;
+            }
+        }
+
+        // Start of the scripts that have not started. The Player also calls it before its input step, as
+        // Unity starts new objects before the frame's input reaches them.
+        public static void RunStarts()
+        {
+            foreach (MonoBehaviour mb in _behaviours.ToArray())
+            {
+                if (!mb._started && Runnable(mb))
+                {
+                    mb._started = true;
+                    object r = Messages.CallMessage(mb, "Start");
+                    IEnumerator routine = r as IEnumerator;
+                    if (routine != null && !mb._destroyed)
+                    {
+                        Scheduler.StartCoroutine(mb, routine);
+                    }
+                }
             }
         }
 
