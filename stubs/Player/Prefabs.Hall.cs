@@ -166,7 +166,11 @@ public static partial class Prefabs
     static GameObject SettingPanel()
     {
         GameObject root = new GameObject("SettingPanel");
-        Scenes.Add(root, "SettingPanelManager");
+        SettingPanelManager switches = (SettingPanelManager)Scenes.Add(root, "SettingPanelManager");
+        foreach (GameObject go in new[] { switches.musicbtnonoff, switches.soundbtnonoff, switches.m_goCardSelectBtn })
+        {
+            Switch(go.GetComponent<UIOnOffSwitchButton>());
+        }
         string[] tabs = { "Setting", "Problem", "Feedback", "About" };
         GameObject[] buttons = new GameObject[tabs.Length];
         for (int i = 0; i < tabs.Length; i++)
@@ -190,13 +194,24 @@ public static partial class Prefabs
         }
         Scenes.Add(feedback, "FeedbackManager", feedbackRefs);
         GameObject about = Scenes.Child(root, "aboutpanel", null);
+        // AboutManager's tabs and their panels (each with its AboutItem text list), the version labels beside them
+        string[] aboutTabs = { "explain", "privacy", "agreement", "declaration" };
         Dictionary<string, object> aboutRefs = new Dictionary<string, object>();
-        foreach (string tab in new[] { "explain", "privacy", "agreement", "declaration" })
+        Dictionary<string, object> textRefs = new Dictionary<string, object>();
+        GameObject[] aboutButtons = new GameObject[aboutTabs.Length];
+        GameObject[] aboutPanels = new GameObject[aboutTabs.Length];
+        for (int i = 0; i < aboutTabs.Length; i++)
         {
-            aboutRefs.Add(tab, Scenes.Child(about, tab, typeof(UISprite)));
+            aboutButtons[i] = Scenes.Child(about, aboutTabs[i], typeof(UISprite));
+            aboutPanels[i] = Scenes.Child(about, aboutTabs[i] + "Panel", null);
+            aboutRefs.Add(aboutTabs[i], aboutButtons[i]);
+            aboutRefs.Add(aboutTabs[i] + "Panel", aboutPanels[i]);
+            textRefs.Add(aboutTabs[i] + "_textlist", Scenes.Child(aboutPanels[i], aboutTabs[i] + "_textlist", typeof(UITextList)).GetComponent<UITextList>());
         }
+        aboutRefs.Add("btnGroup", aboutButtons);
+        aboutRefs.Add("panelGroup", aboutPanels);
         Scenes.Add(about, "AboutManager", aboutRefs);
-        Scenes.Add(about, "AboutItem");
+        Scenes.Add(about, "AboutItem", textRefs);
         GameObject[] panels = { setting, problem, feedback, about };
         Scenes.Add(root, "SettingManager", new Dictionary<string, object>
         {
@@ -210,5 +225,14 @@ public static partial class Prefabs
             panels[i].SetActive(false);
         }
         return root;
+    }
+
+    // the switch shows "on" at first; its knob's tween waits for a tap and calls OnTweenFinished when it ends
+    static void Switch(UIOnOffSwitchButton button)
+    {
+        button.background.GetComponent<UISprite>().spriteName = "set_btn_switch_on";
+        TweenPosition tween = button.switchButton.GetComponent<TweenPosition>();
+        tween.enabled = false;
+        tween.onFinished.Add(new EventDelegate { target = button, methodName = "OnTweenFinished" });
     }
 }

@@ -31,6 +31,14 @@ public static partial class Prefabs
         }
     }
 
+    // ChoosePayMethod shows the pay mask while an order is out; AndroidCallback hides it by its name, "mask"
+    static void FillChoosePayMethod(GameObject go)
+    {
+        GameObject mask = go.GetComponent<ChoosePayMethod>().PayMask;
+        mask.name = "mask";
+        mask.SetActive(false);
+    }
+
     // ExchangeManager: the prizes and the records, shown by its Start
     static void FillExchangePanel(GameObject go)
     {

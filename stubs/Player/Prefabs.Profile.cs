@@ -58,11 +58,14 @@ public static partial class Prefabs
             groups[i] = Scenes.Child(root, panels[i], null);
             refs.Add(panels[i], groups[i]);
         }
-        Scenes.Child(buttons[0], "bginfo", typeof(UISprite));
-        Scenes.Child(buttons[3], "bgid", typeof(UISprite));
-        Scenes.Child(buttons[4], "bglog", typeof(UISprite));
-        Scenes.Child(buttons[5], "bgTeq", typeof(UISprite));
-        refs.Add("btnGroup", buttons);
+        // the highlights MsgBtnClose sets and btnGroup clears: the info tab's lit, as it opens first
+        GameObject[] highlights =
+        {
+            Scenes.Child(buttons[0], "bginfo", typeof(UISprite)), Scenes.Child(buttons[3], "bgid", typeof(UISprite)),
+            Scenes.Child(buttons[4], "bglog", typeof(UISprite)), Scenes.Child(buttons[5], "bgTeq", typeof(UISprite)),
+        };
+        highlights[0].GetComponent<UISprite>().spriteName = "com_bg_menubt";
+        refs.Add("btnGroup", highlights);
         refs.Add("panelGroup", groups);
         for (int i = 0; i < tabs.Length; i++)
         {

@@ -13,6 +13,7 @@ public static partial class Prefabs
         { "Prefabs/UI/AlertPrefab", new[] { "AlertController" } },
         { "Prefabs/UI/MessageBox", new[] { "UIMessagebox" } },
         { "Prefabs/UI/CommonTip", new[] { "CommonTipManager" } },
+        { "Prefabs/UI/Common/Wait", new[] { "WaitManager" } },
         { "Prefabs/UI/Login/LoadResOutTime", new[] { "LoadResOutTime" } },
         { "Prefabs/UI/UpdateVer/UpdateVer1", new[] { "UpdateVersion1" } },
         { "Prefabs/UI/UpdateVer/UpdateVer2", new[] { "UpdateVersion1" } },
@@ -84,6 +85,7 @@ public static partial class Prefabs
     {
         { "Prefabs/UI/SafeBox/SafeBox", FillSafeBox },
         { "Prefabs/UI/Pay/PayPanel", FillPayPanel },
+        { "Prefabs/UI/Pay/ChoosePayMethod", FillChoosePayMethod },
         { "Prefabs/UI/Exchange/ExchangePanel", FillExchangePanel },
         { "Prefabs/UI/InvateReward/InvateReward", FillInvateReward },
         { "Prefabs/UI/Match/MatchGroup", MatchPrefabs.MatchGroup },

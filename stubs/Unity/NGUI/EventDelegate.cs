@@ -1,10 +1,11 @@
 // Stand-in for NGUI's EventDelegate (Unity UI plug-in): a callback set in the inspector, a method name on a
-// target script, run in lists (a button's onClick).
+// target script, run in lists (a button's onClick, a tween's onFinished).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();

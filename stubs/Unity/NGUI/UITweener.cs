@@ -1,11 +1,13 @@
 // Stand-in for NGUI's UITweener (Unity UI plug-in): base of the tweens. While enabled it moves its factor
 // from 0 to 1 (forward) or 1 to 0 (reverse) over `duration` seconds of frames; at the end it applies the end
-// value and disables itself.
+// value, disables itself and runs onFinished.
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     // +1 forward, -1 reverse.
@@ -36,6 +38,7 @@ public abstract class UITweener : MonoBehaviour
         if (finished)
         {
             enabled = false;
+            EventDelegate.Execute(onFinished);
         }
     }
 

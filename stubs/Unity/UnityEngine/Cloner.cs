@@ -10,6 +10,7 @@ namespace UnityEngine
     internal static class Cloner
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        static readonly MethodInfo Memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         internal static Object Clone(Object original)
         {
@@ -60,8 +61,7 @@ namespace UnityEngine
 
         static Object CloneAsset(Object original)
         {
-            MethodInfo mc = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-            Object copy = (Object)mc.Invoke(original, null);
+            Object copy = (Object)Memberwise.Invoke(original, null);
             copy._id = new Object()._id;
             copy.name = original.name + "(Clone)";
             return copy;
@@ -102,8 +102,9 @@ namespace UnityEngine
         }
 
         // Copies the component's fields as Unity's serializer would carry them: values, strings and
-        // object references always; lists/arrays of serialized fields as new collections; other
-        // private references keep the fresh instance's own value; delegates are not copied.
+        // object references always; lists/arrays of serialized fields as new collections (a list's
+        // [Serializable] items copied); other private references keep the fresh instance's own value;
+        // delegates are not copied.
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             Behaviour sb = src as Behaviour;
@@ -157,7 +158,7 @@ namespace UnityEngine
                         IList list = (IList)Activator.CreateInstance(value.GetType());
                         foreach (object item in (IList)value)
                         {
-                            list.Add(item is Object ? Remap((Object)item, map) : item);
+                            list.Add(item is Object ? Remap((Object)item, map) : CopyItem(item, map));
                         }
                         f.SetValue(dst, list);
                     }
@@ -167,6 +168,25 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // An item of a list: a [Serializable] class (an EventDelegate) is copied, its references pointed at
+        // the copies; anything else is kept.
+        static object CopyItem(object item, Dictionary<Object, Object> map)
+        {
+            if (item == null || item.GetType().IsValueType || !item.GetType().IsDefined(typeof(SerializableAttribute), false))
+            {
+                return item;
+            }
+            object copy = Memberwise.Invoke(item, null);
+            foreach (FieldInfo f in item.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.GetValue(item) is Object)
+                {
+                    f.SetValue(copy, Remap((Object)f.GetValue(item), map));
+                }
+            }
+            return copy;
         }
 
         static Object Remap(Object o, Dictionary<Object, Object> map)
