@@ -1,17 +1,20 @@
 // Stand-in for the scenes of the table games, which are not in the project: "Game" (三精/五精,
 // GameMELRATORManager), "GameMulti" (耍刁子, GameMultiManager, 8 seats) and "GameSBG" (双别杆,
 // GameSBGManager). Each root carries the manager with the references it reads, and the objects the
-// managers find by name: PlayerGroup/Player1..N with their heads, CardGroup/CardGroup1..8 (tagged
-// GameCardGroup) and one seat timer per seat.
+// managers find by name: PlayerGroup/Player1..N with their heads, CardGroup/CardGroup1..n (tagged
+// GameCardGroup; 8, or for 耍刁子 as many as its deal can fill) and one seat timer per seat; the table's
+// camera, which CameShake shakes; the 托管 panel (with its cancel button) and the discard button hidden.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class TableScenes
 {
-    public static void Build(string level, string manager, int seats, Type timer)
+    public static void Build(string level, string manager, int seats, Type timer, int groups = 8)
     {
         GameObject uiRoot = Scenes.Root("UI Root");
+        GameObject camera = Scenes.Child(uiRoot, "Camera", typeof(Camera));
+        Scenes.Add(camera, "CameShake", new Dictionary<string, object> { { "cam", camera.GetComponent<Camera>() } });
         GameObject game = Scenes.Root(level);
         GameObject playerGroup = Scenes.Child(game, "PlayerGroup", null);
         GameObject[] heads = new GameObject[seats];
@@ -20,7 +23,7 @@ public static class TableScenes
             heads[i - 1] = Player(playerGroup, "Player" + i);
         }
         GameObject cardGroup = Scenes.Child(game, "CardGroup", null);
-        for (int i = 1; i <= 8; i++)
+        for (int i = 1; i <= groups; i++)
         {
             Scenes.Child(cardGroup, "CardGroup" + i, null).tag = "GameCardGroup";
         }
@@ -37,6 +40,10 @@ public static class TableScenes
             { "mUITimers", timers },
         });
         TableExtras.Build(game, heads);
+        Transform tuoGuan = game.transform.Find("mUITuoGuanPanel");
+        game.transform.Find("mUIBtnTuoGuanCancel").parent = tuoGuan;
+        tuoGuan.gameObject.SetActive(false);
+        game.transform.Find("mUIBtnOutCard").gameObject.SetActive(false);
         Scenes.Activate(uiRoot, game);
     }
 
