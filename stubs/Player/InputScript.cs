@@ -1,12 +1,12 @@
 // Stand-in for the user and the device (the Unity player's input): plays an input file's lines between frames.
 //   wait S                  go on running frames for S seconds
-//   click NAME[#n]          OnClick to the (n-th) active object NAME, as a tap does; waits up to 10 s for it
+//   click NAME[#n]          OnClick to the (n-th) active object NAME (a path A#n/B too), as a tap does; waits up to 10 s
 //   type NAME TEXT          sets NAME's UIInput value; {sms} is the last SMS code the web stand-in sent
 //   key escape              the back key down for one frame
 //   drag NAME X             a press on NAME moved to X (0 left .. 1 right of the screen), released a frame later
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
 //   touch NAME down|up      a finger goes down on (or is lifted over) the active object NAME, as push-to-talk is held
-//   screen                  prints the active objects, indented, with texts, sprite names, text-list lines and toggle values
+//   screen                  prints the active objects, indented, with texts, sprite names and atlases, text-list lines and toggle values
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections.Generic;
@@ -169,7 +169,17 @@ public sealed class InputScript
     // The object NAME or NAME#n; null while waiting for it (m_findSince >= 0), or when the wait ran out.
     GameObject FindOrWait(string name)
     {
-        GameObject go = Find(name);
+        GameObject go;
+        try
+        {
+            go = Find(name);
+        }
+        catch (Exception e) when (e is FormatException || e is OverflowException)
+        {
+            Debug.Log("Player: " + name + ": NAME#n wants n a number from 1, line skipped");
+            m_findSince = -1;
+            return null;
+        }
         double now = m_clock.Elapsed.TotalSeconds;
         if (go != null)
         {
@@ -188,35 +198,51 @@ public sealed class InputScript
         return null;
     }
 
+    // A/B/C as GameObject.Find; a part NAME#n takes the n-th active one of that name (among the children
+    // of the part before it); a bad n throws FormatException.
     static GameObject Find(string name)
     {
-        int hash = name.LastIndexOf('#');
-        if (hash < 0)
+        if (name.IndexOf('#') < 0)
         {
             return GameObject.Find(name);
         }
-        int n = int.Parse(name.Substring(hash + 1));
-        string path = name.Substring(0, hash);
-        string last = path.Substring(path.LastIndexOf('/') + 1);
-        foreach (GameObject go in ActiveObjects())
+        List<GameObject> found = null;
+        foreach (string part in name.Split('/'))
         {
-            if (go.name == last && (path == last || PathOf(go).EndsWith(path)) && --n == 0)
+            int hash = part.IndexOf('#');
+            string partName = hash < 0 ? part : part.Substring(0, hash);
+            List<GameObject> next = new List<GameObject>();
+            foreach (GameObject go in found == null ? ActiveObjects() : Children(found))
             {
-                return go;
+                if (go.name == partName)
+                {
+                    next.Add(go);
+                }
             }
+            int n = hash < 0 ? 0 : int.Parse(part.Substring(hash + 1)) - 1;
+            if (n < 0 && hash >= 0)
+            {
+                throw new FormatException(part);
+            }
+            found = hash < 0 ? next : (n < next.Count ? new List<GameObject> { next[n] } : new List<GameObject>());
         }
-        return null;
+        return found.Count > 0 ? found[0] : null;
     }
 
-    static string PathOf(GameObject go)
+    static List<GameObject> Children(List<GameObject> parents)
     {
-        Transform t = go.transform;
-        string path = t.name;
-        for (t = t.parent; t != null; t = t.parent)
+        List<GameObject> list = new List<GameObject>();
+        foreach (GameObject parent in parents)
         {
-            path = t.name + "/" + path;
+            for (int i = 0; i < parent.transform.childCount; i++)
+            {
+                if (parent.transform.GetChild(i).gameObject.activeSelf)
+                {
+                    list.Add(parent.transform.GetChild(i).gameObject);
+                }
+            }
         }
-        return path;
+        return list;
     }
 
     // The active objects, each root's tree depth first.
@@ -268,6 +294,10 @@ public sealed class InputScript
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
         {
             s.Append(" <").Append(sprite.spriteName).Append('>');
+        }
+        if (sprite != null && sprite.atlas != null)
+        {
+            s.Append(" @").Append(sprite.atlas.name);
         }
         UIToggle toggle = go.GetComponent<UIToggle>();
         if (toggle != null)
