@@ -6,7 +6,7 @@
 //   drag NAME X             a press on NAME moved to X (0 left .. 1 right of the screen), released a frame later
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
 //   touch NAME down|up      a finger goes down on (or is lifted over) the active object NAME, as push-to-talk is held
-//   screen                  prints the active objects, indented, with texts, sprite names and atlases, text-list lines and toggle values
+//   screen                  prints the active objects, indented, with texts, sprite names, text-list lines and toggle values
 // Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections.Generic;
@@ -219,12 +219,12 @@ public sealed class InputScript
                     next.Add(go);
                 }
             }
-            int n = hash < 0 ? 0 : int.Parse(part.Substring(hash + 1)) - 1;
-            if (n < 0 && hash >= 0)
+            int n = hash < 0 ? 1 : int.Parse(part.Substring(hash + 1));
+            if (n < 1)
             {
                 throw new FormatException(part);
             }
-            found = hash < 0 ? next : (n < next.Count ? new List<GameObject> { next[n] } : new List<GameObject>());
+            found = hash < 0 ? next : (n <= next.Count ? new List<GameObject> { next[n - 1] } : new List<GameObject>());
         }
         return found.Count > 0 ? found[0] : null;
     }
