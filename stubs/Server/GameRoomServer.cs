@@ -139,6 +139,15 @@ namespace Server
                 {
                     room.Listener.Stop();
                 }
+            }
+            DropAll();
+        }
+
+        /// <summary>Closes every user's link from the server side.</summary>
+        public void DropAll()
+        {
+            foreach (GameRoom room in Rooms)
+            {
                 RoomUser[] users;
                 lock (room)
                 {
@@ -148,6 +157,7 @@ namespace Server
                 {
                     if (user.Link != null)
                     {
+                        Console.WriteLine("[room " + room.ServerID + "] closing link of " + user);
                         user.Link.Close();
                     }
                 }

@@ -41,6 +41,7 @@ namespace Server
 
         private readonly AccountStore m_accounts;
         private readonly List<PacketConnection> m_links = new List<PacketConnection>();
+        private bool m_dropNext;
         private TcpListener m_listener;
 
         /// <summary>Where the listed rooms point: the game-room stand-in's address and its rooms.</summary>
@@ -68,13 +69,14 @@ namespace Server
             accept.Start();
         }
 
-        /// <summary>Closes every client link from the server side.</summary>
+        /// <summary>Closes every client link from the server side; with none open, the next one once it is made.</summary>
         public void DropAll()
         {
             PacketConnection[] links;
             lock (m_links)
             {
                 links = m_links.ToArray();
+                m_dropNext = links.Length == 0;
             }
             foreach (PacketConnection link in links)
             {
@@ -106,11 +108,17 @@ namespace Server
                     return;
                 }
                 PacketConnection link = new PacketConnection(client, "[login]", HeartbeatInterval, OnPacket, OnClosed);
+                bool drop;
                 lock (m_links)
                 {
                     m_links.Add(link);
+                    drop = m_dropNext;
                 }
                 link.Start();
+                if (drop)
+                {
+                    DropAll();
+                }
             }
         }
 

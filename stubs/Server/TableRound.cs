@@ -24,8 +24,8 @@
 //   (lGameScore, 耍刁子's 400/105 too) and so off its coins; the win/lost/draw count goes by the
 //   score before the fee.
 // - Stand-in players play plainly after StandInDelay: discard a card of their fewest index, pass
-//   every cang and claim. A chair in 托管 (双别杆, 400/4 → 400/130) is
-//   played the same way.
+//   every cang and claim. A chair in 托管 (400/4 → 400/130, at every kind)
+//   is played the same way.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -540,6 +540,7 @@ namespace Server
                 return;
             }
             m_hands[chair].Remove(card);
+            Console.WriteLine("[room] chair " + chair + (m_tuoGuan[chair] ? " (托管, played by the server)" : string.Empty) + " discards " + card);
             m_drawHu = false;
             m_outUser = chair;
             m_outCard = card;
