@@ -6,6 +6,12 @@
 //   drag NAME X             a press on NAME moved to X (0 left .. 1 right of the screen), released a frame later
 //   native OBJECT METHOD ARG  UnitySendMessage from native code
 //   touch NAME down|up      a finger goes down on (or is lifted over) the active object NAME, as push-to-talk is held
+//   pause true|false        OnApplicationPause(bool) to every active script, as the engine does going to/from the background;
+//                           no frames run from pause true to pause false
+//   focus true|false        OnApplicationFocus(bool) to every active script, as the engine does losing/getting focus
+//   drop login|room         the stand-in login server (or game-room server) closes every client link; the login
+//                           server, holding none, the next one it accepts
+//   talk                    a tablemate, a second user of the voice service in the table's voice room, talks (2 s)
 //   screen                  prints the active objects, indented, with texts, sprite names, text-list lines and toggle values
 // Blank lines and lines starting with # are skipped.
 using System;
@@ -21,6 +27,7 @@ public sealed class InputScript
     const double FindTimeout = 10;
 
     readonly string[] m_lines;
+    readonly StandInServers m_servers;
     readonly WebService m_web;
     readonly Stopwatch m_clock = Stopwatch.StartNew();
     int m_next;
@@ -28,11 +35,15 @@ public sealed class InputScript
     double m_findSince = -1;
     bool m_dragging;
 
-    public InputScript(string file, WebService web)
+    public InputScript(string file, StandInServers servers)
     {
         m_lines = File.ReadAllLines(file);
-        m_web = web;
+        m_servers = servers;
+        m_web = servers.Web;
     }
+
+    /// <summary>Between the lines pause true and pause false: the app is in the background, no frames run.</summary>
+    public bool Paused { get; private set; }
 
     public bool Done
     {
@@ -155,6 +166,63 @@ public sealed class InputScript
                     Debug.Log("Player: touch " + rest);
                     UICamera.hoveredObject = go;
                     Input.SetTouches(new Touch(0, new Vector2(), parts.Length > 1 && parts[1] == "up" ? TouchPhase.Ended : TouchPhase.Began));
+                    return true;
+                }
+            case "pause":
+            case "focus":
+                Debug.Log("Player: " + verb + " " + rest);
+                Paused = verb == "pause" ? rest == "true" : Paused;
+                foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+                {
+                    ((GameObject)o).SendMessage(verb == "pause" ? "OnApplicationPause" : "OnApplicationFocus", rest == "true", SendMessageOptions.DontRequireReceiver);
+                }
+                return true;
+            case "drop":
+                Debug.Log("Player: drop " + rest);
+                if (rest == "login")
+                {
+                    m_servers.Login.DropAll();
+                }
+                else if (rest == "room")
+                {
+                    m_servers.GameRoom.DropAll();
+                }
+                return true;
+            case "talk":
+                {
+                    // the user's tablemate at the stand-in game-room server
+                    RoomUser mate = null;
+                    foreach (GameRoom room in m_servers.GameRoom.Rooms)
+                    {
+                        RoomUser[] users;
+                        lock (room)
+                        {
+                            users = room.Users.ToArray();
+                        }
+                        foreach (RoomUser user in users)
+                        {
+                            if (!user.IsStandIn && user.Table != null)
+                            {
+                                foreach (RoomUser other in user.Table.Seated)
+                                {
+                                    mate = other != user ? other : mate;
+                                }
+                            }
+                        }
+                    }
+                    Debug.Log("Player: talk" + (mate == null || GotyeManager.Instance == null ? " (no tablemate)" : " from " + mate.UserID));
+                    if (mate != null && GotyeManager.Instance != null)
+                    {
+                        gotye.GotyeAPI voice = new gotye.GotyeAPI();
+                        voice.Init(GotyeManager.appKey, "tablemate");
+                        voice.Login(mate.UserID.ToString(), null);
+                        voice.EnterRoom(GotyeManager.Instance.room);
+                        gotye.GotyeMessage message = new gotye.GotyeMessage();
+                        message.Receiver = GotyeManager.Instance.room;
+                        message.Type = gotye.GotyeMessageType.Audio;
+                        message.Duration = 2000;
+                        voice.SendMessage(message);
+                    }
                     return true;
                 }
             case "screen":

@@ -3,6 +3,8 @@
 //   --account NAME:PW[:SCORE[:INGOTS[:TICKETS]]]  creates the account in the stand-in store, with its coins,
 //                      元宝 and 奖券 (the operator's part)
 //   --login NAME:PW    types them on the login screen once it has started and presses Login (the user's part)
+//   --version VER[:FORCE[:URL]]  the version the web service offers, FORCE 1 when updating is forced, and its
+//                      download address (the operator's part)
 //   --input FILE       plays the user's taps, keys and the device's callbacks from FILE (InputScript)
 using System;
 using System.Collections.Generic;
@@ -19,6 +21,7 @@ public static class Program
         List<string[]> accounts = new List<string[]>();
         string[] login = null;
         string input = null;
+        string[] version = null;
         if (args.Length % 2 != 0)
         {
             return Usage();
@@ -35,6 +38,9 @@ public static class Program
                     break;
                 case "--login":
                     login = NameAndPassword(args[i + 1]);
+                    break;
+                case "--version":
+                    version = args[i + 1].Split(new[] { ':' }, 3);
                     break;
                 case "--input":
                     input = args[i + 1];
@@ -65,20 +71,29 @@ public static class Program
                 created.Mails.Add(Mail.Welcome());
             }
         }
+        if (version != null)
+        {
+            servers.Web.Version = version[0];
+            servers.Web.Force = version.Length > 1 ? version[1] : servers.Web.Force;
+            servers.Web.UpdateUrl = version.Length > 2 ? version[2] : servers.Web.UpdateUrl;
+        }
         Connect(servers);
 
         // The scripts' assembly, which AddComponent searches by class name.
         System.Reflection.Assembly.Load("Game");
         EngineLoop.SceneHook = Scenes.Build;
         Resources.Provider = Prefabs.Build;
-        InputScript script = input != null ? new InputScript(input, servers.Web) : null;
+        InputScript script = input != null ? new InputScript(input, servers) : null;
         Application.LoadLevel("Login");
         Stopwatch clock = Stopwatch.StartNew();
         while (!EngineLoop.QuitRequested && (seconds < 0 || clock.Elapsed.TotalSeconds < seconds))
         {
             float step = 1f / Math.Max(1, Application.targetFrameRate);
             TimeSpan start = clock.Elapsed;
-            EngineLoop.RunFrame(step);
+            if (script == null || !script.Paused)
+            {
+                EngineLoop.RunFrame(step);
+            }
             if (login != null && Scenes.TypeLogin(login[0], login[1]))
             {
                 login = null;
@@ -122,7 +137,7 @@ public static class Program
 
     static int Usage()
     {
-        Console.Error.WriteLine("usage: Player [--seconds N] [--account NAME:PW[:SCORE[:INGOTS[:TICKETS]]]]... [--login NAME:PW] [--input FILE]");
+        Console.Error.WriteLine("usage: Player [--seconds N] [--account NAME:PW[:SCORE[:INGOTS[:TICKETS]]]]... [--login NAME:PW] [--version VER[:FORCE[:URL]]] [--input FILE]");
         return 2;
     }
 }
