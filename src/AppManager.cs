@@ -16,7 +16,7 @@ public class AppManager : MonoBehaviour
     }
 
     private bool m_bIsPause = false;
-    private float m_fPauseTime = 0;
+    private long m_fPauseTime = 0; // Unix time in ms; a float would round it to steps of about 131 s
     private System.DateTime StartTime;
     private System.DateTime NowTime;
     private bool IsFirstLogin = true; //首次登录
@@ -191,14 +191,12 @@ public class AppManager : MonoBehaviour
             if (m_bIsPause)
             {
                 // m_fPauseTime is a Unix timestamp compared against 60 * 1000, so it is taken as
-                // milliseconds: more than 60 s paused, or no socket, sends the player back through
-                // Loading to Main.
+                // milliseconds: more than 60 s paused, or no socket, shows an alert whose OK closes
+                // the socket and goes back to Main.
                 if (!SocketManage.Instance.GetConnected() || (m_fPauseTime > 0 && Utility.GetNowUnixTimeStamp() - m_fPauseTime > 60 * 1000))
                 {
                     Log.Debug("Focus Time:" + m_fPauseTime);
-                    UIManage.Instance.ShowAlert("提示", "已与服务器断开连接，请重新进入", true, "确定");
-                    Global.loadSceneName = "Main";
-                    Application.LoadLevel("Loading");
+                    UIManage.Instance.ShowAlert("提示", "已与服务器断开连接，请重新进入", true, "确定", SocketManage.Instance.OnDeath);
                 }
             }
         }
@@ -218,6 +216,7 @@ public class AppManager : MonoBehaviour
             cmd.bTuoGuan = System.Convert.ToByte(false);
             cmd.wChairID = (ushort)DataManager.Instance.GameData.meChairID;
             Debug.Log("发送取消托管");
+            SocketManage.Instance.SendData((ushort)SocketCmd.MDM_GF_GAME, (ushort)SocketCmd.MeSubTuoGuan, cmd.ToArray(), true);
             SocketManage.Instance.CheckLife();
         }
     }
@@ -241,6 +240,8 @@ public class AppManager : MonoBehaviour
             cmd.bTuoGuan = System.Convert.ToByte(true);
             cmd.wChairID = (ushort)DataManager.Instance.GameData.meChairID;
             Debug.Log("发送托管");
+            // sent at once, not queued: no Update runs while the app is in the background
+            SocketManage.Instance.SendData((ushort)SocketCmd.MDM_GF_GAME, (ushort)SocketCmd.MeSubTuoGuan, cmd.ToArray(), false);
         }
     }
 

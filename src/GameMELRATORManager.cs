@@ -564,8 +564,7 @@ public class GameMELRATORManager : MonoBehaviour
     /// </summary>
     void EventOnNetError(SocketEvent netError)
     {
-        UIManage.Instance.ShowAlert(string.Empty, "网络连接已断开，请重新进入", true, "确定", null);
-        Application.LoadLevel("Main");
+        UIManage.Instance.ShowAlert(string.Empty, "网络连接已断开，请重新进入", true, "确定", SocketManage.Instance.OnDeath);
     }
     /// <summary>
     /// 用户状态事件

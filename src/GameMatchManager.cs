@@ -1600,8 +1600,7 @@ public class GameMatchManager : MonoBehaviour
     /// <param name="netError"></param>
     void EventOnNetError(SocketEvent netError)
     {
-        UIManage.Instance.ShowAlert(string.Empty, "网络连接已断开，请重新进入", true, "确定");
-        Application.LoadLevel("Main");
+        UIManage.Instance.ShowAlert(string.Empty, "网络连接已断开，请重新进入", true, "确定", SocketManage.Instance.OnDeath);
     }
 
     IEnumerator ExitTable(CMD_GR_UserStatus userStatus)

@@ -1623,8 +1623,7 @@ public class GameMultiManager : MonoBehaviour
 
     void EventOnNetError(SocketEvent netError)
     {
-        UIManage.Instance.ShowAlert(string.Empty, "网络连接已断开，请重新进入", true, "确定");
-        Application.LoadLevel("Main");
+        UIManage.Instance.ShowAlert(string.Empty, "网络连接已断开，请重新进入", true, "确定", SocketManage.Instance.OnDeath);
     }
 
     public void EventOnUserStatus(CMD_GR_UserStatus userStatus)

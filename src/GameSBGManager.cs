@@ -1616,8 +1616,7 @@ public class GameSBGManager : MonoBehaviour
     //网络出错
     private void EventOnNetError(SocketEvent netError)
     {
-		UIManage.Instance.ShowAlert(string.Empty,"网络连接已断开，请重新进入",true,"确定",null);
-		Application.LoadLevel("Main");
+		UIManage.Instance.ShowAlert(string.Empty,"网络连接已断开，请重新进入",true,"确定",SocketManage.Instance.OnDeath);
     }
 	
 	/// <summary>

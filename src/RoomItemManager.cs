@@ -39,6 +39,12 @@ public class RoomItemManager : MonoBehaviour
 	
 	}
 	
+	// the row is gone once the table is up: the table's link errors are not its connect errors
+	void OnDestroy()
+	{
+		EventDispatcher.removeNetErrorEventHandler(EventOnNetError);
+	}
+	
 	/// <summary>
 	/// 点击房间事件
 	/// </summary>

@@ -446,7 +446,7 @@ public class SocketManage : MonoBehaviour
         UIManage.Instance.ShowAlert("提示", "您已断线，请检查网络是否正常，然后重新进入游戏。", true, "确定", OnDeath);//断线退出
     }
 
-    private void OnDeath(GameObject go)
+    public void OnDeath(GameObject go)
     {
         Debug.Log("----------------Socket Manager OnDeath");
         CloseSoket();

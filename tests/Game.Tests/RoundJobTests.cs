@@ -238,6 +238,21 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
+    public void J13_PauseAndFocusAtA3ATableTurnTheServersAutoPlayOnAndOff()
+    {
+        RoundPart.StandInDelay = TimeSpan.FromMilliseconds(250);
+        ToTable(GameLogic3A.KIND_ID, "Game");
+        int me = DataManager.Instance.GameData.meChairID;
+        Func<TableRound> round = () => Table(GameLogic3A.KIND_ID).Round;
+        Assert.True(h.Play(() => round() != null), "dealt");
+        GameObject app = ((AppManager)UnityEngine.Object.FindObjectsOfType(typeof(AppManager))[0]).gameObject;
+        app.SendMessage("OnApplicationPause", true);
+        Assert.True(Within(5, () => round().TuoGuan(me)), "托管 at the server");
+        app.SendMessage("OnApplicationFocus", true);
+        Assert.True(Within(5, () => !round().TuoGuan(me)), "托管 cancelled at the server");
+    }
+
+    [Fact]
     public void J33_AutoPlayOfSBGIsAnsweredAndPlayedByTheServer()
     {
         // the server plays the user's turns too: slow enough that the round is still on at the cancel

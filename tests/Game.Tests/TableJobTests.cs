@@ -234,6 +234,20 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
+    public void J13_ADroppedLinkAtATableShowsOneAlertWhoseOkGoesBackToTheHall()
+    {
+        LogIn("alice");
+        ToTable();
+        h.Servers.GameRoom.DropAll();
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        h.Frames(2);
+        AlertController alert = (AlertController)Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(AlertController)));
+        Assert.Equal("网络连接已断开，请重新进入", alert.alertContent.text);
+        UICamera.Notify(alert.okButton, "OnClick", null);
+        Assert.True(h.Until(() => Application.loadedLevelName == "Main"));
+    }
+
+    [Fact]
     public void J37VoiceTalkGoesToTheRoomAndATablematesTalkIsPlayed()
     {
         Account carol = h.Servers.Accounts.Create("carol", "secret1");
