@@ -27,6 +27,12 @@ public static partial class Prefabs
         }
     }
 
+    /// <summary>The thumbs-up's glow starts hidden: PropItemAnim shows it and then lands the gift.</summary>
+    static void PropAnim(GameObject go)
+    {
+        go.GetComponent<PropItemAnim>().bg.gameObject.SetActive(false);
+    }
+
     /// <summary>The free-coin button starts enabled: BankRuptcy.FreeCoinEvent reads that from its sprite.</summary>
     static void BankruptcyPanel(GameObject go)
     {

@@ -91,6 +91,7 @@ public static partial class Prefabs
         { "Prefabs/UI/Match/MatchGroup", MatchPrefabs.MatchGroup },
         { "Prefabs/UI/CommonProp/CommonPropPrefabs", PropPanel },
         { "Prefabs/UI/CommonProp/PropItem", FlyingProp },
+        { "Prefabs/UI/CommonProp/PropItemAnim", PropAnim },
         { "Prefabs/UI/BankRuptcy", BankruptcyPanel },
     };
 
