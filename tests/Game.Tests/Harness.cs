@@ -19,6 +19,11 @@ public sealed class Harness : IDisposable
     public Harness(bool servers = true)
     {
         EngineLoop.Reset();
+        // this test's output only: a log kept from every test before it made each read copy hundreds of MB
+        lock (_out)
+        {
+            _log.GetStringBuilder().Clear();
+        }
         // A fresh process: a test that left a table before the hall came up left this set, and the hall would open on the rooms.
         Global.isExitRoom = false;
         DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -40,17 +45,8 @@ public sealed class Harness : IDisposable
         {
             lock (_out)
             {
-                return _log.ToString().Substring(_logStart);
+                return _log.ToString();
             }
-        }
-    }
-    readonly int _logStart = LogLength();
-
-    static int LogLength()
-    {
-        lock (_out)
-        {
-            return _log.GetStringBuilder().Length;
         }
     }
 
