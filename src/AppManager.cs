@@ -203,8 +203,11 @@ public class AppManager : MonoBehaviour
 
         // The pause time is cleared here so a later focus gain without a new pause cannot trigger
         // the timeout again.
-        m_bIsPause = focusStatus;
-        m_fPauseTime = 0;
+        if (focusStatus)
+        {
+            m_bIsPause = false;
+            m_fPauseTime = 0;
+        }
 
         if (GameMatchManager.Instance != null || GameMultiManager.Instance != null || GameSBGManager.Instance != null || GameMELRATORManager.Instance != null)
         {
