@@ -176,7 +176,11 @@ public class CutHeadImg : MonoBehaviour {
 
         //加载显示
         WWW www = new WWW("file://" + DataPath + "/temp.jpg");
-
+        StartCoroutine(ShowLoaded(www));
+    }
+    IEnumerator ShowLoaded(WWW www)
+    {
+        yield return www;
         HeadTexture.mainTexture = www.texture;
 
 
