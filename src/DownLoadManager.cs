@@ -72,9 +72,13 @@ public class DownLoadManager : MonoBehaviour {
     {
         WWW www = new WWW(Define.AVATAR_SERVER + userid + ".jpg");
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("下载数据出错 " + www.error);
+            yield break;
+        }
         byte[] texBytes = www.bytes;
-        // The bytes are written and the face ID stored whatever the download result was, so an
-        // error reply is cached like a real image.
+        // The bytes are written and the face ID stored only after a successful download.
         File.WriteAllBytes(headpath + "/head" + userid + ".jpg", texBytes);
         PlayerPrefs.SetInt(userid.ToString(), faceid);
         EventDispatcher.EventDownloadFinish(userid, headpath + "/head" + userid + ".jpg");
