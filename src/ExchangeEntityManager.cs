@@ -3,8 +3,8 @@ using LitJson;
 using System.Collections.Generic;
 
 /// <summary>
-/// Lists exchangeable goods. The first reply is kept in Global.ExchangeContent and reused on later
-/// openings instead of fetching again.
+/// Lists exchangeable goods. The first successful reply is kept in Global.ExchangeContent and
+/// reused on later openings instead of fetching again.
 /// </summary>
 public class ExchangeEntityManager : MonoBehaviour {
     public GameObject grid;
@@ -40,15 +40,14 @@ public class ExchangeEntityManager : MonoBehaviour {
     void HttpFinish(string content)
     {
         Debug.Log(content);
-        // The reply is cached before its code is checked, so an error reply is also replayed on
-        // later openings.
-        Global.ExchangeContent = content;
+        // Only a reply with a success code is cached for later openings.
         JsonData data = JsonMapper.ToObject(content);
         if ((int)data["code"] != 0)
         {
             UIManage.Instance.ShowAlert(string.Empty, (string)data["msg"], true, "确定");
             return;
         }
+        Global.ExchangeContent = content;
         
          try
          {
