@@ -1558,8 +1558,9 @@ public class GameMELRATORManager : MonoBehaviour
                  UIArrangeCangCards(snp.cbOperateCard);
              }           
          }
-         // A zero next action ends the concealment phase, and normal play begins.
-         if (snp.cbCurrentAction == 0)
+         // A next action that is zero apart from the win bit ends the concealment phase, and normal
+         // play begins.
+         if ((snp.cbCurrentAction & ~(int)enOperateResult.OperateResult_ChiHu) == 0)
          {
              mGameStatus = (int)GameStatus.GS_PLAYING;
              mGameStart = true;
