@@ -2695,7 +2695,7 @@ public class GameMatchManager : MonoBehaviour
         }
 
         // 是否能做其他动作
-        if (cr.cbCurrentAction == 0x0000)
+        if ((cr.cbCurrentAction & ((int)BiLinDefine.ACTION_XIA_CANG | (int)BiLinDefine.ACTION_TONG)) == 0)
         {
             mGameStatus = TableStatus.TABLE_STATUS_PLAY;
             this.mGameStart = true;
