@@ -187,6 +187,8 @@ public class LoginRewardItem : MonoBehaviour
     }
     void LoginRewardsResult(CMD_GP_NewSignReturn result)
     {
+        if (_instance != this)
+            return;
         if (result.bSuccess == true)//签到成功
         {
             Debug.Log("--领取的道具种类--" + result.prop);
