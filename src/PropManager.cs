@@ -255,10 +255,10 @@ public class PropManager : MonoBehaviour {
     {
         Debug.Log(content);
         JsonData data = JsonMapper.ToObject(content);
-        // Any code except 1 sets isHaveSafeBox and hides the buy button.
+        // Any code except 1 clears isHaveSafeBox and hides the buy button.
         if ((int)data["code"] != 1)
         {
-            Global.isHaveSafeBox = true;
+            Global.isHaveSafeBox = false;
             btn_BuyProp.SetActive(false);
         }
     }
