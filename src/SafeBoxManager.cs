@@ -125,9 +125,8 @@ public class SafeBoxManager : MonoBehaviour
     void Move()
     {
 		Vector3 vPosition;
-        // Reads the first touch, so dragging needs a touch input even though the press is detected
-        // with the mouse button.
-        vPosition= Input.GetTouch(0).position;
+        // Reads the first touch when there is one, otherwise the mouse position.
+        vPosition= Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
 
         if (camera.ScreenToWorldPoint(vPosition).x < LPoint.transform.position.x)
         {
