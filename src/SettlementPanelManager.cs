@@ -213,7 +213,13 @@ public class SettlementPanelManager : MonoBehaviour
     {
         try
         {
-            if (GameEndData.wWinner != GameConst.INVALID_CHAIR)
+            if (GameEndData.bIsQuit)
+            {
+                labelInfo.GetComponent<UILabel>().text = "玩家退出，游戏结束";
+                huCard.SetActive(false);
+                huaCard.SetActive(false);
+            }
+            else if (GameEndData.wWinner != GameConst.INVALID_CHAIR)
             {
                 labelHuPlayerName.GetComponent<UILabel>().text = players[GameEndData.wWinner];
                 labelHuNumber.GetComponent<UILabel>().text = GameEndData.HuCardItem.cbHuPoint.ToString();
