@@ -252,6 +252,10 @@ public class UIManage : MonoBehaviour
     //返回上级主群界面
 	public void ShowLastGroup()
 	{
+        if (CurrentGroup == MainGroup.GameGroup)
+        {
+            return;
+        }
         if (mainGroupList.Count > 0)
         {
             foreach (GameObject g in mainGroupList)
@@ -348,8 +352,12 @@ public class UIManage : MonoBehaviour
         Debug.Log("ShowLoading");
 		if (Instance != null)
 		{
-			// Each call starts a new timeout, even when the panel already exists. Only the latest
-			// one is kept for HideLoading to stop.
+			// Each call starts a new timeout, even when the panel already exists. The previous one is
+			// stopped, and only the latest is kept for HideLoading to stop.
+			if (WaitCor != null)
+			{
+				StopCoroutine(WaitCor);
+			}
 			WaitCor = StartCoroutine(Utility.StartWait(time, LoadingOutTime));
 		}
         // Only one loading panel exists at a time. After destruction the field tests as null, so
