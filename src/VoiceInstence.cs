@@ -35,8 +35,8 @@ public class VoiceInstence : MonoBehaviour
         {
             UIEventListener.Get(this.gameObject).onClick = this.CallBack;
         }
-        // The room is entered only when voice is enabled at start. Enabling it later through
-        // VoiceContraler sets IsReceive but does not enter the room.
+        // The room is entered when voice is enabled at start. Enabling it later through
+        // VoiceContraler sets IsReceive and enters the room.
         if (VoiceConral==0)
         {
             GotyeManager.Instance.EnterRoom();
@@ -65,7 +65,7 @@ public class VoiceInstence : MonoBehaviour
     {
         if (VoiceConral == 0)
         {
-            
+            GotyeManager.Instance.EnterRoom();
             ContralSprite.SetActive(false);
             IsReceive = true;
         }
