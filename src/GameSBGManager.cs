@@ -2549,7 +2549,8 @@ public class GameSBGManager : MonoBehaviour
 			}
 		}
 
-		if (CangResult.cbCurrentAction == 0) {
+		// A next action that is zero apart from 胡 ends the cang phase, and normal play begins.
+		if ((CangResult.cbCurrentAction & ~CmdHuapai.WIK_HU) == 0) {
 			mGameStatus = GameRule.GS_MJ_PLAY;
 			mGameStart = true;
 			
