@@ -44,9 +44,7 @@ public class CoinManager : MonoBehaviour {
     {
         
         Log.Debug(content);
-        // The reply is cached even when its code is non-zero, so a failed reply is shown again on
-        // every later open until the cache is cleared.
-        Global.CoinContent = content;
+        // Only a reply with a success code is cached for later opens.
         JsonData reviceData = JsonMapper.ToObject(content);
         int code = (int)reviceData["code"];
         if (code != 0)
@@ -54,6 +52,7 @@ public class CoinManager : MonoBehaviour {
             UIManage.Instance.ShowAlert(string.Empty, (String)reviceData["msg"], true, "确定", null);
             return;
         }
+        Global.CoinContent = content;
         try
         {
             // "count" must not exceed the length of "arrays", or indexing throws and the list is

@@ -38,8 +38,8 @@ public class YuanBaoManager : MonoBehaviour
 
     void Start()
     {
-        // Global.GoldContent caches the last response, so reopening the screen rebuilds the grid
-        // without another request.
+        // Global.GoldContent caches the last successful response, so reopening the screen rebuilds
+        // the grid without another request.
         if (Global.GoldContent == null)
         {
             string ServerUrl = Define.Web_server + "/webservice/PayToGold.aspx";
@@ -65,15 +65,14 @@ public class YuanBaoManager : MonoBehaviour
     void HttpFinish(string content)
     {
         Debug.Log(content);
-        // The response is cached before the code check, so an error response is also replayed on
-        // the next open.
-        Global.GoldContent = content;
+        // Only a response with a success code is cached for the next open.
         JsonData temp = JsonMapper.ToObject(content);
         if ((int)temp["code"] != 0)
         {
             UIManage.Instance.ShowAlert(string.Empty, (string)temp["msg"], true, "确定", null);
             return;
         }
+        Global.GoldContent = content;
         // A missing field or a count larger than the arrays lands in the catch; only the message
         // is logged and the grid stays empty.
         try
