@@ -69,6 +69,8 @@ public class HallJobTests : IDisposable
         Assert.True(h.Until(() => GameObject.Find("LoginRewardsPanel(Clone)") != null));
         h.Frames(2);
         GameObject day1 = GameObject.Find("Scroll View/Grid").transform.GetChild(0).FindChild("LoginRewardItem").gameObject;
+        Func<int> scoreRequests = () => h.Log.Split('\n').Count(l => l.Contains("[login] user score of alice"));
+        int before = scoreRequests();
         Harness.Click(day1.GetComponent<LoginRewardItem>().btnGet);
         // day 1 is 3000 coins: the store pays them and the hall's user info follows
         Assert.True(h.Until(() => DataManager.Instance.UserData.gameScore == 13000));
@@ -84,6 +86,8 @@ public class HallJobTests : IDisposable
         SocketManage.Instance.ConnectLoginServer();
         SendUtilsPlatform.SendSignRequest();
         Assert.True(h.Until(() => Alerts().Contains("奖励领取失败")));
+        // the one sign-in result was handled once, though every day's item listens for it
+        Assert.Equal(before + 1, scoreRequests());
         Assert.Equal(13000, alice.Score);
         Assert.Equal(1, alice.SignDays);
     }

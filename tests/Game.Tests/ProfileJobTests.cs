@@ -131,6 +131,22 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
+    public void J49_AFaceTheAvatarHostLacksIsNotKeptAndIsFetchedOnceItIsThere()
+    {
+        Account alice = h.Servers.Accounts.Create("alice", "secret1");
+        alice.FaceID = 10;
+        LogIn("alice", "secret1");
+        Assert.True(h.Until(() => h.Log.Contains("404, no face")));
+        h.Frames(2);
+        string headPath = MainManager.Instance.HeadPath;
+        Assert.False(File.Exists(headPath));
+        alice.Face = new byte[] { 1, 2, 3 };
+        MainManager.Instance.InitFace();
+        Assert.True(h.Until(() => File.Exists(headPath)));
+        Assert.Equal(alice.Face, File.ReadAllBytes(headPath));
+    }
+
+    [Fact]
     public void J50_ANewNicknameIsKeptAndShownAndAnEmptyOneIsNotSent()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");

@@ -82,6 +82,9 @@ public class RoomJobTests : IDisposable
         Back();
         Assert.Single(Shown<GameGroupManager>());
         Assert.Empty(Shown<RoomItemManager>());
+        // a back at the game list keeps it
+        Back();
+        Assert.Single(Shown<GameGroupManager>());
     }
 
     [Theory]

@@ -261,16 +261,7 @@ public class TableJobTests : IDisposable
         // alice holds the mic and lets go over it: the talk reaches bob
         UICamera.Notify(GameObject.Find("btnVoice"), "OnClick", null);
         h.Frames(2);
-        UICamera.hoveredObject = VoicePanelManager.Instance.btn_Mic;
-        Input.SetTouches(new Touch(0, new Vector2(), TouchPhase.Began));
-        h.Frames(30);
-        Input.SetTouches(new Touch(0, new Vector2(), TouchPhase.Ended));
-        Assert.True(h.Until(() =>
-        {
-            bob.Api.MainLoop();
-            return bob.Heard.Count == 1;
-        }));
-        Assert.Equal(DataManager.Instance.UserData.userID.ToString(), bob.Heard[0].Sender.Name);
+        TalkOverTheMic(bob);
 
         // a tablemate's talk is played; one from carol at another table is not
         bob.Talk();
@@ -285,6 +276,36 @@ public class TableJobTests : IDisposable
             Assert.DoesNotContain("GotyeAPI.PlayMessage Audio from " + carol.UserID + " (", h.Log);
             Assert.Contains("发送语音的玩家id" + carol.UserID, h.Log);
         }
+    }
+
+    /// <summary>Holds the mic and lets go over it; bob hears the user's talk.</summary>
+    void TalkOverTheMic(VoiceUser bob)
+    {
+        UICamera.hoveredObject = VoicePanelManager.Instance.btn_Mic;
+        Input.SetTouches(new Touch(0, new Vector2(), TouchPhase.Began));
+        h.Frames(30);
+        Input.SetTouches(new Touch(0, new Vector2(), TouchPhase.Ended));
+        Assert.True(h.Until(() =>
+        {
+            bob.Api.MainLoop();
+            return bob.Heard.Count == 1;
+        }));
+        Assert.Equal(DataManager.Instance.UserData.userID.ToString(), bob.Heard[0].Sender.Name);
+    }
+
+    [Fact]
+    public void J37VoiceTurnedOnAtTheTableEntersTheRoomSoATalkGoesOut()
+    {
+        PlayerPrefs.SetInt("voice_contral", 1);
+        LogIn("alice");
+        ToTable();
+        GameData game = DataManager.Instance.GameData;
+        uint mate = game.playersByChairID.Values.First(p => p.wChairID != game.meChairID).dwUserID;
+        VoiceUser bob = VoiceUser.Enter(mate.ToString(), GotyeManager.Instance.room);
+        UICamera.Notify(GameObject.Find("btnVoice"), "OnClick", null);
+        h.Frames(2);
+        UICamera.Notify(VoicePanelManager.Instance.btn_Contral, "OnClick", null);
+        TalkOverTheMic(bob);
     }
 
     /// <summary>At a 三精 table, a round that leaves alice below the room's limit; its bankruptcy panel.</summary>
