@@ -1,5 +1,5 @@
 // Stand-in for the at-the-table parts of the game scenes, which are not in the project: the chat button with
-// its panel, a chat bubble on each seat's head, the voice button and the scrolling notice (J34, J36, J37).
+// its panel, a chat bubble on each seat's head, the voice button and the scrolling notice.
 using System.Collections.Generic;
 using UnityEngine;
 

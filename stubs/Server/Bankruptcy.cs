@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the game-room stand-in's bankruptcy notice (J38). When a round's end
+// Stand-in for the game's servers: the game-room stand-in's bankruptcy notice. When a round's end
 // leaves a seated user's coins below the room's entry limit, the user gets 120/4 at the table, the relief
 // info as the login server answers 120/3 (relief left today; or none left and the free room open, with the
 // seconds until the reliefs come back).

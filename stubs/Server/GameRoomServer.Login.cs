@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the game-room stand-in's link to the login server's rules (the relief info
-// the bankruptcy notice carries, J38).
+// the bankruptcy notice carries).
 namespace Server
 {
     public sealed partial class GameRoomServer

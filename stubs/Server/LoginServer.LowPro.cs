@@ -34,7 +34,7 @@ namespace Server
             Console.WriteLine("[login] relief info of " + account.Name + ": " + (info.lGold > 0 ? "relief" : "none") + " left today, free room " + (info.ITime > 0 ? "offered" : "not offered"));
         }
 
-        /// <summary>120/4's answer for the account (the game-room stand-in pushes it too, J38).</summary>
+        /// <summary>120/4's answer for the account (the game-room stand-in pushes it too).</summary>
         public CMD_GP_LowPro_Info ReliefInfo(Account account)
         {
             CMD_GP_LowPro_Info info = new CMD_GP_LowPro_Info();

@@ -1,5 +1,5 @@
-// The hall's remaining buttons (issue 16): login rewards, tasks, leaderboard, mail, sound settings, help,
-// feedback and the activities page (J57-J60, J62-J65), each from its button in the hall with the stand-ins running.
+// The hall's remaining buttons: login rewards, tasks, leaderboard, mail, sound settings, help, feedback and
+// the activities page, each from its button in the hall with the stand-ins running.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,7 +63,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J57_TheLoginRewardsPanelOpensByItselfAndTodaysItemPaysOnceADay()
+    public void TheLoginRewardsPanelOpensByItselfAndTodaysItemPaysOnceADay()
     {
         h.ToHall("alice", "secret1");
         Assert.True(h.Until(() => GameObject.Find("LoginRewardsPanel(Clone)") != null));
@@ -93,7 +93,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J58_DailyTasksFromTodaysRoundsPayOnceAndTheSystemTabShowsItsOwn()
+    public void DailyTasksFromTodaysRoundsPayOnceAndTheSystemTabShowsItsOwn()
     {
         Round(alice, true);
         Round(alice, false);
@@ -128,7 +128,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J59_TheLeaderboardRanksTheStoresAccountsByCoinsAndByCharm()
+    public void TheLeaderboardRanksTheStoresAccountsByCoinsAndByCharm()
     {
         h.Servers.Accounts.Create("bob", "pw").Score = 50000;
         h.Servers.Accounts.Create("carol", "pw").Loveliness = 99;
@@ -148,7 +148,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J60_MailPushedAtLoginIsListedUntilRead()
+    public void MailPushedAtLoginIsListedUntilRead()
     {
         alice.Mails.Add(Mail.Welcome());
         Mail second = new Mail { Idx = 2, Title = "维护通知", Describe = "今晚维护", Content = "今晚零点维护一小时。" };
@@ -194,7 +194,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J61_RoomNoticesScrollAndACloseRoomOrAnEjectGoesBackToTheHall()
+    public void RoomNoticesScrollAndACloseRoomOrAnEjectGoesBackToTheHall()
     {
         RoomNotices notices = h.Servers.GameRoom.Parts.OfType<RoomNotices>().Single();
         GameRoom chat = h.Servers.GameRoom.FindRoom((int)GameType.Chat, 3);
@@ -230,7 +230,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J62_MusicAndEffectsSwitchesAreAppliedAndKeptAcrossARestart()
+    public void MusicAndEffectsSwitchesAreAppliedAndKeptAcrossARestart()
     {
         h.ToHall("alice", "secret1");
         SettingPanelManager panel = Open<SettingPanelManager>(MainManager.Instance.btnSetting, "SettingPanel");
@@ -252,7 +252,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J63_HelpTextsLoadInTurnAndShowSplitOnHashAndAboutShowsTheVersion()
+    public void HelpTextsLoadInTurnAndShowSplitOnHashAndAboutShowsTheVersion()
     {
         Global.problemText = Global.explainText = Global.privacyText = Global.agreementText = Global.declarationText = "请稍等";
         h.ToHall("alice", "secret1");
@@ -270,7 +270,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J64_FeedbackIsKeptAndListedWithItsAnswerAndAnEmptyOneIsNotSent()
+    public void FeedbackIsKeptAndListedWithItsAnswerAndAnEmptyOneIsNotSent()
     {
         h.ToHall("alice", "secret1");
         SettingManager settings = Open<SettingManager>(MainManager.Instance.btnSetting, "SettingPanel");
@@ -298,7 +298,7 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
-    public void J65_TheActivitiesPageOpensAndItsCloseReturnsToTheHall()
+    public void TheActivitiesPageOpensAndItsCloseReturnsToTheHall()
     {
         h.ToHall("alice", "secret1");
         Harness.Click(MainManager.Instance.iconBtnActivity);

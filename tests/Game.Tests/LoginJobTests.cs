@@ -1,4 +1,4 @@
-// From the start to the hall (issue 5): boot, version check, logins, Loading, heartbeat and disconnect,
+// From the start to the hall: boot, version check, logins, Loading, heartbeat and disconnect,
 // switch account and the hall's first requests, each from where its user starts it.
 using System;
 using System.Collections.Generic;

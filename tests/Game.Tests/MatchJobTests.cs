@@ -1,4 +1,4 @@
-// Matches (issue 13): the description, results and top ten, each from where its user starts it in the hall.
+// Matches: the description, results and top ten, each from where its user starts it in the hall.
 using System;
 using System.Collections.Generic;
 using System.Linq;

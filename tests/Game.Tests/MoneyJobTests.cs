@@ -1,4 +1,4 @@
-// Money and shop (issue 14): the safe box, top-up, 元宝 to coins, shop props, VIP, prizes and the invite reward,
+// Money and shop: the safe box, top-up, 元宝 to coins, shop props, VIP, prizes and the invite reward,
 // each from the hall's button its user taps, with the stand-in servers running.
 using System;
 using System.Linq;
@@ -94,7 +94,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J40SafeBoxIsBoughtWithIngotsAndTakesAndGivesBackTheCoins()
+    public void SafeBoxIsBoughtWithIngotsAndTakesAndGivesBackTheCoins()
     {
         Hall(10000, 25);
         Harness.Click(MainManager.Instance.btnSafeBox);
@@ -119,7 +119,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J40AWithdrawalBeyondTheBoxIsRefused()
+    public void AWithdrawalBeyondTheBoxIsRefused()
     {
         Hall(1000, 0, 0, a => { a.UserRight = 32; a.BankGold = 5000; });
         Harness.Click(MainManager.Instance.btnSafeBox);
@@ -135,7 +135,7 @@ public class MoneyJobTests : IDisposable
         Assert.Equal(1000, alice.Score);
     }
     [Fact]
-    public void J41ATopUpIsOrderedAndTheBillingAnswersUnpaid()
+    public void ATopUpIsOrderedAndTheBillingAnswersUnpaid()
     {
         Hall(10000, 5);
         GameObject[] rows = Shop(null, "PanelItem(Clone)", WebService.TopUps.Length);
@@ -154,7 +154,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J41ACardOrReceiptCountsOnceAndOnlyWhenCreated()
+    public void ACardOrReceiptCountsOnceAndOnlyWhenCreated()
     {
         Hall(10000, 5);
         h.Servers.Accounts.CreateCard("8800123", "4321", 60);
@@ -182,7 +182,7 @@ public class MoneyJobTests : IDisposable
         Assert.Equal(365, alice.GamePoint);
     }
     [Fact]
-    public void J42IngotsBuyACoinPackAndTooFewLeadToTheTopUpTab()
+    public void IngotsBuyACoinPackAndTooFewLeadToTheTopUpTab()
     {
         Hall(10000, 20);
         GameObject[] packs = Shop(p => p.btnCoin, "PanelCoinItem(Clone)", WebService.CoinPacks.Length);
@@ -205,7 +205,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J43ShopPropsAreBoughtWithCoins()
+    public void ShopPropsAreBoughtWithCoins()
     {
         Hall(10000, 0);
         GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
@@ -222,7 +222,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J43APurchaseWithTooFewCoinsIsRefused()
+    public void APurchaseWithTooFewCoinsIsRefused()
     {
         Hall(700, 0);
         GameObject[] props = Shop(p => p.btnProp, "ShopPropItem(Clone)", 5);
@@ -244,7 +244,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J45VipIsBoughtWithIngotsAndShownInTheHall()
+    public void VipIsBoughtWithIngotsAndShownInTheHall()
     {
         Hall(10000, 40);
         GameObject[] cards = Shop(p => p.btnVIP, "ShopVIPItem(Clone)", 3);
@@ -259,7 +259,7 @@ public class MoneyJobTests : IDisposable
         Assert.Equal(DateTime.Today.AddMonths(1).Month, (int)user.Mouth);
     }
     [Fact]
-    public void J46TicketsBuyAPrizeWhichTheRecordsList()
+    public void TicketsBuyAPrizeWhichTheRecordsList()
     {
         Hall(10000, 0, 300, a => a.Phone = "13800000000");
         Harness.Click(MainManager.Instance.iconBtnConversion);
@@ -277,7 +277,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J46APrizeNeedsTheTicketsAndABoundPhone()
+    public void APrizeNeedsTheTicketsAndABoundPhone()
     {
         Hall(10000, 0, 300);
         Harness.Click(MainManager.Instance.iconBtnConversion);
@@ -292,7 +292,7 @@ public class MoneyJobTests : IDisposable
     }
 
     [Fact]
-    public void J47AnInviteCodeRewardsOnceAndOnlyWhenCreated()
+    public void AnInviteCodeRewardsOnceAndOnlyWhenCreated()
     {
         Hall(10000, 0);
         h.Servers.Accounts.CreateInviteCode("INV2024", 5000);
@@ -312,7 +312,7 @@ public class MoneyJobTests : IDisposable
         Assert.Equal(15000, alice.Score);
     }
     [Fact]
-    public void J44PropsAreBoughtAtTheTableFromTheSafeBox()
+    public void PropsAreBoughtAtTheTableFromTheSafeBox()
     {
         Hall(10000, 0, 0, a => { a.UserRight = 32; a.BankGold = 5000; });
         UICamera.Notify(GameGroupManager.Instance.iconBtnMELRATOR, "OnClick", null);

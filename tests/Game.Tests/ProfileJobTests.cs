@@ -1,4 +1,4 @@
-// The profile (issue 15): J48-J56 from the hall's head and the profile's tabs, through the scripts' own handlers,
+// The profile: from the hall's head and the profile's tabs, through the scripts' own handlers,
 // with the login server and the web service running.
 using System;
 using System.IO;
@@ -57,7 +57,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J48_TheProfileShowsTheUsersData()
+    public void TheProfileShowsTheUsersData()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Score = 4321;
@@ -96,7 +96,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J49_APresetFaceIsKeptAndShown()
+    public void APresetFaceIsKeptAndShown()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -111,7 +111,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J49_APhotoIsUploadedInPartsKeptAndServedOnTheAvatarHost()
+    public void APhotoIsUploadedInPartsKeptAndServedOnTheAvatarHost()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -131,7 +131,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J49_AFaceTheAvatarHostLacksIsNotKeptAndIsFetchedOnceItIsThere()
+    public void AFaceTheAvatarHostLacksIsNotKeptAndIsFetchedOnceItIsThere()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.FaceID = 10;
@@ -147,7 +147,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J50_ANewNicknameIsKeptAndShownAndAnEmptyOneIsNotSent()
+    public void ANewNicknameIsKeptAndShownAndAnEmptyOneIsNotSent()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -165,7 +165,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J51_ANewGenderIsKeptAndShown()
+    public void ANewGenderIsKeptAndShown()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -179,7 +179,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J52_J54_AGuestBindsAPhoneAndSetsAPassword()
+    public void AGuestBindsAPhoneAndSetsAPassword()
     {
         Account guest = h.Servers.Accounts.Create("guest123456", "654321");
         guest.AccountType = 10;
@@ -212,7 +212,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J52_AWrongSmsCodeIsRefused()
+    public void AWrongSmsCodeIsRefused()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -236,7 +236,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J53_TheRealNameIsCheckedKeptAndBadged()
+    public void TheRealNameIsCheckedKeptAndBadged()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -253,7 +253,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J53_ARealNameWithAWrongPasswordIsRefused()
+    public void ARealNameWithAWrongPasswordIsRefused()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -279,7 +279,7 @@ public class ProfileJobTests : IDisposable
     [Theory]
     [InlineData("secret1", "修改成功!")]
     [InlineData("wrong", "修改失败！错误码：0")]
-    public void J54_ThePasswordChangesOnlyWithTheRightOldOne(string old, string alert)
+    public void ThePasswordChangesOnlyWithTheRightOldOne(string old, string alert)
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         LogIn("alice", "secret1");
@@ -295,7 +295,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J55_TheGameRecordShowsTodaysRounds()
+    public void TheGameRecordShowsTodaysRounds()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         DateTime now = DateTime.Now;
@@ -317,7 +317,7 @@ public class ProfileJobTests : IDisposable
     }
 
     [Fact]
-    public void J56_MyPropsShowTheBoxAndAddOpensTheShopsPropsTab()
+    public void MyPropsShowTheBoxAndAddOpensTheShopsPropsTab()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Props[1001] = 4;

@@ -1,4 +1,4 @@
-// Register, guest play and lost password (issue 6): J5, J8, J9, J10 from the login screen, through the panel
+// Register, guest play and lost password: from the login screen, through the panel
 // scripts' own handlers, with the web service and the login server running.
 using System;
 using System.Collections.Generic;
@@ -41,9 +41,9 @@ public class RegisterJobTests : IDisposable
         go.GetComponent<UIInput>().value = value;
     }
 
-    // J8: code to the phone, code checked, password set; the account is named by the phone and logs in
+    // code to the phone, code checked, password set; the account is named by the phone and logs in
     [Fact]
-    public void J8_RegisterByPhoneAndLogIn()
+    public void RegisterByPhoneAndLogIn()
     {
         h.Boot();
         PhoneRegPanel panel = OpenPanel<PhoneRegPanel>(LoginManager.Instance.btnSwitchRegLogin, "PhoneRegPanel");
@@ -66,7 +66,7 @@ public class RegisterJobTests : IDisposable
     }
 
     [Fact]
-    public void J8_AWrongSmsCodeIsRefused()
+    public void AWrongSmsCodeIsRefused()
     {
         h.Boot();
         PhoneRegPanel panel = OpenPanel<PhoneRegPanel>(LoginManager.Instance.btnSwitchRegLogin, "PhoneRegPanel");
@@ -80,9 +80,9 @@ public class RegisterJobTests : IDisposable
         Assert.Null(h.Servers.Accounts.Find(Tel));
     }
 
-    // J9: the login screen's btnReg shows PCregPanel, whose own button registers and logs in
+    // the login screen's btnReg shows PCregPanel, whose own button registers and logs in
     [Fact]
-    public void J9_RegisterByNameAndLogIn()
+    public void RegisterByNameAndLogIn()
     {
         h.Boot();
         Harness.Click(LoginManager.Instance.btnReg);
@@ -98,9 +98,9 @@ public class RegisterJobTests : IDisposable
         Assert.Equal("carol", DataManager.Instance.UserData.username);
     }
 
-    // J9: RegPanelManager on regPanel, with the ID card and the real name
+    // RegPanelManager on regPanel, with the ID card and the real name
     [Fact]
-    public void J9_RegisterWithIdAndRealNameAndLogIn()
+    public void RegisterWithIdAndRealNameAndLogIn()
     {
         h.Boot();
         RegPanelManager panel = LoginManager.Instance.regPanel.GetComponent<RegPanelManager>();
@@ -118,7 +118,7 @@ public class RegisterJobTests : IDisposable
     }
 
     [Fact]
-    public void J9_ATakenNameIsRefused()
+    public void ATakenNameIsRefused()
     {
         h.Servers.Accounts.Create("alice", "secret1");
         h.Boot();
@@ -133,9 +133,9 @@ public class RegisterJobTests : IDisposable
         Assert.Equal(MD5Tool.Encrypt("secret1"), h.Servers.Accounts.Find("alice").PasswordMD5);
     }
 
-    // J5: the try button registers the device's guest account and logs in with it
+    // the try button registers the device's guest account and logs in with it
     [Fact]
-    public void J5_GuestLogin()
+    public void GuestLogin()
     {
         h.Boot();
         Harness.Click(LoginManager.Instance.btnTry);
@@ -145,9 +145,9 @@ public class RegisterJobTests : IDisposable
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, guest.MachineSerial);
     }
 
-    // J5 twice on one device: after switching account, the try button gives back the same guest
+    // twice on one device: after switching account, the try button gives back the same guest
     [Fact]
-    public void J5_TheGuestAskedTwiceFromOneDeviceIsOneAccount()
+    public void TheGuestAskedTwiceFromOneDeviceIsOneAccount()
     {
         h.Boot();
         Harness.Click(LoginManager.Instance.btnTry);
@@ -165,9 +165,9 @@ public class RegisterJobTests : IDisposable
         Assert.Equal(1, h.Log.Split("[store] account guest").Length - 1);
     }
 
-    // J10: code to alice's phone, new password; the old one no longer logs in, the new one does
+    // code to alice's phone, new password; the old one no longer logs in, the new one does
     [Fact]
-    public void J10_FindPasswordThenLogInWithTheNewOne()
+    public void FindPasswordThenLogInWithTheNewOne()
     {
         h.Servers.Accounts.Create("alice", "secret1").Phone = "13800000000";
         h.Boot();

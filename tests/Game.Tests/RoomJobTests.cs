@@ -1,4 +1,4 @@
-// The hall's rooms (issue 10): hall pages, partner apps, gold room, too few coins, private tables and the chat
+// The hall's rooms: hall pages, partner apps, gold room, too few coins, private tables and the chat
 // room, each from where its user starts it, with the login, game-room and web stand-ins running.
 using System;
 using System.Collections.Generic;

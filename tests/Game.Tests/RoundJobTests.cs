@@ -1,4 +1,4 @@
-// Rounds at the three table games (issue 11): a round of each through its manager to the settlement, with
+// Rounds at the three table games: a round of each through its manager to the settlement, with
 // the login and game-room stand-ins running; ready, change table and leave; auto-play; the client's rules.
 using System;
 using System.Collections.Generic;
@@ -84,7 +84,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J28_ARoundOf3AFromTheDealToTheSettlement()
+    public void ARoundOf3AFromTheDealToTheSettlement()
     {
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
@@ -95,7 +95,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J29_ARoundOfSDZFromTheDealToTheSettlement()
+    public void ARoundOfSDZFromTheDealToTheSettlement()
     {
         ToTable((int)GameType.SDRSDZ, "GameMulti");
         GameMultiManager game = GameMultiManager.Instance;
@@ -107,7 +107,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J30_ARoundOfSBGFromTheDealToTheSettlement()
+    public void ARoundOfSBGFromTheDealToTheSettlement()
     {
         ToTable((int)GameType.SDRSBG, "GameSBG");
         GameSBGManager game = GameSBGManager.Instance;
@@ -143,7 +143,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J32_ReadyForAnotherRoundFromTheSettlementPanel()
+    public void ReadyForAnotherRoundFromTheSettlementPanel()
     {
         RoundTo3ASettlement();
         TableRound first = Table(GameLogic3A.KIND_ID).Round;
@@ -153,7 +153,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J32_ChangeTableFromTheSettlementPanelSitsAgainAndReloadsTheGame()
+    public void ChangeTableFromTheSettlementPanelSitsAgainAndReloadsTheGame()
     {
         RoundTo3ASettlement();
         scenes.Clear();
@@ -166,7 +166,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J32_LeaveAFreeTableGoesToTheHall()
+    public void LeaveAFreeTableGoesToTheHall()
     {
         GameMELRATORManager game = RoundTo3ASettlement();
         UICamera.Notify(game.mUIBtnExit, "OnClick", null);
@@ -180,7 +180,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J32_LeaveDuringARoundAsksThenEndsItAndGoesToTheHall()
+    public void LeaveDuringARoundAsksThenEndsItAndGoesToTheHall()
     {
         ToTable(GameLogic3A.KIND_ID, "Game");
         GameMELRATORManager game = GameMELRATORManager.Instance;
@@ -217,7 +217,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J33_AutoPlayPlaysTheUsersTurnsUntilCancelled()
+    public void AutoPlayPlaysTheUsersTurnsUntilCancelled()
     {
         // stand-in players slow enough that the round is still on when auto-play is cancelled
         RoundPart.StandInDelay = TimeSpan.FromMilliseconds(250);
@@ -238,7 +238,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J13_PauseAndFocusAtA3ATableTurnTheServersAutoPlayOnAndOff()
+    public void PauseAndFocusAtA3ATableTurnTheServersAutoPlayOnAndOff()
     {
         RoundPart.StandInDelay = TimeSpan.FromMilliseconds(250);
         ToTable(GameLogic3A.KIND_ID, "Game");
@@ -253,7 +253,7 @@ public class RoundJobTests : IDisposable
     }
 
     [Fact]
-    public void J33_AutoPlayOfSBGIsAnsweredAndPlayedByTheServer()
+    public void AutoPlayOfSBGIsAnsweredAndPlayedByTheServer()
     {
         // the server plays the user's turns too: slow enough that the round is still on at the cancel
         RoundPart.StandInDelay = TimeSpan.FromMilliseconds(250);

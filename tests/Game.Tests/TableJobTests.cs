@@ -1,4 +1,4 @@
-// At the table (issue 12): chat, gifts, horn, voice, the bankruptcy panel and the card back, each from where
+// At the table: chat, gifts, horn, voice, the bankruptcy panel and the card back, each from where
 // its user starts it.
 using System;
 using System.Collections.Generic;
@@ -51,7 +51,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J34TableChatLineAndQuickPhraseShowOnTheSendersBubble()
+    public void TableChatLineAndQuickPhraseShowOnTheSendersBubble()
     {
         LogIn("alice");
         ToTable();
@@ -82,7 +82,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J35GiftFromTheSendersPropBoxFliesToTheTablemateWhoseCharmRises()
+    public void GiftFromTheSendersPropBoxFliesToTheTablemateWhoseCharmRises()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE] = 2;
@@ -105,7 +105,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J35AGiftToOneselfIsRefusedByThePanel()
+    public void AGiftToOneselfIsRefusedByThePanel()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_ROSE] = 2;
@@ -119,7 +119,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J36HornGoesToEveryoneInTheRoomAndTheHornCountDrops()
+    public void HornGoesToEveryoneInTheRoomAndTheHornCountDrops()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA] = 1;
@@ -149,7 +149,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J36AHornWithAnEmptyTextIsNotSent()
+    public void AHornWithAnEmptyTextIsNotSent()
     {
         Account alice = h.Servers.Accounts.Create("alice", "secret1");
         alice.Props[(ushort)E_BR_OP_ID.E_BR_UITEM_LABA] = 1;
@@ -234,7 +234,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J13_ADroppedLinkAtATableShowsOneAlertWhoseOkGoesBackToTheHall()
+    public void ADroppedLinkAtATableShowsOneAlertWhoseOkGoesBackToTheHall()
     {
         LogIn("alice");
         ToTable();
@@ -248,7 +248,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J37VoiceTalkGoesToTheRoomAndATablematesTalkIsPlayed()
+    public void VoiceTalkGoesToTheRoomAndATablematesTalkIsPlayed()
     {
         Account carol = h.Servers.Accounts.Create("carol", "secret1");
         carol.Score = 100000;
@@ -294,7 +294,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J37VoiceTurnedOnAtTheTableEntersTheRoomSoATalkGoesOut()
+    public void VoiceTurnedOnAtTheTableEntersTheRoomSoATalkGoesOut()
     {
         PlayerPrefs.SetInt("voice_contral", 1);
         LogIn("alice");
@@ -326,7 +326,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J38BrokeAfterARoundTheGamesPanelPaysTheRelief()
+    public void BrokeAfterARoundTheGamesPanelPaysTheRelief()
     {
         Account alice = LogIn("alice");
         BankRuptcy panel = BrokeAfterARound(alice);
@@ -337,7 +337,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J38WithTheReliefsUsedUpThePanelCountsDownAndGoesToTheFreeRoom()
+    public void WithTheReliefsUsedUpThePanelCountsDownAndGoesToTheFreeRoom()
     {
         Account alice = LogIn("alice");
         alice.ReliefDate = DateTime.Today;
@@ -352,7 +352,7 @@ public class TableJobTests : IDisposable
     }
 
     [Fact]
-    public void J39CardBackSwitchStoresTheChoiceAndTheNextTableLoadsThatAtlas()
+    public void CardBackSwitchStoresTheChoiceAndTheNextTableLoadsThatAtlas()
     {
         LogIn("alice");
         UICamera.Notify(GameObject.Find("Main").GetComponent<MainManager>().btnSetting, "OnClick", null);
