@@ -82,7 +82,7 @@ public class GameMultiManager : MonoBehaviour
     /// 65535 stands for "no banker". The setter leaves the banker icon alone in that case, so
     /// GameReset calls UIResetBankerUser to clear it.
     /// </summary>
-    private int mBankerUser = 65535;
+    private int mBankerUser = GameConst.INVALID_CHAIR;
     public int BankerUser
     {
         get
@@ -92,13 +92,13 @@ public class GameMultiManager : MonoBehaviour
         set
         {
             mBankerUser = value;
-            if (value != 65535)
+            if (value != GameConst.INVALID_CHAIR)
             {
                 UISetBankerUser(value);
             }
         }
     }
-    private int mCurrentUser = 65535;
+    private int mCurrentUser = GameConst.INVALID_CHAIR;
    
 
     public GameObject mUIRoot;
@@ -380,7 +380,7 @@ public class GameMultiManager : MonoBehaviour
 
         // Only a free table sends the sit info. When entering mid-round, the scene data drives the
         // view instead.
-        if (mGameStatus == 0)
+        if (mGameStatus == CmdHuapaiMulti.GS_HP_FREE)
         {
             CmdSitSuccess();
         }
@@ -403,7 +403,7 @@ public class GameMultiManager : MonoBehaviour
         mTimeoutCount = 0;
         mIsWined = false;
 
-        BankerUser = 65535;
+        BankerUser = GameConst.INVALID_CHAIR;
         UIResetBankerUser();
         UIShowResetCangNum();
 
@@ -569,7 +569,7 @@ public class GameMultiManager : MonoBehaviour
 
     void UISetSurplusCardTips(int number)
     {
-        if (mGameStatus == 101 || mGameStatus == 102)
+        if (mGameStatus == CmdHuapaiMulti.GS_HP_CANG || mGameStatus == CmdHuapaiMulti.GS_HP_PLAY)
         {
             mUILabelTopTips.text = "底牌" + number + "张";
         }
@@ -979,7 +979,7 @@ public class GameMultiManager : MonoBehaviour
         // Under auto-play, opcode 128 is sent right away, so a hu offer is always taken.
         if (mTuoGuan)
         {
-            CmdOperate(128);
+            CmdOperate(CmdHuapai.WIK_HU);
         }
         else
         {
@@ -1006,11 +1006,11 @@ public class GameMultiManager : MonoBehaviour
         panel.transform.localPosition = new Vector3(0, 120, 0);
 
         // Cang type 2 during the cang phase (101), type 1 during play (102).
-        int userActionType = mGameStatus == 101 ? 2 : 1;
+        int userActionType = mGameStatus == CmdHuapaiMulti.GS_HP_CANG ? 2 : 1;
 
         panel.GetComponent<CangPanelManager>().SetCangData(siCangResult, wuCangResult, mPlayerHandHuaCards, userActionType);
 
-        if (mGameStatus == 101)
+        if (mGameStatus == CmdHuapaiMulti.GS_HP_CANG)
         {
             if (mTuoGuan)
             {
@@ -1021,7 +1021,7 @@ public class GameMultiManager : MonoBehaviour
                 SetPlayerTimer(gameData.meChairID, mTimeout, TimeoutCang);
             }
         }
-        else if (mGameStatus == 102)
+        else if (mGameStatus == CmdHuapaiMulti.GS_HP_PLAY)
         {
             if (mTuoGuan)
             {
@@ -1213,13 +1213,13 @@ public class GameMultiManager : MonoBehaviour
     {
         switch (mGameStatus)
         {
-            case 0:
+            case CmdHuapaiMulti.GS_HP_FREE:
                 mUIBtnReady.SetActive(true);
                 mUIBtnMoreGroup.SetActive(false);
                 break;
-            case 101:
+            case CmdHuapaiMulti.GS_HP_CANG:
                 break;
-            case 102:
+            case CmdHuapaiMulti.GS_HP_PLAY:
                 break;
         }
 
@@ -1312,7 +1312,7 @@ public class GameMultiManager : MonoBehaviour
     void EventUIBtnExitClick(GameObject go)
     {
         Global.isExitRoom = true;
-        if (mGameStatus == 0 || mIsWined)
+        if (mGameStatus == CmdHuapaiMulti.GS_HP_FREE || mIsWined)
         {
             CmdStandup();
             Global.changeTableCount = 0;
@@ -1391,7 +1391,7 @@ public class GameMultiManager : MonoBehaviour
         }
         else
         {
-            if (mGameStatus == 0 || mIsWined)
+            if (mGameStatus == CmdHuapaiMulti.GS_HP_FREE || mIsWined)
             {
                 if (Global.changeTableEanble)
                 {
@@ -1477,7 +1477,7 @@ public class GameMultiManager : MonoBehaviour
     void EventOnGameReady()
     {
         CmdReady();
-        mGameStatus = 0;
+        mGameStatus = CmdHuapaiMulti.GS_HP_FREE;
         GameReset();
         UnsetPlayerTimer(gameData.meChairID);
         mPlayers.Clear();
@@ -1664,7 +1664,7 @@ public class GameMultiManager : MonoBehaviour
                         // The local user leaving their chair (wChairID 65535) outside a table
                         // change returns to the main scene.
                         if (!Global.isChangeTable
-                            && userStatus.wChairID == 65535
+                            && userStatus.wChairID == GameConst.INVALID_CHAIR
                             && userStatus.dwUserID == DataManager.Instance.UserData.userID)
                         {
                             Global.loadSceneName = "Main";
@@ -1718,19 +1718,19 @@ public class GameMultiManager : MonoBehaviour
     {        
         switch (mGameStatus)
         {
-            case 0:
+            case CmdHuapaiMulti.GS_HP_FREE:
                 Log.Debug("CmdHuapaiMulti.GS_HP_FREE");
                 data = CmdStruct.PolishingStruct(data, CmdHuapaiMulti.CMD_S_StatusFree.Size);
                 CmdHuapaiMulti.CMD_S_StatusFree freeData = new CmdHuapaiMulti.CMD_S_StatusFree();
                 freeData.Init(data);
                 BankerUser = freeData.wBankerUser;
-                mGameStatus = 0;
+                mGameStatus = CmdHuapaiMulti.GS_HP_FREE;
                 mGameStart = false;
                 UISetCellScore((int)freeData.lCellScore);
                 break;
-            case 101:
+            case CmdHuapaiMulti.GS_HP_CANG:
                 Log.Debug("CmdHuapaiMulti.GS_HP_CANG");
-                mGameStatus = 101;
+                mGameStatus = CmdHuapaiMulti.GS_HP_CANG;
                 mGameStart = false;
 
                 CmdCangInfo();//发送获取藏信息命令
@@ -1781,12 +1781,12 @@ public class GameMultiManager : MonoBehaviour
 
                 if (cgData.wFirstCurrentUser == gameData.meChairID)
                 {
-                    if ((cgData.cbFirstCurrentAction & 128) != 0)
+                    if ((cgData.cbFirstCurrentAction & CmdHuapai.WIK_HU) != 0)
                     {
                         UIShowHuPanel(cgData.HuCardItem, 0);
                     }
-                    else if ((cgData.cbFirstCurrentAction & 16) != 0
-                        || (cgData.cbFirstCurrentAction & 32) != 0)
+                    else if ((cgData.cbFirstCurrentAction & CmdHuapai.WIK_SICANG) != 0
+                        || (cgData.cbFirstCurrentAction & CmdHuapai.WIK_WUCANG) != 0)
                     {
                         CangOperate(cgData.cbFirstCurrentAction, 0);
                     }
@@ -1799,9 +1799,9 @@ public class GameMultiManager : MonoBehaviour
                 }
 
                 break;
-            case 102:
+            case CmdHuapaiMulti.GS_HP_PLAY:
                 Log.Debug("CmdHuapaiMulti.GS_HP_PLAY");
-                mGameStatus = 102;
+                mGameStatus = CmdHuapaiMulti.GS_HP_PLAY;
                 mGameStart = true;
 
                 CmdCangInfo();//发送获取藏信息命令
@@ -1942,13 +1942,13 @@ public class GameMultiManager : MonoBehaviour
                         mActionCard = 0;
                         SetPlayerTimer(pdata.wCurrentUser, mTimeout, TimeoutSendCard);
                     }
-                    else if ((pdata.cbActionMask & 128) != 0)
+                    else if ((pdata.cbActionMask & CmdHuapai.WIK_HU) != 0)
                     {
                         mActionMask = mActionMask & 127;
                         UIShowHuPanel(pdata.HuCardItem, pdata.cbActionCard);
                     }
-                    else if ((pdata.cbActionMask & 16) != 0
-                        || (pdata.cbActionMask & 32) != 0)
+                    else if ((pdata.cbActionMask & CmdHuapai.WIK_SICANG) != 0
+                        || (pdata.cbActionMask & CmdHuapai.WIK_WUCANG) != 0)
                     {
                         CangOperate(pdata.cbActionMask, pdata.cbActionCard);
                         mActionMask = 0;
@@ -2394,7 +2394,7 @@ public class GameMultiManager : MonoBehaviour
 
             if (!ge.bIsQuit)
             {
-                if (ge.wWinner == 65535)
+                if (ge.wWinner == GameConst.INVALID_CHAIR)
                 {
                     PlayTablePlayerSound("huangpai", gameData.meChairID);
                 }
@@ -2470,7 +2470,7 @@ public class GameMultiManager : MonoBehaviour
 
         UIShowMultiGameSettlementPanel(ge);
         mIsGameOver = true;
-        mGameStatus = 0;
+        mGameStatus = CmdHuapaiMulti.GS_HP_FREE;
         if (!Global.isTailor
             && Global.serverType != 4
             && Global.serverType != 16)
@@ -2511,12 +2511,12 @@ public class GameMultiManager : MonoBehaviour
             int cbCardIndex = GameLogicHuapai.SwitchToCardIndex(or.cbOperateCard);
 
             //更新四藏索引
-            if ((or.cbOperateCode & 16) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_SICANG) != 0)
             {
                 mSiCangIndex.Add(cbCardIndex);
             }
             //更新五藏索引
-            if ((or.cbOperateCode & 32) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0)
             {
                 Dictionary<int, int> cardsIndex = GetCardsInex();
                 if (cardsIndex.ContainsKey(cbCardIndex)
@@ -2543,8 +2543,8 @@ public class GameMultiManager : MonoBehaviour
             }
 
             //开藏或者五藏时重新排列
-            if ((or.cbOperateCode & 16) != 0
-                || (or.cbOperateCode & 32) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_SICANG) != 0
+                || (or.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0)
             {
                 UIArrangeCangCards(or.cbOperateCard);
             }
@@ -2562,7 +2562,7 @@ public class GameMultiManager : MonoBehaviour
                 RemovePlayerHandCard(or.cbOperateCard, 4, 0);
             }
                 
-            if ((or.cbOperateCode & 128) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_HU) != 0)
             {
                 Log.Debug("***********自己胡牌********************");
             }
@@ -2576,7 +2576,7 @@ public class GameMultiManager : MonoBehaviour
         }
         else
         {
-            if ((or.cbOperateCode & 128) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_HU) != 0)
             {
                 Log.Debug("***********胡牌********************wOperateUser:"
                     + or.wOperateUser);
@@ -2609,7 +2609,7 @@ public class GameMultiManager : MonoBehaviour
                         or.cbOperateCard, or.cbHuaCardCount);
         }
 
-        if((or.cbOperateCode & 32) != 0 
+        if((or.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0 
             && or.wOperateUser != gameData.meChairID)
         {
             int playerLocationIndex = mGameLogic.GetPlayerChair(gameData.meChairID, or.wOperateUser);
@@ -2657,12 +2657,12 @@ public class GameMultiManager : MonoBehaviour
             PlayTablePlayerSound("kaifan", or.wOperateUser);
             UIShowOperateEffect(or.wOperateUser, 4);
         }
-        if ((or.cbOperateCode & 16) != 0)
+        if ((or.cbOperateCode & CmdHuapai.WIK_SICANG) != 0)
         {
             PlayTablePlayerSound("tong", or.wOperateUser);
-            UIShowOperateEffect(or.wOperateUser, 16);
+            UIShowOperateEffect(or.wOperateUser, CmdHuapai.WIK_SICANG);
         }
-        if ((or.cbOperateCode & 32) != 0)
+        if ((or.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0)
         {
             if (merageWarea)
             {
@@ -2672,7 +2672,7 @@ public class GameMultiManager : MonoBehaviour
             else
             {
                 PlayTablePlayerSound("zhaitong", or.wOperateUser);
-                UIShowOperateEffect(or.wOperateUser, 32);
+                UIShowOperateEffect(or.wOperateUser, CmdHuapai.WIK_WUCANG);
             }
         }
     }
@@ -2692,15 +2692,15 @@ public class GameMultiManager : MonoBehaviour
             mActionMask = nt.cbActionMask;
             mActionCard = nt.cbActionCard;
 
-            if ((nt.cbActionMask & 128) != 0)
+            if ((nt.cbActionMask & CmdHuapai.WIK_HU) != 0)
             {
                 mActionMask = mActionMask & 127;
                 UIShowHuPanel(nt.HuCardItem, mActionCard);
             }
-            else if ((mActionMask & 16) != 0
-                || (mActionMask & 32) != 0)
+            else if ((mActionMask & CmdHuapai.WIK_SICANG) != 0
+                || (mActionMask & CmdHuapai.WIK_WUCANG) != 0)
             {
-                if ((mActionMask & 32) != 0 
+                if ((mActionMask & CmdHuapai.WIK_WUCANG) != 0 
                     && mWareaIndex.ContainsKey(cbCardIndex)
                     && mWareaIndex[cbCardIndex].wareaType == 2)
                 {
@@ -2741,8 +2741,8 @@ public class GameMultiManager : MonoBehaviour
         {
             UIShowOperatePanel(0, mActionMask, mActionCard);
         }
-        else if ((mActionMask & 16) != 0
-            || (mActionMask & 32) != 0)
+        else if ((mActionMask & CmdHuapai.WIK_SICANG) != 0
+            || (mActionMask & CmdHuapai.WIK_WUCANG) != 0)
         {
             CangOperate(mActionMask, 0);
         }
@@ -2796,15 +2796,15 @@ public class GameMultiManager : MonoBehaviour
                 mActionMask = sc.cbActionMask;
                 mActionCard = 0;
 
-                if ((sc.cbActionMask & 128) != 0)
+                if ((sc.cbActionMask & CmdHuapai.WIK_HU) != 0)
                 {
                     mActionMask = mActionMask & 127;
                     UIShowHuPanel(sc.HuCardItem, mActionCard);
                 }
-                else if ((sc.cbActionMask & 16) != 0
-                    || (sc.cbActionMask & 32) != 0)
+                else if ((sc.cbActionMask & CmdHuapai.WIK_SICANG) != 0
+                    || (sc.cbActionMask & CmdHuapai.WIK_WUCANG) != 0)
                 {
-                    if ((sc.cbActionMask & 32) != 0
+                    if ((sc.cbActionMask & CmdHuapai.WIK_WUCANG) != 0
                         && sc.cbSendCount == 1)
                     {
                         int cbCardIndex = GameLogicHuapai.SwitchToCardIndex(sc.cbCardData[0]);
@@ -2875,7 +2875,7 @@ public class GameMultiManager : MonoBehaviour
         gs.Init(data);
 
         BankerUser = gs.wBankerUser;
-        mCurrentUser = 65535;
+        mCurrentUser = GameConst.INVALID_CHAIR;
         mGameStart = true;
 
         mUIBtnChangeTableOnTable.SetActive(false);
@@ -2885,7 +2885,7 @@ public class GameMultiManager : MonoBehaviour
         ActionDeal(gs.cbCardData);
         mPlayerHandHuaCards = mGameLogic.GetHuaCard(gs.cbCardData);
 
-        mGameStatus = 102;
+        mGameStatus = CmdHuapaiMulti.GS_HP_PLAY;
 
         UISetSurplusCardTips(CardCount);
 
@@ -2917,7 +2917,7 @@ public class GameMultiManager : MonoBehaviour
         gs.Init(data);
 
         BankerUser = gs.wBankerUser;
-        mCurrentUser = 65535;
+        mCurrentUser = GameConst.INVALID_CHAIR;
         mGameStart = false;
 
         mUIBtnChangeTableOnTable.SetActive(false);
@@ -2927,7 +2927,7 @@ public class GameMultiManager : MonoBehaviour
         ActionDeal(gs.cbCardData);
         mPlayerHandHuaCards = mGameLogic.GetHuaCard(gs.cbCardData);
 
-        mGameStatus = 101;
+        mGameStatus = CmdHuapaiMulti.GS_HP_CANG;
 
         UISetSurplusCardTips(CardCount);
 
@@ -2938,14 +2938,14 @@ public class GameMultiManager : MonoBehaviour
         if (gs.wFirstCurrentUser == gameData.meChairID)
         {
             if (gs.wBankerUser == gameData.meChairID
-                && (gs.cbFirstCurrentAction & 128) != 0)
+                && (gs.cbFirstCurrentAction & CmdHuapai.WIK_HU) != 0)
             {
                 mActionMask = gs.cbFirstCurrentAction;
                 mActionCard = 0;
                 UIShowHuPanel(gs.HuCardItem, 0);
             }
-            else if ((gs.cbFirstCurrentAction & 16) != 0
-                || (gs.cbFirstCurrentAction & 32) != 0)
+            else if ((gs.cbFirstCurrentAction & CmdHuapai.WIK_SICANG) != 0
+                || (gs.cbFirstCurrentAction & CmdHuapai.WIK_WUCANG) != 0)
             {
                 mActionMask = gs.cbFirstCurrentAction;
                 mActionCard = 0;
@@ -2969,27 +2969,27 @@ public class GameMultiManager : MonoBehaviour
 
         CmdCangInfo();
 
-        if ((cl.cbOperateCode & 16) != 0)
+        if ((cl.cbOperateCode & CmdHuapai.WIK_SICANG) != 0)
         {
-            UIShowOperateEffect(cl.wOperateUser, 16);
+            UIShowOperateEffect(cl.wOperateUser, CmdHuapai.WIK_SICANG);
         }
-        if ((cl.cbOperateCode & 32) != 0)
+        if ((cl.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0)
         {
-            UIShowOperateEffect(cl.wOperateUser, 32);
+            UIShowOperateEffect(cl.wOperateUser, CmdHuapai.WIK_WUCANG);
         }
 
         if (cl.wOperateUser == gameData.meChairID)
         {
-            if ((cl.cbOperateCode & 16) != 0)
+            if ((cl.cbOperateCode & CmdHuapai.WIK_SICANG) != 0)
             {
                 mSiCangIndex.Add(GameLogicHuapai.SwitchToCardIndex(cl.cbOperateCard));
             }
-            if ((cl.cbOperateCode & 32) != 0)
+            if ((cl.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0)
             {
                 mWuCangIndex.Add(GameLogicHuapai.SwitchToCardIndex(cl.cbOperateCard));
             }
-            if ((cl.cbOperateCode & 16) != 0
-                || (cl.cbOperateCode & 32) != 0)
+            if ((cl.cbOperateCode & CmdHuapai.WIK_SICANG) != 0
+                || (cl.cbOperateCode & CmdHuapai.WIK_WUCANG) != 0)
             {
                 UIArrangeCangCards(cl.cbOperateCard);
             }
@@ -2997,7 +2997,7 @@ public class GameMultiManager : MonoBehaviour
 
         if (cl.bFinishCang)
         {
-            mGameStatus = 102;
+            mGameStatus = CmdHuapaiMulti.GS_HP_PLAY;
             mGameStart = true;
             mUIWaitTips.SetActive(true);
 
@@ -3026,8 +3026,8 @@ public class GameMultiManager : MonoBehaviour
 
         if(cl.wCurrentUser == gameData.meChairID)
         {
-            if((cl.cbCurrentAction & 16) != 0 
-            || (cl.cbCurrentAction & 32) != 0)
+            if((cl.cbCurrentAction & CmdHuapai.WIK_SICANG) != 0 
+            || (cl.cbCurrentAction & CmdHuapai.WIK_WUCANG) != 0)
             {
                 mActionMask = cl.cbCurrentAction;
                 CangOperate(cl.cbCurrentAction, 0);
@@ -3036,15 +3036,15 @@ public class GameMultiManager : MonoBehaviour
         }
         else
         {
-            if((cl.cbCurrentAction & 16) != 0
-            || (cl.cbCurrentAction & 32) != 0)
+            if((cl.cbCurrentAction & CmdHuapai.WIK_SICANG) != 0
+            || (cl.cbCurrentAction & CmdHuapai.WIK_WUCANG) != 0)
             {
                 SetPlayerTimer(cl.wCurrentUser, mTimeout);
             }
         }
 
         // Stops the timer of the player who just acted when the turn moved on.
-        if (cl.wCurrentUser != cl.wOperateUser && cl.wOperateUser != 65535)
+        if (cl.wCurrentUser != cl.wOperateUser && cl.wOperateUser != GameConst.INVALID_CHAIR)
         {
             UnsetPlayerTimer(cl.wOperateUser);
         }
@@ -3157,7 +3157,7 @@ public class GameMultiManager : MonoBehaviour
 
     void CmdSitSuccess()
     {
-        if (mGameStatus == 0)
+        if (mGameStatus == CmdHuapaiMulti.GS_HP_FREE)
         {
             CMD_GF_Info info = new CMD_GF_Info();
             info.bAllowLookon = Convert.ToByte(false);
@@ -3176,7 +3176,7 @@ public class GameMultiManager : MonoBehaviour
 
         SocketManage.Instance.SendData(400, 3, oc.ToArray());
         
-        if(opCode == 128)
+        if(opCode == CmdHuapai.WIK_HU)
         {
             UIHideHuPanel();
         }
@@ -3263,7 +3263,7 @@ public class GameMultiManager : MonoBehaviour
 
     void TimeoutExitGame()
     {
-        if (mGameStatus == 0)
+        if (mGameStatus == CmdHuapaiMulti.GS_HP_FREE)
         {
             CmdStandup();
         }
@@ -3406,12 +3406,12 @@ public class GameMultiManager : MonoBehaviour
         }
         else
         {
-            if (mGameStatus == 101)
+            if (mGameStatus == CmdHuapaiMulti.GS_HP_CANG)
             {
                 TimeoutCang();
                 UnsetPlayerTimer(gameData.meChairID);
             }
-            else if (mGameStatus == 102)
+            else if (mGameStatus == CmdHuapaiMulti.GS_HP_PLAY)
             {
                 TimeoutOperate();
                 UnsetPlayerTimer(gameData.meChairID);
@@ -3456,7 +3456,7 @@ public class GameMultiManager : MonoBehaviour
                 {
                     result.Add(index, 1);
                 }
-                actionMask |= 32;
+                actionMask |= CmdHuapai.WIK_WUCANG;
             }
         }
 
@@ -3504,7 +3504,7 @@ public class GameMultiManager : MonoBehaviour
                 {
                     result.Add(index, 1);
                 }
-                actionMask |= 16;
+                actionMask |= CmdHuapai.WIK_SICANG;
             }
         }
 
