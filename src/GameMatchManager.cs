@@ -80,14 +80,14 @@ public class GameMatchManager : MonoBehaviour
     /// 0xffff is the no-banker value. Setting it skips the head badge, so GameReset clears badges
     /// separately.
     /// </summary>
-    private int mBankerUser = 0xffff; // 庄家
+    private int mBankerUser = GameConst.INVALID_CHAIR; // 庄家
     public int BankerUser
     {
         get { return mBankerUser; }
         set
         {
             mBankerUser = value;
-            if (value != 0xffff)
+            if (value != GameConst.INVALID_CHAIR)
             {
                 UISetBankerUser(value);
             }
@@ -287,7 +287,7 @@ public class GameMatchManager : MonoBehaviour
         mTuoGuan = false;
         mTimeoutCount = 0;
 
-        BankerUser = 0xffff;
+        BankerUser = GameConst.INVALID_CHAIR;
 
         UIResetBankerUser();
 
@@ -955,7 +955,7 @@ public class GameMatchManager : MonoBehaviour
         settlementPanel.SetGameEndData(ge, playerHuaCard, mPlayers);
 
         // 0xffff as winner means the game was drawn, so the remaining deck shows as empty.
-        if (ge.wWinner == 0xffff)
+        if (ge.wWinner == GameConst.INVALID_CHAIR)
             CardCount = 0;
     }
 
@@ -2054,7 +2054,7 @@ public class GameMatchManager : MonoBehaviour
         UIShowSettlementPanel(ge);
         if (!isLeft)
         {
-            if (ge.wWinner == 0xffff)
+            if (ge.wWinner == GameConst.INVALID_CHAIR)
             {
                 PlayTablePlayerSound("huangpai", gameData.meChairID);
             }
@@ -2565,7 +2565,7 @@ public class GameMatchManager : MonoBehaviour
             UIPlayerPlay(i);
         }
         this.BankerUser = gameStart.wBankerUser;
-        this.mCurrentUser = 0xffff;
+        this.mCurrentUser = GameConst.INVALID_CHAIR;
 
         this.mGameStart = true;
         this.UISetCellScore((int)gameStart.lCellScore);
@@ -2618,7 +2618,7 @@ public class GameMatchManager : MonoBehaviour
             UIPlayerPlay(i);
         }
         this.BankerUser = gameStart.wBankerUser;
-        this.mCurrentUser = 0xffff;
+        this.mCurrentUser = GameConst.INVALID_CHAIR;
 
         this.mGameStart = false;
         this.UISetCellScore((int)gameStart.lCellScore);
@@ -2744,7 +2744,7 @@ public class GameMatchManager : MonoBehaviour
 
         // 0xffff is the no-chair sentinel. The operator's clock is stopped only when the turn has
         // moved to someone else.
-        if (cr.wCurrentUser != cr.wOperateUser && cr.wOperateUser != 0xffff)
+        if (cr.wCurrentUser != cr.wOperateUser && cr.wOperateUser != GameConst.INVALID_CHAIR)
         {
             this.UnsetPlayerTimer(cr.wOperateUser);
         }

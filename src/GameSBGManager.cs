@@ -1653,7 +1653,7 @@ public class GameSBGManager : MonoBehaviour
 
                 // The local player being moved to chair 65535 outside a table change returns to
                 // the main scene.
-                if (!Global.isChangeTable && userStatus.wChairID == 65535 && userStatus.dwUserID == DataManager.Instance.UserData.userID)
+                if (!Global.isChangeTable && userStatus.wChairID == GameRule.INVALID_CHAIR && userStatus.dwUserID == DataManager.Instance.UserData.userID)
                 {
                     Application.LoadLevel("Main");
                 }

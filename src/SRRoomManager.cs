@@ -197,7 +197,7 @@ public class SRRoomManager : MonoBehaviour
     {
         // Status 2 with a real table (not 65535) means a player sat down: refresh that table's
         // row, or add one if it isn't listed.
-        if (userStatus.cbUserStatus == 2 && userStatus.wTableID != 65535)
+        if (userStatus.cbUserStatus == 2 && userStatus.wTableID != CMD.INVALID_TABLE)
         {//上桌
             SetTablePlayer();
             for (int i = 0; i < grid.transform.childCount; i++)
@@ -267,7 +267,7 @@ public class SRRoomManager : MonoBehaviour
         foreach (uint key in keyList)
         {
             GamePlayer gPlayer = dicPlayers[key];
-            if (gPlayer.wTableID != 65535)
+            if (gPlayer.wTableID != CMD.INVALID_TABLE)
             {
                 tableData[gPlayer.wTableID].PeopleCount++;
                 tableData[gPlayer.wTableID].chair[gPlayer.wChairID] = 1;
