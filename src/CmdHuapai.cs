@@ -24,7 +24,7 @@ public static class CmdHuapai
     public const int WIK_GANG = 0x20;                   //五藏（升级已摆出的招组）
     public const int WIK_HU = 0x80;                     //胡
 
-    // Array widths the client does not fix (protocol.md 4.4 proposal), shared by the three families
+    // Array widths the client does not fix, shared by the three families
     internal const int MAX_INDEX = 22;                  //藏索引数组长度，0 为空位
     internal const int HU_WEAVE = 10;                   //胡牌组合数
     internal const int YA_KOU = 2;                      //压口牌数
