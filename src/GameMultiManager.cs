@@ -1110,8 +1110,8 @@ public class GameMultiManager : MonoBehaviour
             {
                 wareaToMerageWith = wareaCardPanel.transform.GetChild(i).GetComponent<WareaCardGroupManager>();
                 if (GameLogicHuapai.SwitchToCardIndex(wareaToMerageWith.value) == cindex
-                    && (wareaToMerageWith.wareaType & 2) != 0
-                    && (kind & 32) != 0)
+                    && (wareaToMerageWith.wareaType & CmdHuapai.WIK_PENG) != 0
+                    && (kind & CmdHuapai.WIK_GANG) != 0)
                 {
                     merageWarea = true;
                     break;
@@ -1953,9 +1953,9 @@ public class GameMultiManager : MonoBehaviour
                         CangOperate(pdata.cbActionMask, pdata.cbActionCard);
                         mActionMask = 0;
                     }
-                    else if ((pdata.cbActionMask & 2) != 0
-                        || (pdata.cbActionMask & 4) != 0
-                        || (pdata.cbActionMask & 1) != 0)
+                    else if ((pdata.cbActionMask & CmdHuapai.WIK_ZHAO) != 0
+                        || (pdata.cbActionMask & CmdHuapai.WIK_KAIFANG) != 0
+                        || (pdata.cbActionMask & CmdHuapai.WIK_DUI) != 0)
                     {
                         UIShowOperatePanel(pdata.wOutCardUser, pdata.cbActionMask, pdata.cbActionCard);
                         mActionMask = 0;
@@ -2549,15 +2549,15 @@ public class GameMultiManager : MonoBehaviour
                 UIArrangeCangCards(or.cbOperateCard);
             }
 
-            if ((or.cbOperateCode & 1) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_DUI) != 0)
             {
                 RemovePlayerHandCard(or.cbOperateCard, 2, 0);
             }
-            if ((or.cbOperateCode & 2) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_ZHAO) != 0)
             {
                 RemovePlayerHandCard(or.cbOperateCard, 3, 0);
             }
-            if ((or.cbOperateCode & 4) != 0)
+            if ((or.cbOperateCode & CmdHuapai.WIK_KAIFANG) != 0)
             {
                 RemovePlayerHandCard(or.cbOperateCard, 4, 0);
             }
@@ -2585,9 +2585,9 @@ public class GameMultiManager : MonoBehaviour
         }
 
         //去掉当前桌面牌
-        if ((or.cbOperateCode & 2) != 0
-                    || (or.cbOperateCode & 4) != 0
-                    || (or.cbOperateCode & 1) != 0)
+        if ((or.cbOperateCode & CmdHuapai.WIK_ZHAO) != 0
+                    || (or.cbOperateCode & CmdHuapai.WIK_KAIFANG) != 0
+                    || (or.cbOperateCode & CmdHuapai.WIK_DUI) != 0)
         {
             GameObject currentOutCard = GameObject.Find("CurrentOutCard");
             if (currentOutCard != null)
@@ -2642,20 +2642,20 @@ public class GameMultiManager : MonoBehaviour
         }
 
         //发声
-        if ((or.cbOperateCode & 1) != 0)
+        if ((or.cbOperateCode & CmdHuapai.WIK_DUI) != 0)
         {
             PlayTablePlayerSound("dui", or.wOperateUser);
-            UIShowOperateEffect(or.wOperateUser, 1);
+            UIShowOperateEffect(or.wOperateUser, CmdHuapai.WIK_DUI);
         }
-        if ((or.cbOperateCode & 2) != 0)
+        if ((or.cbOperateCode & CmdHuapai.WIK_ZHAO) != 0)
         {
             PlayTablePlayerSound("zhao", or.wOperateUser);
-            UIShowOperateEffect(or.wOperateUser, 2);
+            UIShowOperateEffect(or.wOperateUser, CmdHuapai.WIK_ZHAO);
         }
-        if ((or.cbOperateCode & 4) != 0)
+        if ((or.cbOperateCode & CmdHuapai.WIK_KAIFANG) != 0)
         {
             PlayTablePlayerSound("kaifan", or.wOperateUser);
-            UIShowOperateEffect(or.wOperateUser, 4);
+            UIShowOperateEffect(or.wOperateUser, CmdHuapai.WIK_KAIFANG);
         }
         if ((or.cbOperateCode & CmdHuapai.WIK_SICANG) != 0)
         {
@@ -2714,9 +2714,9 @@ public class GameMultiManager : MonoBehaviour
                 mActionMask = 0;
                 mActionCard = 0;
             }
-            else if ((mActionMask & 1) != 0
-                || (mActionMask & 2) != 0
-                || (mActionMask & 4) != 0)
+            else if ((mActionMask & CmdHuapai.WIK_DUI) != 0
+                || (mActionMask & CmdHuapai.WIK_ZHAO) != 0
+                || (mActionMask & CmdHuapai.WIK_KAIFANG) != 0)
             {
                 UIShowOperatePanel(nt.wResumeUser, nt.cbActionMask, nt.cbActionCard);
                 mActionMask = 0;
@@ -2735,9 +2735,9 @@ public class GameMultiManager : MonoBehaviour
             loc.cbOperateCard = 0;
             SocketManage.Instance.SendData(400, 3, loc.ToArray());
         }
-        else if ((mActionMask & 1) != 0
-            || (mActionMask & 2) != 0
-            || (mActionMask & 4) != 0)
+        else if ((mActionMask & CmdHuapai.WIK_DUI) != 0
+            || (mActionMask & CmdHuapai.WIK_ZHAO) != 0
+            || (mActionMask & CmdHuapai.WIK_KAIFANG) != 0)
         {
             UIShowOperatePanel(0, mActionMask, mActionCard);
         }

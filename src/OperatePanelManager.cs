@@ -58,21 +58,21 @@ public class OperatePanelManager : MonoBehaviour
         }
         // The last argument is the number of cards drawn for that claim: bit 1 draws 2, bit 2
         // draws 3, bit 4 draws 4, bit 32 draws 5.
-        if ((actionMask & 1) != 0)
+        if ((actionMask & CmdHuapai.WIK_DUI) != 0)
         {
-            DrawCards(1, actionCard, 2, huaCount);
+            DrawCards(CmdHuapai.WIK_DUI, actionCard, 2, huaCount);
         }
-        if ((actionMask & 2) != 0)
+        if ((actionMask & CmdHuapai.WIK_ZHAO) != 0)
         {
-            DrawCards(2, actionCard, 3, huaCount);
+            DrawCards(CmdHuapai.WIK_ZHAO, actionCard, 3, huaCount);
         }
-        if ((actionMask & 4) != 0)
+        if ((actionMask & CmdHuapai.WIK_KAIFANG) != 0)
         {
-            DrawCards(4, actionCard, 4, huaCount);
+            DrawCards(CmdHuapai.WIK_KAIFANG, actionCard, 4, huaCount);
         }
-        if ((actionMask & 32) != 0)
+        if ((actionMask & CmdHuapai.WIK_WUCANG) != 0)
         {
-            DrawCards(32, actionCard, 5, huaCount);
+            DrawCards(CmdHuapai.WIK_WUCANG, actionCard, 5, huaCount);
         }
     }   
 

@@ -37,23 +37,23 @@ public class WareaCardGroupManager : MonoBehaviour
         this.value = value;
         // Later bits override earlier ones, so the largest matching group wins. Example: 1 and 4
         // together give 5 cards.
-        if ((action & 1) != 0)
+        if ((action & CmdHuapai.WIK_DUI) != 0)
         {
             count = 3;
         }
-        if ((action & 2) != 0)
+        if ((action & CmdHuapai.WIK_ZHAO) != 0)
         {
             count = 4;
         }
-        if ((action & 16) != 0)
+        if ((action & CmdHuapai.WIK_SICANG) != 0)
         {
             count = 4;
         }
-        if ((action & 4) != 0)
+        if ((action & CmdHuapai.WIK_KAIFANG) != 0)
         {
             count = 5;
         }
-        if ((action & 32) != 0)
+        if ((action & CmdHuapai.WIK_WUCANG) != 0)
         {
             count = 5;
         }        
