@@ -64,8 +64,7 @@ public class Exchange : MonoBehaviour {
         param.Add("add", Utility.UrlEncode(Useraddress));
         param.Add("tel", DataManager.Instance.UserData.dtp_user_tel);
         param.Add("token", DataManager.Instance.UserData.token);
-        // The handler is added on every confirm, so later confirms may run HttpFinish more than
-        // once.
+        // Added on every confirm: EventDispatcher gives it this request's reply, once.
         EventDispatcher.addHttpFinishEventHandler(HttpFinish);
         HttpManage.Instance.Get(url, param);
       

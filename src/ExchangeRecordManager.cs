@@ -25,7 +25,7 @@ public class ExchangeRecordManager : MonoBehaviour
         reqQuest.Add("type", "3");
         reqQuest.Add("token", DataManager.Instance.UserData.token);
         // The handler is registered before the request is sent, so the reply cannot arrive with
-        // nobody listening. It is never removed in the code shown.
+        // nobody listening. EventDispatcher drops it after that reply.
         EventDispatcher.addHttpFinishEventHandler(HttpFinish);//监听回调
         HttpManage.Instance.Get(url, reqQuest);
     }

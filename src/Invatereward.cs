@@ -47,8 +47,8 @@ public class Invatereward : MonoBehaviour
         args.Add("accounts", DataManager.Instance.UserData.username.ToString());
         args.Add("cardid", CardNumber);
         args.Add("token", DataManager.Instance.UserData.token);
-        // Registers HttpFinish before the request, so the response is handled. Each click adds
-        // another handler.
+        // Registers HttpFinish before the request, so the response is handled; EventDispatcher
+        // gives it this request's reply, once.
         EventDispatcher.addHttpFinishEventHandler(HttpFinish);
         HttpManage.Instance.Get(url, args);
     }

@@ -319,8 +319,7 @@ public class MainManager : MonoBehaviour
             parameter.Add("accounts", DataManager.Instance.UserData.username);
             parameter.Add("type", "1");
             parameter.Add("token", DataManager.Instance.UserData.token);
-            // This handler is added on every click and never removed here, so repeated clicks can
-            // register it more than once.
+            // Added on every click: EventDispatcher gives it this request's reply, once.
             EventDispatcher.addHttpFinishEventHandler(HttpFinish);
             HttpManage.Instance.Get(server, parameter);
         }

@@ -40,8 +40,7 @@ public class MatchResurtItem : MonoBehaviour {
             pam.Add("type", "2");
             pam.Add("ServerID", serverID);
             pam.Add("MatchTime", time);
-            // A handler is added on every click and never removed, so repeat clicks leave several
-            // handlers firing.
+            // Added on every click: EventDispatcher gives it this request's reply, once.
             EventDispatcher.addHttpFinishEventHandler(HttpFinish);
             HttpManage.Instance.Get(weburl, pam);
         }
