@@ -948,8 +948,8 @@ public class GameMatchManager : MonoBehaviour
 
         byte[] handCardData = new byte[36];
         // Each player's cards take 36 bytes of cbCardData, and only the winner's block is copied.
-        // For example, winner 2 starts at byte 72. If wWinner is 0xffff the offset is out of
-        // range, so this assumes a winner exists.
+        // For example, winner 2 starts at byte 72. If wWinner is 0xffff (a draw) the offset is out
+        // of range: CopyMemory logs it and the hand stays empty.
         Memory.CopyMemory(ge.cbCardData, ge.wWinner * handCardData.Length, handCardData, 0, handCardData.Length);
         Dictionary<int, int> playerHuaCard = mGameLogic.GetHuaCard(handCardData);
         settlementPanel.SetGameEndData(ge, playerHuaCard, mPlayers);
