@@ -252,15 +252,11 @@ public class TableJobTests : IDisposable
     {
         Account carol = h.Servers.Accounts.Create("carol", "secret1");
         carol.Score = 100000;
-        LogIn("alice");
-        ToTable();
+        uint mate;
+        VoiceUser bob = AtTableWithTheVoicePanel(out mate);
         GameData game = DataManager.Instance.GameData;
-        uint mate = game.playersByChairID.Values.First(p => p.wChairID != game.meChairID).dwUserID;
-        VoiceUser bob = VoiceUser.Enter(mate.ToString(), GotyeManager.Instance.room);
 
         // alice holds the mic and lets go over it: the talk reaches bob
-        UICamera.Notify(GameObject.Find("btnVoice"), "OnClick", null);
-        h.Frames(2);
         TalkOverTheMic(bob);
 
         // a tablemate's talk is played; one from carol at another table is not
@@ -276,6 +272,19 @@ public class TableJobTests : IDisposable
             Assert.DoesNotContain("GotyeAPI.PlayMessage Audio from " + carol.UserID + " (", h.Log);
             Assert.Contains("发送语音的玩家id" + carol.UserID, h.Log);
         }
+    }
+
+    /// <summary>alice at a 三精 table with the voice panel open, and a tablemate of hers in the table's voice room.</summary>
+    VoiceUser AtTableWithTheVoicePanel(out uint mate)
+    {
+        LogIn("alice");
+        ToTable();
+        GameData game = DataManager.Instance.GameData;
+        mate = game.playersByChairID.Values.First(p => p.wChairID != game.meChairID).dwUserID;
+        VoiceUser bob = VoiceUser.Enter(mate.ToString(), GotyeManager.Instance.room);
+        UICamera.Notify(GameObject.Find("btnVoice"), "OnClick", null);
+        h.Frames(2);
+        return bob;
     }
 
     /// <summary>Holds the mic and lets go over it; bob hears the user's talk.</summary>
@@ -297,13 +306,8 @@ public class TableJobTests : IDisposable
     public void VoiceTurnedOnAtTheTableEntersTheRoomSoATalkGoesOut()
     {
         PlayerPrefs.SetInt("voice_contral", 1);
-        LogIn("alice");
-        ToTable();
-        GameData game = DataManager.Instance.GameData;
-        uint mate = game.playersByChairID.Values.First(p => p.wChairID != game.meChairID).dwUserID;
-        VoiceUser bob = VoiceUser.Enter(mate.ToString(), GotyeManager.Instance.room);
-        UICamera.Notify(GameObject.Find("btnVoice"), "OnClick", null);
-        h.Frames(2);
+        uint mate;
+        VoiceUser bob = AtTableWithTheVoicePanel(out mate);
         UICamera.Notify(VoicePanelManager.Instance.btn_Contral, "OnClick", null);
         TalkOverTheMic(bob);
     }
