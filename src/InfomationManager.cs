@@ -92,14 +92,14 @@ public class InfomationManager : MonoBehaviour {
         StartWait();
         SocketManage.Instance.ConnectLoginServer();
         gender = 0;
-        SendUtilsPlatform.SendChangeSex((int)0);
+        SendUtilsPlatform.SendChangeSex(0);
     }
     void SetSexWoMen(GameObject button)
     {
         StartWait();
         SocketManage.Instance.ConnectLoginServer();
         gender = 1;
-        SendUtilsPlatform.SendChangeSex((int)1);
+        SendUtilsPlatform.SendChangeSex(1);
     }
     void CoinButtonCallBack(GameObject button)
     {

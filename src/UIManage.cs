@@ -95,14 +95,14 @@ public class UIManage : MonoBehaviour
         //不存在则创建mask
         if (tf == null)
         {
-            mask = Resources.Load<GameObject>("Prefabs/UI/Mask") as GameObject;
+            mask = Resources.Load<GameObject>("Prefabs/UI/Mask");
             mask = NGUITools.AddChild(UIRoot, mask);
         }
         else
         {
             mask = GameObject.Find("Mask(Clone)");
         }
-        GameObject panel = Resources.Load<GameObject>(prefab) as GameObject;
+        GameObject panel = Resources.Load<GameObject>(prefab);
         // Panels are parented to the mask, so destroying the mask in HidePanel also removes any
         // panel still under it.
         panel = NGUITools.AddChild(mask, panel);
@@ -130,7 +130,7 @@ public class UIManage : MonoBehaviour
         // Nothing is shown when there is no UI Root.
         if (UIRoot != null)
         {
-            GameObject commontip = Resources.Load<GameObject>("Prefabs/UI/CommonTip") as GameObject;
+            GameObject commontip = Resources.Load<GameObject>("Prefabs/UI/CommonTip");
             commontip = NGUITools.AddChild(UIRoot, commontip);
             //获取脚本设置信息
             commontip.GetComponent<CommonTipManager>().SetLableInfo(title,problem,solution,btnname,okFunc);
@@ -152,7 +152,7 @@ public class UIManage : MonoBehaviour
 	{
 		if(UIRoot != null)
 		{
-			GameObject messageBoxprefab = Resources.Load<GameObject>("Prefabs/UI/MessageBox") as GameObject;
+			GameObject messageBoxprefab = Resources.Load<GameObject>("Prefabs/UI/MessageBox");
 			messageBoxprefab = NGUITools.AddChild(UIRoot, messageBoxprefab);
 			
 			UIMessagebox script = messageBoxprefab.GetComponent<UIMessagebox>();
@@ -176,7 +176,7 @@ public class UIManage : MonoBehaviour
 	public void ShowAlert(string title, string content, bool okBtn = true, string okBtnStr = "确定", UIEventListener.VoidDelegate okFunc = null)
 	{
         // Each call adds a new alert, so several can be open at once.
-        GameObject alertPrefab = Resources.Load<GameObject>("Prefabs/UI/AlertPrefab") as GameObject;
+        GameObject alertPrefab = Resources.Load<GameObject>("Prefabs/UI/AlertPrefab");
         alertPrefab = NGUITools.AddChild(UIRoot, alertPrefab);
         alertPrefab.GetComponent<AlertController>().SetAlert(title, content, okBtn, okBtnStr, okFunc);
 	}
