@@ -365,7 +365,7 @@ public class GameMultiManager : MonoBehaviour
         // Changing tables is hidden for private tables and for server types 4 and 16. The same
         // check appears wherever the button is shown again.
         if (!Global.isTailor
-            && Global.serverType != 4
+            && Global.serverType != GameConst.SERVER_TYPE_MATCH
             && Global.serverType != 16)
         {
             mUIBtnChangeTableOnTable.SetActive(true);
@@ -2107,7 +2107,7 @@ public class GameMultiManager : MonoBehaviour
         if (ge.wWinner == gameData.meChairID)
         {
             if (!Global.isTailor 
-                && Global.serverType != 4
+                && Global.serverType != GameConst.SERVER_TYPE_MATCH
                 && Global.serverType != 16)
             {
                 mUIBtnChangeTableOnTable.SetActive(true);
@@ -2472,7 +2472,7 @@ public class GameMultiManager : MonoBehaviour
         mIsGameOver = true;
         mGameStatus = CmdHuapaiMulti.GS_HP_FREE;
         if (!Global.isTailor
-            && Global.serverType != 4
+            && Global.serverType != GameConst.SERVER_TYPE_MATCH
             && Global.serverType != 16)
         {
             mUIBtnChangeTableOnTable.SetActive(true);

@@ -27,7 +27,7 @@ public class MatchListGroupManger : MonoBehaviour
     void Display()
     {
         List<tagGameServer> matches;
-        if (Global.serverType == 4)
+        if (Global.serverType == GameConst.SERVER_TYPE_MATCH)
         {
             matches = RoomManager.Instance.GetServers(GameServerType.Match, 3001);
         }

@@ -40,7 +40,7 @@ public class MatchLoadingManager : MonoBehaviour {
         labelInfo.text = Global.MatchMsg;
         // For server type 4 (the type that opens the timed-match list) the fixed table-arranging
         // text replaces the match message.
-        if (Global.serverType == 4)
+        if (Global.serverType == GameConst.SERVER_TYPE_MATCH)
         {
 
             labelInfo.text = "系统正在配桌，请耐心等待。。。";

@@ -27,7 +27,7 @@ public class MatchRoomItemManager : MonoBehaviour {
 
         // Type 4 opens the timed-match list; every other type joins a random game server of kind
         // 3001 at once.
-        if (Global.serverType == 4)
+        if (Global.serverType == GameConst.SERVER_TYPE_MATCH)
         {
             ShowMatchList();
         }

@@ -52,7 +52,7 @@ public class RoomItemManager : MonoBehaviour
 	private void OnSelfClick(GameObject go)
 	{
 		RoomManager.Instance.serverType=serverType;
-		if(serverType==2)//金币赛
+		if(serverType==CmdGlobal.GAME_GENRE_GOLD)//金币赛
 		{
 			if(IsTouch)
 			{

@@ -58,7 +58,7 @@ public class SettlementPanelManager : MonoBehaviour
             btnExit.SetActive(false); 
         }
 
-        if (Global.serverType == 4)
+        if (Global.serverType == GameConst.SERVER_TYPE_MATCH)
         {           
             btnReady.SetActive(false);
             btnExit.SetActive(false);

@@ -39,7 +39,7 @@ public class TailorRoomItemManager : MonoBehaviour
     }
     void GotoRoom()
     {
-        if (serverType == 2)
+        if (serverType == CmdGlobal.GAME_GENRE_GOLD)
         {
             Global.serverType = 2;
             // RoomManager reads its own copy of the server type at the sit (the room row left it at 4)
