@@ -246,8 +246,8 @@ public class GameData
 
     public Dictionary<uint, GamePlayer> playersByUserID = new Dictionary<uint, GamePlayer>();
 
-    public int meChairID = 65535;
-    public int meTableID = 65535;
+    public int meChairID = CMD.INVALID_CHAIR;
+    public int meTableID = CMD.INVALID_TABLE;
 
     public void AddPlayer(GamePlayer player)
     {

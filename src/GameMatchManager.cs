@@ -94,7 +94,7 @@ public class GameMatchManager : MonoBehaviour
         }
     }
 
-    private int mCurrentUser = 0xffff; //当前玩家
+    private int mCurrentUser = GameConst.INVALID_CHAIR; //当前玩家
 
     public Dictionary<int, int> PlayerHandHuaCard
     { get { return mPlayerHandHuaCards; } }
