@@ -3,6 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using GameNetWork.Socket;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -179,6 +182,79 @@ public class LoginJobTests : IDisposable
         h.Servers.Login.DropAll();
         Assert.True(h.Until(() => Harness.AlertText() != null));
         Assert.Equal("连接失败，请稍后再试或联系客服", Harness.AlertText());
+    }
+
+    /// <summary>A login "server" that takes links and never reads; at once Define points the login link at it.</summary>
+    TcpListener LoginListener(int backlog = 10)
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start(backlog);
+        Define.LOGIN_SERVER_PORT = ((IPEndPoint)listener.LocalEndpoint).Port;
+        return listener;
+    }
+
+    [Fact]
+    public void ALoginServerThatNeverTakesTheLinkShowsTheConnectTimeout()
+    {
+        h.Boot();
+        TcpListener listener = LoginListener(1);
+        // the listener's queue is full, so the login's connect is left unanswered
+        List<TcpClient> queued = new List<TcpClient>();
+        for (int i = 0; i < 3; i++)
+        {
+            TcpClient client = new TcpClient();
+            client.ConnectAsync("127.0.0.1", Define.LOGIN_SERVER_PORT).Wait(300);
+            queued.Add(client);
+        }
+        Harness.TypeLogin("alice", "secret1");
+        Assert.True(h.Until(() => Harness.AlertText() != null));
+        Assert.Equal("连接超时，请稍后再试或联系客服", Harness.AlertText());
+        queued.ForEach(client => client.Close());
+        listener.Stop();
+    }
+
+    [Fact]
+    public void ALinkResetByTheServerIsReportedAndClosingALinkLeavesNoFault()
+    {
+        h.Boot();
+        List<SocketEvent> errors = new List<SocketEvent>();
+        EventDispatcher.addNetErrorEventHandler(errors.Add);
+        TcpListener listener = LoginListener();
+        SocketManage.Instance.ConnectLoginServer();
+        Socket server = listener.AcceptSocket();
+        server.LingerState = new LingerOption(true, 0);
+        server.Close();
+        Assert.True(h.Until(() => errors.Contains(SocketEvent.ReceiveFailed)));
+        SocketManage.Instance.ConnectLoginServer();
+        listener.AcceptSocket();
+        SocketManage.Instance.CloseSoket();
+        h.Until(() => false, 0.3f);
+        EventDispatcher.removeNetErrorEventHandler(errors.Add);
+        listener.Stop();
+        Assert.DoesNotContain("[Exception]", h.Log);
+    }
+
+    [Fact]
+    public void ASendOnTheLinkGoesOutFromTheConnectEventAndFailsQuietlyOnceTheLinkIsReset()
+    {
+        List<SocketEvent> events = new List<SocketEvent>();
+        SocketClient.m_eSocketEventHandler = e => { lock (events) { events.Add(e); } };
+        TcpListener listener = LoginListener();
+        SocketClient client = new SocketClient(AddressFamily.InterNetwork);
+        SocketClient.m_eSocketConnectEventHandler = () => client.SendData(new byte[] { 1, 2, 3 });
+        client.ConnectServer("127.0.0.1", Define.LOGIN_SERVER_PORT);
+        SocketClient.m_eSocketConnectEventHandler = null;
+        Socket server = listener.AcceptSocket();
+        byte[] sent = new byte[3];
+        server.ReceiveTimeout = 2000;
+        Assert.Equal(3, server.Receive(sent));
+        server.LingerState = new LingerOption(true, 0);
+        server.Close();
+        Assert.True(h.Until(() => { lock (events) { return events.Contains(SocketEvent.ReceiveFailed); } }));
+        client.SendData(new byte[] { 4 });
+        Assert.True(h.Until(() => { lock (events) { return events.Contains(SocketEvent.SendFailed); } }));
+        client.DisConnet();
+        listener.Stop();
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using System.Net.Sockets;
 using System.Net;
@@ -108,8 +109,9 @@ namespace GameNetWork.Socket
                 this.BeginConnect(this.strIpDomain, this.nPort, new AsyncCallback(OnConnect), this);
                 // Blocks the calling thread, usually the Unity main thread, for up to 3 seconds.
                 // When the wait returns true, OnConnect has already run and set
-                // m_bIsConnectsuccessful. When it times out, no timeout event is raised here.
-                if (m_mreConnectDone.WaitOne(3000))
+                // m_bIsConnectsuccessful. A failed connect and a wait that runs out both raise the
+                // timeout event.
+                if (!m_mreConnectDone.WaitOne(3000) || !m_bIsConnectsuccessful)
                 {
                     if (!m_bIsConnectsuccessful)
                     {
@@ -146,11 +148,11 @@ namespace GameNetWork.Socket
                     // Set before the stream is opened and the read loop starts. The flag must be
                     // final before m_mreConnectDone.Set in finally releases ConnectServer.
                     m_bIsConnectsuccessful = true;
+                    // The stream must be stored before the events and ReceiveData. OnReceive and
+                    // SendData use m_nsNetworkStream, and a subscriber may send at once.
+                    client.m_nsNetworkStream = client.GetStream();
                     EventSocketEvent(SocketEvent.ConnectSuccess);
                     EventSocketConnect();
-                    // The stream must be stored before ReceiveData. OnReceive and SendData use
-                    // m_nsNetworkStream.
-                    client.m_nsNetworkStream = client.GetStream();
                     client.ReceiveData(client);
                     EventSocketLog("连接成功");
                 }
@@ -231,18 +233,24 @@ namespace GameNetWork.Socket
         private void OnReceive(IAsyncResult ar)
         {
             StateObject state = (StateObject)ar.AsyncState;
-            NetworkStream ns = this.GetStream();
+            // The stream stored at connect. GetStream throws once the client is closed or has lost
+            // its link; DisConnet sets the field to null.
+            NetworkStream ns = m_nsNetworkStream;
             // The link is already down. EndRead is still called to finish the pending operation,
-            // and no further read is started.
+            // unless DisConnet has dropped the stream, and no further read is started. A reset by
+            // the server fails that EndRead and raises ReceiveFailed.
             if (state.client == null || !state.client.Connected)
             {
                 try
                 {
-                    m_nsNetworkStream.EndRead(ar);
+                    if (ns != null)
+                    {
+                        ns.EndRead(ar);
+                    }
                 }
-                catch (Exception)
+                catch (IOException exception) when (exception.InnerException is SocketException)
                 {
-                    throw;
+                    OnSocketError("接收数据出现异常", (SocketException)exception.InnerException, state.client, SocketEvent.ReceiveFailed);
                 }
 
                 return;
@@ -272,9 +280,14 @@ namespace GameNetWork.Socket
                     ns.BeginRead(state.arrbBuffer, 0, StateObject.BUFFER_SIZE, new AsyncCallback(OnReceive), state);
                 }
             }
-            catch (SocketException exception)
+            // NetworkStream hands a socket error on inside an IOException.
+            catch (IOException exception) when (exception.InnerException is SocketException)
             {
-                OnSocketError("接收数据出现异常", exception, state.client, SocketEvent.ReceiveFailed);
+                OnSocketError("接收数据出现异常", (SocketException)exception.InnerException, state.client, SocketEvent.ReceiveFailed);
+            }
+            catch (ObjectDisposedException)
+            {
+                // DisConnet closed the stream under the pending read: the link was ended here.
             }
         }
 
@@ -291,9 +304,9 @@ namespace GameNetWork.Socket
                 // Callers send one packet at a time from the main thread.
                 m_nsNetworkStream.BeginWrite(data, 0, data.Length, new AsyncCallback(OnSend), null);
             }
-            catch (SocketException exception)
+            catch (IOException exception) when (exception.InnerException is SocketException)
             {
-                OnSocketError("发送数据出现异常", exception, this, SocketEvent.SendFailed);
+                OnSocketError("发送数据出现异常", (SocketException)exception.InnerException, this, SocketEvent.SendFailed);
             }
         }
 
@@ -308,9 +321,9 @@ namespace GameNetWork.Socket
                 m_nsNetworkStream.EndWrite(ar);
                 EventSocketSend();
             }
-            catch (SocketException exception)
+            catch (IOException exception) when (exception.InnerException is SocketException)
             {
-                OnSocketError("发送数据出现异常", exception, this, SocketEvent.SendFailed);
+                OnSocketError("发送数据出现异常", (SocketException)exception.InnerException, this, SocketEvent.SendFailed);
             }
         }
 
