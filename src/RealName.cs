@@ -44,15 +44,15 @@ public class RealName : MonoBehaviour
         {
             string url = Define.Web_server + "/webservice/changeinfo.aspx";
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
-            dictionary.Add("name", Utility.UrlEncode(Name));
+            // A form in the body, which encodes the values itself: the password and the ID card
+            // stay out of the URL.
+            dictionary.Add("name", Name);
             dictionary.Add("id", IDCard);
             dictionary.Add("accounts", DataManager.Instance.UserData.username);
             dictionary.Add("pwd", DataManager.Instance.UserData.dtp_user_pass);
             Debug.Log(DataManager.Instance.UserData.userID);
-            Debug.Log(IDCard);
-            Debug.Log(Name);
             EventDispatcher.addHttpFinishEventHandler(HttpSendFinish);
-            HttpManage.Instance.Get(url, dictionary);
+            HttpManage.Instance.Post(url, dictionary);
         }
         catch (Exception e)
         {

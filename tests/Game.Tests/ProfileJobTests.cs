@@ -246,6 +246,9 @@ public class ProfileJobTests : IDisposable
         panel.input_name.value = "张三";
         Harness.Click(panel.btn_Ok);
         Assert.True(Alerted("实名认证成功"));
+        // in a form, not the URL, and the ID card is not logged by the client
+        Assert.Contains("[web] POST /webservice/changeinfo.aspx", h.Log);
+        Assert.DoesNotContain("\n110101199001011234\n", h.Log.Replace("\r", ""));
         Assert.Equal("张三", alice.RealName);
         Assert.Equal("110101199001011234", alice.IDCard);
         Assert.Equal(1, DataManager.Instance.UserData.realname);
