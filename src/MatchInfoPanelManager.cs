@@ -29,9 +29,8 @@ public class MatchInfoPanelManager:MonoBehaviour {
         {
             return;
         }
-        // Only the totals are filled in. The played count 6 and the won count 1 are fixed in the
-        // format string.
-        matchInfo.text = string.Format("局数 6/{0}\n胜局 1/{1}", totleRound.ToString(), winRouond.ToString());
+        // The rounds played and won so far in this match.
+        matchInfo.text = string.Format("局数 {0}\n胜局 {1}", totleRound.ToString(), winRouond.ToString());
     }
 
     /// <summary>

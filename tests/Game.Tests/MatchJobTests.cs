@@ -125,7 +125,7 @@ public class MatchJobTests : IDisposable
         alice.LostCount = 3;
         h.Servers.Accounts.Matches.StartDelay = TimeSpan.FromMilliseconds(200);
         ToTimedMatchTable();
-        Assert.Equal("局数 6/5\n胜局 1/2", GameMatchManager.Instance.mUIMatchInfo.GetComponent<MatchInfoPanelManager>().matchInfo.text);
+        Assert.Equal("局数 5\n胜局 2", GameMatchManager.Instance.mUIMatchInfo.GetComponent<MatchInfoPanelManager>().matchInfo.text);
         PlayTheRound();
         Assert.Single(alice.RoundsPlayed);
     }
