@@ -89,14 +89,13 @@ public class ExchangeRecordManager : MonoBehaviour
             // is added to the grid first.
             for (int i = count - 1; i >= 0; i--)
             {
-                GameObject item = Resources.Load("Prefabs/UI/Exchange/ExchangeRecordItem") as GameObject;
-                item = NGUITools.AddChild(grid, item);
-                ExchangeRecordItem itemScript = item.GetComponent<ExchangeRecordItem>();
-                // Every record gets a grid item, but only records whose status is 0 are filled in;
-                // others stay as blank prefab items. A status that is not a number throws here,
-                // and HttpFinish's catch stops the rest of the list.
+                // Only records whose status is 0 get a grid item; the item reads 兑换成功. A status
+                // that is not a number throws here, and HttpFinish's catch stops the rest of the list.
                 if (Convert.ToInt32(status[i]) == 0)
                 {
+                    GameObject item = Resources.Load("Prefabs/UI/Exchange/ExchangeRecordItem") as GameObject;
+                    item = NGUITools.AddChild(grid, item);
+                    ExchangeRecordItem itemScript = item.GetComponent<ExchangeRecordItem>();
                     itemScript.setInfo(id[i], TicketCount[i], Title[i], order_time[i], status[i]);
                 }
 
