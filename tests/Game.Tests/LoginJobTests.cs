@@ -184,7 +184,7 @@ public class LoginJobTests : IDisposable
         Assert.Equal("连接失败，请稍后再试或联系客服", Harness.AlertText());
     }
 
-    /// <summary>A login "server" that takes links and never reads; at once Define points the login link at it.</summary>
+    /// <summary>A loopback listener in the login server's place: Define's login port points at it, and it accepts only when the test asks.</summary>
     TcpListener LoginListener(int backlog = 10)
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
